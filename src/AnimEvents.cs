@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// Sound callbacks fired by animation events. Skill sounds play at the enemy's position.
+/// </summary>
+public class AnimEvents : MonoBehaviour {
+
+	public AudioSource audioS;
+	public Vector3 Enemylocation { get; set; }
+	public GameObject enemyself;
+	public GameObject SkillAudio;
+	public float DestroyTime = 5f;
+
+
+	// Use this for initialization
+	void Start () {
+		Enemylocation = enemyself.GetComponent<Transform>().localPosition;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// localPosition is used as a world position, so this matches only when enemyself has no
+		// parent transform.
+		Enemylocation = enemyself.GetComponent<Transform>().localPosition;
+	}
+
+	private void PlaySkill(AudioClip audio) {
+		GameObject yk = Instantiate(SkillAudio,Enemylocation,Quaternion.identity);
+		yk.GetComponent<AudioSource> ().PlayOneShot (audio);
+		// A temporary audio object is created per sound and destroyed after DestroyTime seconds,
+		// so clips longer than that are cut off.
+		Object.Destroy (yk, DestroyTime);
+	}
+	private void PlayAudio(AudioClip audio) {
+		// A random volume in the range 0.5 to 0.681 varies repeated sounds.
+		float vo = Random.Range(0.5f , 0.681f);
+		audioS.volume = vo;
+		audioS.PlayOneShot (audio);
+	} 
+}

@@ -1,0 +1,19 @@
+/// <summary>
+/// Handshake request. Its body is only the account string.
+/// </summary>
+public class CGHandShake : CGMessage
+{
+    public string account;
+
+    override public bool Write()
+    {
+        WriteString(account);
+        return true;
+    }
+
+    override public short GetCmdType()
+    {
+        // Must stay equal to CommandType.CG_HANDSHAKE.
+        return 1001;
+    }
+}

@@ -1,0 +1,61 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class EquipComp
+{
+    public BattleUnit Unit;
+    
+    private Dictionary<EquipTypeEnum, int> _equips;
+
+    public EquipComp(BattleUnit unit)
+    {
+        Unit = unit;
+        _equips = new Dictionary<EquipTypeEnum, int>();
+    }
+
+    public void Init()
+    {
+    }
+
+    public void AddEquip(int id)
+    {
+        // The equipment's skill is added only when that skill id exists in the meta tables.
+        int skillId = EquipMeta.GetEqiupSkillId(id);
+        if (GameMaster.MetaMgr.Contains<skill>(skillId))
+        {
+            Unit.SkillCmp.AddSkill(skillId, 1);
+        }
+
+        EquipTypeEnum type = EquipMeta.GetEquipType(id);        
+        // Only one item is held per slot type. The old item's attributes are removed before the
+        // new id takes its place.
+        if (_equips.ContainsKey(type))
+        {
+            Unit.AttrCmp.OnUnequip(_equips[type]);
+            _equips[type] = id;
+        }      
+        else
+        {
+            _equips.Add(type, id);
+        }
+
+        Unit.Visual.OnEquip(id);
+        Unit.AttrCmp.OnEquip(id);
+    }
+
+    public void AddTreatment(int count)
+    {
+        // Treatment uses fixed item id 30001 in the bag.
+        Unit.BagCmp.AddItem(30001, count);
+    }
+
+    public void UseTreatment(int count, BattleUnit unit)
+    {
+        unit.BagCmp.UseItem(30001);
+    }
+
+    public int GetTretment()
+    {
+        return Unit.BagCmp.GetCount(30001);
+    }
+}

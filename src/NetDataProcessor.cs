@@ -1,0 +1,17 @@
+public abstract class NetDataProcessor
+{
+    protected NetDataProcessor()
+    {
+    }
+
+    public virtual void RegisterMsgFunc()
+    {
+
+    }
+
+    public virtual void UnRegisterMsgFunc()
+    {
+
+    }
+
+}

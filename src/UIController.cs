@@ -1,0 +1,14 @@
+public class UIController
+{
+    UIBase _window;
+
+    public void SetVisible(bool isShow)
+    {
+
+    }
+
+    void onLoaded()
+    {
+
+    }
+}
