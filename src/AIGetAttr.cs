@@ -19,7 +19,7 @@ public class AIGetAttr : Action
     public override TaskStatus OnUpdate()
     {
         // Reads the base value of the attribute, not a modified one.
-        AttrVal.Value = _aiComp.Unit.AttrCmp.GetBaseAttr(AttrType);
+        AttrVal.Value = (float)_aiComp.Unit.AttrCmp.GetBaseAttr(AttrType);
         return TaskStatus.Success;
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Zalvevex.RPG.Stage;
 using UnityEngine;
 using Extension;
 

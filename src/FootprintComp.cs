@@ -79,7 +79,7 @@ public class FootprintComp
         if (player == null)
             return;
 
-        float maxDis = GameMaster.Master.Battle.Me.AttrCmp.GetBaseAttr(AttrTypeEnum.attr_视野);  // 人物的视野 玩家、怪物都是一样的视野。。。
+        float maxDis = (float)GameMaster.Master.Battle.Me.AttrCmp.GetBaseAttr(AttrTypeEnum.attr_视野);  // 人物的视野 玩家、怪物都是一样的视野。。。
         float maxSqrDis = maxDis * maxDis;
         var iter = _datas.First;
         // Next is saved before removal so the walk can go on after the current node is unlinked.

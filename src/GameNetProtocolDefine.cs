@@ -1,9 +1,5 @@
-using ProtoMsg = EntityMessage.Message;
-using ProtoCmd = EntityMessage.CMD;
 using UnityGameFramework.Runtime;
 using GameFramework;
-using Send2client = EntityMessage.Send2Client;
-using Old2new = EntityMessage.Old2New20170710;
 
 /// <summary>
 /// Send and receive message types have to be registered here before they can be used.

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Proto;
 
 /// <summary>
 /// Keeps the ground pickups of a level as data and shows a pooled object only for those near the

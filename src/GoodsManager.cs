@@ -222,7 +222,7 @@ public class GoodsManager : MonoBehaviour
             asa.onClick.AddListener(
                 () =>
                 {
-                    var datas1 = GameMaster.Master.Meta.Get<Zalvevex.Core.equip>(itemId);
+                    var datas1 = GameMaster.Master.Meta.Get<equip>(itemId);
                     TipsUILogicData tempData = new TipsUILogicData();
                     tempData.Desc = datas1.information;
                     tempData.IconName = datas1.icon;

@@ -63,7 +63,7 @@ public class GoodsUI
         }
     }
 
-    private void OnItemClick(Zalvevex.RPG.GameClient.ItemEntity entity, ItemUI ui)
+    private void OnItemClick(ItemEntity entity, ItemUI ui)
     {
         // The goods record comes from UserData, which Init sets on each view.
         GameMaster.Master.Battle.Me.BagCmp.PickUpGoods(ui.UserData as GoodsComp.GoodsData);

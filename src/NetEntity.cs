@@ -3,7 +3,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Collections.Generic;
 using UnityEngine;
-using Protocol;
 
 public class NetEntity 
 {

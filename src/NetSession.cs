@@ -3,7 +3,6 @@ using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using UnityEngine;
-using Protocol;
 using System.Text.RegularExpressions;
 
 

@@ -1,6 +1,5 @@
 using System.Net.Sockets;
 using UnityEngine;
-using Protocol;
 
 public class RC4
 {

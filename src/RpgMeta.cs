@@ -1,6 +1,3 @@
-using Db;
-using Zalvevex.Common.Database;
-using Zalvevex.RPG.Stage;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
-using Protocol;
 using UnityEngine;
 using ProtoBuf;
 

@@ -52,7 +52,7 @@ public class SkillNote
     Vector2 _currPos;
     bool _shown;
     float _angle;
-    public void Show(bool show)
+    public void Show(bool show = true)
     {
         // Only changes in visibility toggle the marker objects.
         if (show == _shown)

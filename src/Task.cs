@@ -5,7 +5,6 @@ using BehaviorDesigner.Runtime.Tasks;
 using UnityEngine;
 using UnityEngine.AI;
 using Zalvevex.RPG.GameClient;
-using Zalvevex.RPGARPG.Input;
 
 //行为树的共享变量类型需要自己声明后才能在编辑器中使用，如果发射器没声明就会在行为树中的共享变量里看不到，需要手写一个类。
 [System.Serializable]

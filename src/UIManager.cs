@@ -15,7 +15,7 @@ public class UIManager : Singleton<UIManager>
     /// Only finds UIs that already exist. An uncreated type is ignored. Pushing a UI that is
     /// already stacked moves it to the top.
     /// </summary>
-    public void PushUI<T>(System.Object param) where T : UIBase
+    public void PushUI<T>(System.Object param = null) where T : UIBase
     {
         UIBase ui = null;
         if (_allUIs.TryGetValue(typeof(T), out ui))
@@ -68,7 +68,7 @@ public class UIManager : Singleton<UIManager>
     /// <summary>
     /// Shows without stacking, so Update does not tick this UI and PopUI never hides it.
     /// </summary>
-    public void ShowUI<T>(System.Object param) where T : UIBase, new()
+    public void ShowUI<T>(System.Object param = null) where T : UIBase, new()
     {
         UIBase ui = null;
         if (false == _allUIs.TryGetValue(typeof(T), out ui))

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UltimateJoystickExample.ThirdPerson;
-using Zalvevex.Core;
 using BehaviorDesigner.Runtime;
-using Proto;
 
 namespace Zalvevex.RPG.GameClient
 {

@@ -4,15 +4,7 @@ using GameFramework;
 using GameFramework.Event;
 using UnityGameFramework.Runtime;
 using UnityEngine;
-using DG.Tweening;
 using BehaviorDesigner.Runtime;
-using BehaviorDesigner.Runtime.Tasks.Unity.UnityGameObject;
-using TableDR;
-using ProtoMsg = EntityMessage.Message;
-using ProtoCmd = EntityMessage.CMD;
-using protomsg;
-using MyProtoMsg = PROTO_ROLELIST;
-using GameProto;
 using UltimateJoystickExample.ThirdPerson;
 namespace Zalvevex.RPG.GameClient
 {
@@ -165,7 +157,7 @@ namespace Zalvevex.RPG.GameClient
             aiplayer = string.Empty;
             HeadIndex = 0;
             TargetEnable = true;
-            if (battleData.Type == SpawnObjectType.Player)
+            if (battleData.Type == GameEnum.CharacterType.LEADER_TYPE)
             {
                 var hero = battleData.dataTabel as BattleHero;
             }

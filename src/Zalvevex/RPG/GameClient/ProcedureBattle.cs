@@ -9,8 +9,6 @@ using GameFramework.Procedure;
 using GameFramework.Resource;
 using UnityGameFramework.Runtime;
 using ProtoBuf;
-using Proto;
-using SimpleJson;
 
 namespace Zalvevex.RPG.GameClient
 {

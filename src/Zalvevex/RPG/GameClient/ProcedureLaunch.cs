@@ -6,7 +6,6 @@ using GameFramework.Fsm;
 using GameFramework.Procedure;
 using GameFramework.Resource;
 using UnityGameFramework.Runtime;
-using Proto;
 using ProtoBuf;
 using System.Security.Cryptography;
 

@@ -2,7 +2,6 @@ using GameFramework;
 using GameFramework.Event;
 using GameFramework.Fsm;
 using GameFramework.Procedure;
-using Proto;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

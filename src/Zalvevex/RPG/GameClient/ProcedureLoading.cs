@@ -3,7 +3,6 @@ using GameFramework;
 using GameFramework.Event;
 using GameFramework.Fsm;
 using GameFramework.Procedure;
-using Proto;
 using UnityEngine;
 using UnityGameFramework.Runtime;
 

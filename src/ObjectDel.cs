@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback with one untyped argument.
+/// </summary>
+public delegate void ObjectDel(object param);

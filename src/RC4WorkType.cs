@@ -1,0 +1,8 @@
+/// <summary>
+/// Direction an RC4 key works on: received data or sent data.
+/// </summary>
+public enum RC4WorkType
+{
+    Rcv,
+    Snd,
+}

@@ -1,0 +1,9 @@
+// Stand-in for GameFramework.Resource (Game Framework library): ResourceMode.
+namespace GameFramework.Resource
+{
+    public enum ResourceMode
+    {
+        Package,
+        Updatable,
+    }
+}

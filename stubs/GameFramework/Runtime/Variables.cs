@@ -1,0 +1,19 @@
+// Stand-in for UnityGameFramework.Runtime (Unity Game Framework): VarString and VarBool.
+using GameFramework;
+
+namespace UnityGameFramework.Runtime
+{
+    public sealed class VarString : Variable<string>
+    {
+        public VarString()
+        {
+        }
+    }
+
+    public sealed class VarBool : Variable<bool>
+    {
+        public VarBool()
+        {
+        }
+    }
+}
