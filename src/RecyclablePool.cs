@@ -42,7 +42,7 @@ public class RecyclablePool
 
     public void Clear()
     {
-        // Each item is reset and disposed, but the list itself keeps its entries.
+        // Each item is reset and disposed, then the list is emptied.
         var enumerator = _recyclables.GetEnumerator();
         while (enumerator.MoveNext())
         {
@@ -50,5 +50,6 @@ public class RecyclablePool
             recyclable.Recycle();
             recyclable.Dispose();
         }
+        _recyclables.Clear();
     }
 }

@@ -40,7 +40,8 @@ public class SdkManager : MonoBehaviour
 
     IEnumerator DoInit()
     {
-        // Waits ten seconds and then does nothing more.
+        // Waits ten seconds, then starts the analytics SDK.
         yield return new WaitForSeconds(10);
+        AdjustSdkUtil.init();
     }
 }

@@ -21,9 +21,10 @@ public class UIWindowManager : Singleton<UIWindowManager>
         if (ret == null)
         {
             ret = new T();
+            _windows.Add(typeof(T), ret);
         }
 
-        return default(T);
+        return ret;
     }
 
     public T GetUIWindow<T>() where T : UIBase

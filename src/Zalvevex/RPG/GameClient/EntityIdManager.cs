@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Zalvevex.RPG.GameClient
 {
     /// <summary>
-    /// Each category hands out ids from its own block: bullets 10000–19998, effects 20000–29999,
+    /// Each category hands out ids from its own block: bullets 10000–19998, effects 20000–29998,
     /// buffs 30000–39998. 40000 and 50000 are fixed single ids.
     /// </summary>
     public static class EntityIdManager
