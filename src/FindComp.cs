@@ -98,9 +98,8 @@ public class FindComp
     }
 
     /// <summary>
-    /// Among living units in range, returns the one whose own facing is closest to foward. It
-    /// compares the units' forward vectors, not the direction to each unit. minAngle is 180 when
-    /// none is found.
+    /// Among living units in range, returns the one whose direction from center (on the XZ plane)
+    /// is closest to foward. minAngle is 180 when none is found.
     /// </summary>
     public static BattleUnit FindFowardUnit(Vector3 center, float range, Vector3 foward, List<BattleUnit> all, out float minAngle)
     {
@@ -112,12 +111,12 @@ public class FindComp
         }
 
         BattleUnit targeUnit = inRangeUnits[0];
-        minAngle = Vector3.Angle(foward, targeUnit.Trans.forward);
+        minAngle = Vector3.Angle(foward, Vector3.Scale(targeUnit.Position - center, new Vector3(1, 0, 1)));
 
         for (int i = 1; i < inRangeUnits.Count; i++)
         {            
             BattleUnit _unit = inRangeUnits[i];
-            float _angle = Vector3.Angle(foward, _unit.Trans.forward);
+            float _angle = Vector3.Angle(foward, Vector3.Scale(_unit.Position - center, new Vector3(1, 0, 1)));
 
             if (_angle < minAngle)
             {

@@ -53,8 +53,9 @@ public class JoyComp
         }
 
         /// <summary>
-        /// The third callback argument is a boxed bool; a tap without movement reports a zero
-        /// vector so the target is found automatically.
+        /// The third callback argument is a boxed bool; a drag reports the last aim held while
+        /// pressed (CurrMove), a tap without movement a zero vector so the target is found
+        /// automatically.
         /// </summary>
         void OnEnd(Vector2 move)
         {
@@ -96,9 +97,10 @@ public class JoyComp
                 OnStart(move);
             }
 
-            if (IsPressed && !move.Equals(_startPos))
+            if (isPressed && IsPressed && !move.Equals(_startPos))
             {
                 _moved = true;
+                CurrMove = move;
                 OnMove(move);
             }
             
@@ -121,7 +123,7 @@ public class JoyComp
                     LongPressEnd();
                     _longPressed = false;
                 }
-                OnEnd(move);
+                OnEnd(CurrMove);
             }
         }
 

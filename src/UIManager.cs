@@ -94,12 +94,12 @@ public class UIManager : Singleton<UIManager>
     }
 
     /// <summary>
-    /// Only stacked UIs are ticked, bottom to top. A UI's Update must not push or pop, since that
-    /// changes the list being enumerated.
+    /// Only stacked UIs are ticked, bottom to top, over a copy of the stack, so a UI's Update may
+    /// push or pop (a skill stick's long press pushes the tips panel).
     /// </summary>
     public void Update()
     {
-        foreach (UIBase ui in _showUIs.Impl)
+        foreach (UIBase ui in new List<UIBase>(_showUIs.Impl))
         {
             ui.Update();
         }
