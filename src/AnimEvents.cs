@@ -14,14 +14,12 @@ public class AnimEvents : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		Enemylocation = enemyself.GetComponent<Transform>().localPosition;
+		Enemylocation = enemyself.GetComponent<Transform>().position;
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		// localPosition is used as a world position, so this matches only when enemyself has no
-		// parent transform.
-		Enemylocation = enemyself.GetComponent<Transform>().localPosition;
+		Enemylocation = enemyself.GetComponent<Transform>().position;
 	}
 
 	private void PlaySkill(AudioClip audio) {

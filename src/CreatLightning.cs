@@ -29,9 +29,9 @@ public class CreatLightning: MonoBehaviour
 
     void Start()
     {
-        if (transform.GetComponent<LineRenderer>() == null)
+        if (start.transform.GetComponent<LineRenderer>() == null)
         {
-            transform.gameObject.AddComponent<LineRenderer>();
+            start.transform.gameObject.AddComponent<LineRenderer>();
         }
 
        

@@ -73,6 +73,7 @@ class PathDir : MonoBehaviour
             speedRun = speedRun + (randomNumber / 100f - 0.5f);
             speedClimb1 = speedClimb1 + (randomNumber / 100f - 0.5f);
             speedClimb2 = speedClimb2 + (randomNumber / 100f - 0.5f);
+            speed = speedRun;
 
             int calcZ = 1;
             // Units spawned with z > 0 start from marker 0_2, and the rest start from 0_1.
@@ -229,7 +230,7 @@ class PathDir : MonoBehaviour
         }
 
         // Bands are tracked only on the last climb leg: 10–15 group1, 15–20 group2, 20–25 group3,
-        // 25–30 group4, and 35 and up group5. Any other height clears every group. A unit at y 17
+        // 25–30 group4, and 30 and up group5. Any other height clears every group. A unit at y 17
         // moves from group1 to group2.
         if (step == 2)
         {
@@ -285,7 +286,7 @@ class PathDir : MonoBehaviour
                     PathStart.group4.Add(id, this.gameObject);
                 }
             }
-            else if (this.transform.position.y >= 35)
+            else if (this.transform.position.y >= 30)
             {
                 if (PathStart.group1.ContainsKey(id))
                 {
@@ -361,14 +362,7 @@ class PathDir : MonoBehaviour
             }
             else
             {
-                step = 0;
-                speed = speedRun;
-                ani.Play("run");
-                target = origtarget;
-                dirNormalized = (origtarget - orig).normalized;
-                this.transform.position = orig;
-
-                this.transform.LookAt(target);
+                Reset();
             }
         }
         else

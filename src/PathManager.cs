@@ -48,9 +48,10 @@ public class PathManager : MonoBehaviour
             System.Random ran1 = new System.Random((int)(tick1 & 0xffffffffL) | (int)(tick1 >> 32));
             int xOffset = ran1.Next() % 100;
             long tick2 = System.DateTime.Now.Ticks;
-            // The second generator is seeded from ticks read just after the first one.
+            // A second generator seeded from ticks read just after the first one often gets the same seed, so z
+            // is drawn from the first.
             System.Random ran2 = new System.Random((int)(tick2 & 0xffffffffL) | (int)(tick2 >> 32));
-            int yOffset = ran2.Next() % 300;
+            int yOffset = ran1.Next() % 300;
 
             // x lands in 100..199 and z in -150..149, at ground height.
             Vector3 initPos = new Vector3(xOffset + 100, 0, yOffset - 150);

@@ -379,7 +379,7 @@ namespace UnityEngine
                     for (int i = 0; i < copy.Length; i++)
                     {
                         object e = copy.GetValue(i);
-                        if (e is Object)
+                        if (e is Object || IsPlainSerializable(e.GetType()))
                         {
                             copy.SetValue(Map(e, map), i);
                         }
@@ -398,7 +398,29 @@ namespace UnityEngine
                 }
                 return copy;
             }
+            // a plain [Serializable] class of the project is serialized by value: the copy gets its own instance
+            if (IsPlainSerializable(vt))
+            {
+                object copy = s_MemberwiseClone.Invoke(v, null);
+                foreach (FieldInfo f in vt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    object fv = f.GetValue(copy);
+                    if (fv != null)
+                    {
+                        f.SetValue(copy, Map(fv, map));
+                    }
+                }
+                return copy;
+            }
             return v;
+        }
+
+        private static readonly MethodInfo s_MemberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        private static bool IsPlainSerializable(Type t)
+        {
+            return t.IsClass && t.Assembly == typeof(Object).Assembly && !typeof(Object).IsAssignableFrom(t)
+                && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false);
         }
     }
 }

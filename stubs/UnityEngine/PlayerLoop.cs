@@ -98,6 +98,8 @@ namespace UnityEngine
                 }
             }
 
+            RenderCameras();
+
             GUI.BeginFrame();
             foreach (Behaviour b in s_Behaviours.ToArray())
             {
@@ -111,6 +113,26 @@ namespace UnityEngine
             RunDestroys();
             RunSceneLoad();
             Input.EndFrame();
+        }
+
+        // Each enabled camera renders the frame (nothing is drawn): its image effects get OnRenderImage(source,
+        // destination), destination null meaning the screen.
+        private static void RenderCameras()
+        {
+            foreach (Behaviour b in s_Behaviours.ToArray())
+            {
+                if (!(b is Camera) || !b.isActiveAndEnabled)
+                {
+                    continue;
+                }
+                foreach (MonoBehaviour effect in b.GetComponents<MonoBehaviour>())
+                {
+                    if (effect.m_Started && effect.isActiveAndEnabled && FindMethod(effect.GetType(), "OnRenderImage", 2) != null)
+                    {
+                        Send(effect, "OnRenderImage", new RenderTexture(Screen.width, Screen.height, 24), null);
+                    }
+                }
+            }
         }
 
         // Destroys every object (DontDestroyOnLoad ones too) at once and resets time: a fresh, empty scene.

@@ -638,19 +638,23 @@ namespace UnityEngine
         // Stand-in: number of blits done (nothing is drawn).
         public static int BlitCount { get; private set; }
 
+        // Stand-in: the material of the last blit (null for a plain copy).
+        public static Material LastBlitMaterial { get; private set; }
+
         public static void Blit(Texture source, RenderTexture dest)
         {
-            BlitCount++;
+            Blit(source, dest, null);
         }
 
         public static void Blit(Texture source, RenderTexture dest, Material mat)
         {
             BlitCount++;
+            LastBlitMaterial = mat;
         }
 
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)
         {
-            BlitCount++;
+            Blit(source, dest, mat);
         }
     }
 

@@ -12,10 +12,15 @@ public class NcEffectBehaviour : MonoBehaviour
     }
 
     /// <summary>
-    /// Tells every NcEffectBehaviour on target and below it (inactive ones too) the new speed rate.
+    /// Runs every particle system on target and below it (inactive ones too) at the new speed rate and tells every
+    /// NcEffectBehaviour there.
     /// </summary>
     public static void AdjustSpeedRuntime(GameObject target, float fSpeedRate)
     {
+        foreach (ParticleSystem particle in target.GetComponentsInChildren<ParticleSystem>(true))
+        {
+            particle.playbackSpeed = fSpeedRate;
+        }
         NcEffectBehaviour[] effects = target.GetComponentsInChildren<NcEffectBehaviour>(true);
         for (int i = 0; i < effects.Length; i++)
         {
