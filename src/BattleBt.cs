@@ -48,6 +48,6 @@ public class BattleBt
 
     public void SendEvent(string name)
     {
-        Tree.SendEvent(name);
+        if (null != Tree) Tree.SendEvent(name);
     }
 }

@@ -200,7 +200,12 @@ public class BattleController : MonoBehaviour
     void Update()
     {
         float elapseSeconds = Time.deltaTime;
-        
+
+        //关卡行为树: once SpawnHeros has set Manual, BattleManager ticks only the unit trees
+        if (null != Tree && BehaviorManager.instance.UpdateInterval == UpdateIntervalType.Manual)
+        {
+            BehaviorManager.instance.Tick(Tree);
+        }
 
         //更新单位行为树
         if (null != this.Units && this.Units.Count > 0)
@@ -267,8 +272,8 @@ public class BattleController : MonoBehaviour
             // shown once.
             if (this.Status == BattleStatusEnum.Over)
             {
-                // The rank is the number of units still alive, so a sole survivor gets rank 1.
-                int rank = GameMaster.Master.Battle.GetAliveUnits().Count;
+                // The rank is the player's place: the units still alive, plus the player on a loss.
+                int rank = GameMaster.Master.Battle.GetAliveUnits().Count + (Me.AttrCmp.IsDie() ? 1 : 0);
                 BIManager.DoAction(BIAction_战斗结束.Create(rank, Me.AttrCmp.KillCount));
                 Debug.Log("                       " + "Show Battle Result");
                 _ShowBattleResult();
@@ -283,7 +288,7 @@ public class BattleController : MonoBehaviour
         if (null != ui)
         {
             var result = new UIBattleResult.BattleResult();
-            result.Rank = GetAliveUnits().Count;
+            result.Rank = GetAliveUnits().Count + (this.Me.AttrCmp.IsDie() ? 1 : 0);
             result.KillNum = this.Me.AttrCmp.KillCount;
             // On a loss this reads Me, which is no longer in Units but still held by _me.
             result.amIdie = this.Me.AttrCmp.IsDie();

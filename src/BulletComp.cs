@@ -232,8 +232,8 @@ public class BulletComp
             if(_target != null && !targets.Contains(_target))
             {
                 // If the list is already full, one entry is dropped so the locked target fits
-                // within the cap.
-                if (targets.Count == maxHitCount)
+                // within the cap; with a cap of 0 the locked target is the only one hit.
+                if (targets.Count > 0 && targets.Count == maxHitCount)
                     targets.RemoveAt(0);
 
                 targets.Add(_target);

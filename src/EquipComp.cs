@@ -45,17 +45,17 @@ public class EquipComp
 
     public void AddTreatment(int count)
     {
-        // Treatment uses fixed item id 30001 in the bag.
-        Unit.BagCmp.AddItem(30001, count);
+        // Treatment is the bag's item 10049, the id BagComp counts and uses.
+        Unit.BagCmp.AddItem(10049, count);
     }
 
     public void UseTreatment(int count, BattleUnit unit)
     {
-        unit.BagCmp.UseItem(30001);
+        unit.BagCmp.UseItem(10049);
     }
 
     public int GetTretment()
     {
-        return Unit.BagCmp.GetCount(30001);
+        return Unit.BagCmp.GetCount(10049);
     }
 }

@@ -80,24 +80,35 @@ public class FieldOfView : MonoBehaviour
             }
         }
 
+        // The pickups: GoodsComp's objects and those GoodsManager dropped on the goods points.
+        List<Transform> goods = new List<Transform>();
         if (battle.Goods != null)
         {
-            Transform goods = battle.Goods.Trans;
-            for (int i = 0; i < goods.childCount; i++)
+            for (int i = 0; i < battle.Goods.Trans.childCount; i++)
             {
-                Transform trans = goods.GetChild(i);
-                if (!trans.gameObject.activeSelf || trans.gameObject.layer != (int)Layer.item)
-                {
-                    continue;
-                }
-                if (IsInView(trans, radius))
-                {
-                    visible.Add(trans);
-                }
-                if (!lightView && FlatDistance(trans) <= reachRadius)
-                {
-                    reachable.Add(trans);
-                }
+                goods.Add(battle.Goods.Trans.GetChild(i));
+            }
+        }
+        foreach (GameObject dropped in GoodsManager.reachableGoods.Values)
+        {
+            if (dropped != null)
+            {
+                goods.Add(dropped.transform);
+            }
+        }
+        foreach (Transform trans in goods)
+        {
+            if (!trans.gameObject.activeSelf || trans.gameObject.layer != (int)Layer.item)
+            {
+                continue;
+            }
+            if (IsInView(trans, radius))
+            {
+                visible.Add(trans);
+            }
+            if (!lightView && FlatDistance(trans) <= reachRadius)
+            {
+                reachable.Add(trans);
             }
         }
 

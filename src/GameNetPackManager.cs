@@ -126,6 +126,7 @@ public static class NetGatePack
 				success = true;
 				if (debugVerbose)
 				LogManager.Log("SM_GATE_KEEPACTIVE_RESULT");
+                Session.GatewayHeartBeatCallback(DeserializeGate(_stOutPackRecord, out success).unGateTime);
 				break;
 			}
         default:

@@ -233,6 +233,10 @@ public class GoodsManager : MonoBehaviour
 
         }
 
+        // The picked entry goes first, so the replaced item re-dropped under the same key is listed.
+        Destroy(reachableGoods[obj.name]);
+        RemoveGood(obj.name);
+
         if (!inEquip.ContainsKey(part))
         {
             Item gooditem = groundobj.GetComponent<Item>();
@@ -249,9 +253,6 @@ public class GoodsManager : MonoBehaviour
             //更换新装备
             inEquip[part] = newitem;
         }
-
-        Destroy(reachableGoods[obj.name]);
-        RemoveGood(obj.name);
     }
 
     public static void UseTreatment(int count)

@@ -35,8 +35,9 @@ public class LightCoverable : MonoBehaviour
             renderer.enabled = false;
         id = this.gameObject.name;
         // Pushed every frame, not only when the flag changes, so the goods list follows the latest
-        // reachability callback.
-        GameMaster.Master.Battle.Goods.SetReachable(data, isReachable);
+        // reachability callback. Pickups dropped by GoodsManager have no data.
+        if (null != data)
+            GameMaster.Master.Battle.Goods.SetReachable(data, isReachable);
     }
 
     void OnDisable()

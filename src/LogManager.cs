@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Queues log calls and prints them later in Update. Nothing queued appears until Update runs.
 /// </summary>
-public class LogManager
+public class LogManager : MonoBehaviour
 {
     protected const string ExceptionTextRes = "Gui/Common/ErrorMessage";
     public static bool PrintExceptionOnScreen = true;
@@ -39,6 +39,7 @@ public class LogManager
 
     public static void WriteLOG(string logString)
     {
+        System.IO.File.AppendAllText(System.IO.Path.Combine(Application.persistentDataPath, "log.txt"), logString);
     }
 
     protected void ShowExceptionOnScree(string ExceptionStr)
@@ -52,6 +53,18 @@ public class LogManager
 
     public void Init()
     {
+        Application.logMessageReceived += HandleLogCallback;
+        sExceptionText = ((GameObject)Instantiate(Resources.Load(ExceptionTextRes))).GetComponent<GUIText>();
+    }
+
+    void Awake()
+    {
+        Init();
+    }
+
+    void OnDestroy()
+    {
+        Exit();
     }
 
     public void Exit()

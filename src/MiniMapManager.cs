@@ -274,8 +274,8 @@ public class MiniMapManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Toggles between a full-height map and the 200-unit corner map; circle positions and scales
-    /// are rescaled by the same ratio so they stay aligned.
+    /// Toggles between a full-height map and the 200-unit corner map. The map itself is scaled, so
+    /// deadCircle and circle keep the zone state in map units.
     /// </summary>
     public void OpenMap()
     {
@@ -287,10 +287,7 @@ public class MiniMapManager : MonoBehaviour {
             currentH = Screen.height;
 
             float scale = currentH / 200f;
-            deadCircletr.localScale = deadCircletr.localScale * scale;
-            Circletr.localScale = Circletr.localScale * scale;
-            deadCircletr.localPosition = deadCircletr.localPosition * scale;
-            Circletr.localPosition = Circletr.localPosition * scale;
+            rt.localScale = new Vector3(scale, scale, 1);
         }
         else
         {
@@ -298,15 +295,11 @@ public class MiniMapManager : MonoBehaviour {
             currentW = MaxW;
             currentH = MaxH;
 
-            // Undoes the open scale exactly, since open multiplied by Screen.height / 200.
-            float scale = MaxW / Screen.height;
-            deadCircletr.localScale = deadCircletr.localScale * scale;
-            deadCircletr.localPosition = deadCircletr.localPosition * scale;
-            Circletr.localScale = Circletr.localScale * scale;
-            Circletr.localPosition = Circletr.localPosition * scale;
+            rt.localScale = Vector3.one;
         }
-        rt.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Right, 0, currentW);
-        rt.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, 0, currentH);
+        // The rect keeps its 200 map units; the scale above makes it currentW by currentH.
+        rt.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Right, 0, MaxW);
+        rt.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, 0, MaxH);
     }
 
     public void WaitTime()
@@ -456,7 +449,7 @@ public class MiniMapManager : MonoBehaviour {
             if (showEnemy)
             {
                 List<BattleUnit> enemys = me.FindCmp.GetOppoUnits();
-                // Icons are only ever added, never removed; extra ones are hidden below.
+                // Icons are only ever added, never removed; extra ones are hidden below and shown again when needed.
                 while (enemyObjs.Count < enemys.Count)
                 {
                     GameObject cloneItemObj = GameObject.Instantiate(UIenemy);
@@ -471,6 +464,9 @@ public class MiniMapManager : MonoBehaviour {
                     if (i < enemys.Count) {
                         x = (enemys[i].Position.x / 1000);
                         z = (enemys[i].Position.z / 1000);
+                        enemyObjs[i].SetActive(true);
+                        UnityExtension.SetLocalPositionX(enemyObjs[i].GetComponent<RectTransform>(), x * MaxW - 100);
+                        UnityExtension.SetLocalPositionY(enemyObjs[i].GetComponent<RectTransform>(), z * MaxH - 100);
                     }
                     else
                     {

@@ -164,11 +164,6 @@ public class NetSession
                 
                 this.CurrentState = SessionState.Connected;
                 mSocket.BeginReceive(mDataBuffer, 0, mDataBuffer.Length, SocketFlags.None, OnReceive, mSocket);
-                if (SuccessCallbak != null)
-                {
-                    SuccessCallbak(this);
-                }
-
             }
             catch (SocketException e)
             {
@@ -456,6 +451,14 @@ public class NetSession
         if (this.CurrentState != SessionState.Connected)
         {
             return;
+        }
+
+        // The connect callback comes on a socket thread, possibly before NetEntity has put this session in its map:
+        // the success callback runs here instead, on the main thread, once.
+        if (SuccessCallbak != null)
+        {
+            SuccessCallbak(this);
+            SuccessCallbak = null;
         }
 
         lock (this)

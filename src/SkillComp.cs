@@ -120,9 +120,8 @@ public class SkillComp
             {
                 float sqrDist;
                 BattleUnit target = FindComp.FindNearstUnit(Unit.Position, Unit.FindCmp.GetOppoUnits(), out sqrDist);
-                // This compares a squared distance with an unsquared skill distance, so the
-                // effective range is the square root of the skill distance.
-                if (target != null && sqrDist < RpgMeta.GetSkillDistance(skillId))
+                // FindNearstUnit gives a squared distance, so it is compared with the squared skill distance.
+                if (target != null && sqrDist < Mathf.Pow(RpgMeta.GetSkillDistance(skillId), 2))
                 {
                     ret.Add(target);
                 }

@@ -64,9 +64,8 @@ public class SendEventToAIs : Action {
     }
 
     /// <summary>
-    /// Each unit tree gets the event once on start. BattleUnit.Bt.SendEvent reads Tree with no null
-    /// check, so a unit whose tree is not loaded yet, or the local player who never gets one, fails
-    /// here.
+    /// Each unit tree gets the event once on start; units without a tree (the local player) are
+    /// skipped by BattleUnit.Bt.SendEvent.
     /// </summary>
     public override void OnStart() {
         List<BattleUnit> units = BattleController.Instance.Units;
@@ -105,8 +104,7 @@ public class SpawnHeros : Action
 
     /// <summary>
     /// Places Count units one per frame. Non-self units take a random child of
-    /// PlayerStartPointGroup, not reused within one OnStart, so Count must not exceed that group's
-    /// child count.
+    /// PlayerStartPointGroup, not reused within one OnStart while a free one is left.
     /// </summary>
     IEnumerator CreateNpc(){
         int bornpointcnt = posRoot.childCount;
@@ -128,9 +126,9 @@ public class SpawnHeros : Action
                     System.Random rd = new System.Random(System.DateTime.Now.Millisecond);
                     int posindex = rd.Next(0, bornpointcnt);
 
-                    // Retries until an unused start point comes up; with every point taken this
-                    // loop never exits.
-                    while (posOccupied.Contains(posindex))
+                    // Retries until an unused start point comes up; with every point taken a used
+                    // one is shared.
+                    while (posOccupied.Contains(posindex) && posOccupied.Count < bornpointcnt)
                     {
                         rd = new System.Random(System.DateTime.Now.Millisecond + 1);
                         posindex = rd.Next(0, bornpointcnt);

@@ -159,15 +159,15 @@ public class UnitVisual : MonoBehaviour
     }
 
     /// <summary>
-    /// Also runs before the model has loaded, when _animator is still null, and reads clip 0
-    /// without checking that one is playing.
+    /// Runs right after the model is instantiated too, when the Animator may report no clip yet
+    /// (no footprint then).
     /// </summary>
     private void LateUpdate()
     {
         feetPassedSeconds += Time.deltaTime;
 
         AnimatorClipInfo[] c = _animator.GetCurrentAnimatorClipInfo(0);
-        string curClipName = c[0].clip.name;
+        string curClipName = c.Length > 0 ? c[0].clip.name : "";
         // Drops at most one footprint per feetIntervalSeconds (0.5 s) while a clip whose name
         // contains "Run" is playing.
         if (curClipName.Contains("Run") && feetPassedSeconds >= feetIntervalSeconds)

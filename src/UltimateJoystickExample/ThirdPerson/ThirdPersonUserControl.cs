@@ -180,7 +180,7 @@ namespace UltimateJoystickExample.ThirdPerson
             {
                 closecvs.transform.Find("Panel").gameObject.SetActive(true);
                 //rank
-                closecvs.transform.Find("Panel/bg/rank").gameObject.GetComponent<UnityEngine.UI.Text>().text = GameMaster.Master.Battle.GetAliveUnits().Count.ToString();
+                closecvs.transform.Find("Panel/bg/rank").gameObject.GetComponent<UnityEngine.UI.Text>().text = (GameMaster.Master.Battle.GetAliveUnits().Count + (GameMaster.Master.Battle.Me.AttrCmp.IsDie() ? 1 : 0)).ToString();
                 
                 //kill
                 closecvs.transform.Find("Panel/bg/kill").gameObject.GetComponent<UnityEngine.UI.Text>().text = GameMaster.Master.Battle.Me.AttrCmp.KillCount.ToString();

@@ -166,6 +166,9 @@ namespace Zalvevex.RPG.GameClient
 
         void Update()
         {
+            CalculateInsightEnemy();
+            ConfirmTarget();
+            RefreshHPBar();
         }
 
         public void RefreshHPBar()

@@ -137,7 +137,7 @@ namespace Zalvevex.RPG.GameClient
 
         /// <summary>
         /// s_Instance must be assigned first because GetCacheComponent searches from it.
-        /// Localization, DataTable and Loading are not cached here, so their accessors return null.
+        /// Localization and DataTable are not cached here, so their accessors return null.
         /// </summary>
         private void Awake()
         {
@@ -152,6 +152,7 @@ namespace Zalvevex.RPG.GameClient
             m_UI = GetCacheComponent<UIComponent>();
             m_Setting = GetCacheComponent<SettingComponent>();
             m_Download = GetCacheComponent<DownloadComponent>();
+            m_Loading = GetCacheComponent<LoadingComponent>();
         }
 
         private void Start()

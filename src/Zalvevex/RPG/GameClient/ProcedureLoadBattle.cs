@@ -11,8 +11,8 @@ using Zalvevex.RPG.GameClient;
 namespace Zalvevex.RPG.GameClient
 {
     /// <summary>
-    /// Loads the battle scene name into the FSM, spawns the player characters and points the
-    /// free-look camera at the hero with entity id 1008.
+    /// Loads the battle scene and puts its name into the FSM, spawns the player characters and
+    /// points the free-look camera at the hero with entity id 1008.
     /// </summary>
     public class ProcedureLoadBattle : ProcedureBase
     {
@@ -56,6 +56,7 @@ namespace Zalvevex.RPG.GameClient
             // Other procedures read the scene path from the FSM data key "CurrentScene"; renaming
             // the key breaks that lookup.
             owner.SetData<VarString>("CurrentScene", sceneVar);
+            GameEntry.Scene.LoadScene(SceneAssetName);
             addPerson();
             LoadEntityCount = 0;
             
@@ -152,7 +153,8 @@ namespace Zalvevex.RPG.GameClient
             string CharacterAssetName = "Assets/Main/Prefabs/Characters/";
             string Enemy = CharacterAssetName + "target.prefab";
             int enemycount = 5;
-           
+            // addPerson's objects went with the scene load: their ids leave the list.
+            CharacterInBattleList.Clear();
 
             for (int i = 0; i < enemycount; i++)
             {
@@ -174,8 +176,6 @@ namespace Zalvevex.RPG.GameClient
                 showBattleCharacterData.Id = id;
 
                 GameEntry.Entity.ShowEntity<CharacterInBattle>(id, Enemy, "Friend", showBattleCharacterData);
-                // Ids are added again here, so if addPerson already ran in OnEnter the list holds
-                // both sets of ids.
                 CharacterInBattleList.Add(id);
             }
 

@@ -102,8 +102,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         {
             Vector3 targetPosition = this.transform.position;
 
-            // Reads target.Value before the null check further down, so a null target throws here.
-            this.targetPosition = target.Value.transform.position;
+            // With no target the point is the current position, as in the fight-off branch below.
+            this.targetPosition = target.Value != null ? target.Value.transform.position : targetPosition;
 
             Vector3 IntervalRange;//初始化间距
 

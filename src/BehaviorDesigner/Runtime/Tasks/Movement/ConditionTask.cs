@@ -35,7 +35,7 @@ public override void OnStart()
 		}
 
 		/// <summary>
-		/// Fails while any enemy is within 15 or 30 units, clearing Targets. Succeeds only when
+		/// Fails while any enemy is within 15 or 30 units, emptying Targets. Succeeds only when
 		/// nothing is that close, leaving Targets as the enemies within 50.
 		/// </summary>
 		public override TaskStatus OnUpdate()
@@ -43,7 +43,7 @@ public override void OnStart()
             Targets.Value = _aiComp.Unit.SkillCmp.FindTarget(15.0f);
             if (Targets.Value.Count > 0) {
 
-                Targets.Value = null;
+                Targets.Value.Clear();
                 return TaskStatus.Failure;
                
             }
@@ -51,7 +51,7 @@ public override void OnStart()
             if (Targets.Value.Count > 0)
             {
 
-                Targets.Value = null;
+                Targets.Value.Clear();
                 return TaskStatus.Failure;
 
             }
@@ -78,9 +78,9 @@ public class AIIsSkillReady : BehaviorDesigner.Runtime.Tasks.Conditional {
     }
 
     public override TaskStatus OnUpdate() {
-        // GetSkill may return null for an empty slot, which this call does not check.
+        // An empty slot (null skill) is not ready.
         BattleSkill skill = _aiComp.Unit.SkillCmp.GetSkill(SkillPos.Value);
-        if (skill.IsReady()) return TaskStatus.Success;
+        if (skill != null && skill.IsReady()) return TaskStatus.Success;
         return TaskStatus.Failure;
     }
 }
@@ -681,8 +681,7 @@ public class BagComp
             // The bound skill is granted only when the item first enters the bag.
             if (entity.Type == ItemTypeEnum.Equip)
             {
-                item itemMeta = GameMaster.Master.Meta.Get<item>(entity.Meta.innerid);
-                int skillId = RpgMeta.GetSkillInHeap(itemMeta.skillHeap);
+                int skillId = EquipMeta.GetEqiupSkillId(entity.Meta.innerid);
                 if (GameMaster.Master.Meta.Contains<skill>(skillId))
                 {
                     Unit.SkillCmp.AddSkill(skillId, 1);

@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+using UltimateJoystickExample.ThirdPerson;
+using UnityEngine;
+using UnityGameFramework.Runtime;
+using Xunit;
+using Zalvevex.RPG.GameClient;
+
+/// <summary>
+/// The launch flow on GameFramework (GameEntry, the procedures, battle loading) and the CharacterInBattle entities.
+/// </summary>
+public class FlowTests
+{
+    static List<int> Launch()
+    {
+        Scene.Start();
+        Scene.Run(4);
+        return ProcedureLoadBattle.CharacterInBattleList;
+    }
+
+    static CharacterInBattle Character(int id)
+    {
+        return (CharacterInBattle)GameEntry.Entity.GetEntity(id).Logic;
+    }
+
+    [Fact]
+    public void ProceduresLoadTheBattleShowSixCharactersAndPointTheCameraAtTheHero()
+    {
+        List<int> ids = Launch();
+
+        List<string> changes = Scene.Logs.FindAll(l => l.StartsWith("Log: Procedure → "));
+        Assert.Equal(new[] { "Log: Procedure → ProcedureLoading", "Log: Procedure → ProcedureLoadBattle" }, changes);
+        Assert.NotNull(GameMaster.Master);
+        Assert.NotNull(GameEntry.Loading);
+        Assert.Equal(6, ids.Count);
+        Assert.Equal(1008, ids[5]);
+        foreach (int id in ids)
+        {
+            Assert.Equal(100, Character(id).HP);
+            Assert.Equal("Enemy", Character(id).gameObject.tag);
+        }
+        Assert.Same(GameEntry.Entity.GetEntity(1008).transform, GameObject.Find("FreeLookCamera").GetComponent<FreeLookCam>().Target);
+        Assert.Empty(Scene.Errors());
+    }
+
+    [Fact]
+    public void EnemiesWithinSquaredDistanceFiftyAreInSightAndTheFirstIsTheTarget()
+    {
+        List<int> ids = Launch();
+        CharacterInBattle hero = Character(1008);
+        ThirdPersonCharacter aim = hero.GetComponent<ThirdPersonCharacter>();
+        Transform first = Character(ids[0]).transform;
+        Transform second = Character(ids[1]).transform;
+        Assert.Equal(first.position, aim.target);
+
+        first.position = hero.transform.position + new Vector3(5f, 0f, 5f);
+        Scene.Run(1);
+        Assert.Equal(first.position, aim.target);
+
+        first.position = hero.transform.position + new Vector3(5f, 0f, 5.1f);
+        Scene.Run(1);
+        Assert.Equal(second.position, aim.target);
+
+        first.position = second.position;
+        for (int i = 1; i < 5; i++)
+        {
+            Character(ids[i]).RefreshHp(0);
+        }
+        Scene.Run(1);
+        Assert.Equal(first.position, aim.target);
+        Assert.Empty(Scene.Errors());
+    }
+
+    [Fact]
+    public void AttackAndDamageHurtThenKillTheTargetWhichLeavesTheBattleList()
+    {
+        List<int> ids = Launch();
+        int id = ids[0];
+        CharacterInBattle enemy = Character(id);
+        Animation model = enemy.transform.GetChild(0).GetComponent<Animation>();
+
+        Character(1008).AttackTarget();
+        Assert.Equal(90, enemy.HP);
+        Assert.True(model.IsPlaying("hit"));
+
+        enemy.Damage(-50, false);
+        Assert.True(enemy.IsPlaying("hurt"));
+        Assert.Contains(id, ids);
+
+        enemy.Damage(-40, true);
+        Assert.Equal(0, enemy.HP);
+        Assert.True(enemy.isDieing);
+        Assert.True(enemy.IsPlaying("die"));
+        Assert.True(model.IsPlaying("die"));
+        Assert.DoesNotContain(id, ids);
+
+        Scene.Run(1);
+        Assert.Empty(Scene.Errors());
+    }
+}
