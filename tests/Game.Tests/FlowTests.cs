@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UltimateJoystickExample.ThirdPerson;
 using UnityEngine;
 using UnityGameFramework.Runtime;
@@ -94,6 +95,27 @@ public class FlowTests
         Assert.DoesNotContain(id, ids);
 
         Scene.Run(1);
+        Assert.Empty(Scene.Errors());
+    }
+
+    [Fact]
+    public void TheHerosCharacterTargetsTheBattleUnitInSight()
+    {
+        Scene.Start();
+        for (int i = 0; i < 100 && (GameMaster.Master == null || GameMaster.Master.Battle == null || GameMaster.Master.Battle.Units.Count < 50); i++)
+        {
+            Scene.Run(1);
+        }
+        BattleUnit me = GameMaster.Master.Battle.Me;
+        List<BattleUnit> others = GameMaster.Master.Battle.Units.Where(u => u != me).ToList();
+        foreach (BattleUnit u in others)
+        {
+            u.Visual.transform.position = me.Position + new Vector3(300f, 0f, 0f);
+        }
+        others[3].Visual.transform.position = me.Position + new Vector3(5f, 0f, 5f);
+        Scene.Run(1);
+
+        Assert.Equal(others[3].Visual.transform.position, me.Trans.GetComponent<ThirdPersonCharacter>().target);
         Assert.Empty(Scene.Errors());
     }
 }
