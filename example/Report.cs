@@ -43,6 +43,7 @@ public static class Report
             Console.WriteLine("units spawned " + s_Units.Count + ", killed " + s_Units.FindAll(u => u.AttrCmp.IsDie()).Count
                 + ", removed " + s_Units.FindAll(u => !master.Battle.Units.Contains(u)).Count
                 + (master.Battle.Me != null ? ", player kills " + master.Battle.Me.AttrCmp.KillCount : ""));
+            Console.WriteLine("level tree: " + (master.Battle.Tree != null ? master.Battle.Tree.ExecutionStatus.ToString() : "none"));
         }
         UIBattleResult result = Singleton<UIManager>.Instance.GetUI<UIBattleResult>();
         if (result != null && result.IsVisible())

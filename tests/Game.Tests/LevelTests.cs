@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UltimateJoystickExample.ThirdPerson;
@@ -69,9 +68,18 @@ public class LevelTests
         Assert.True(loading.IsVisible());
         Assert.InRange(loading.Progress * 50, BattleController.Instance.Units.Count - 2, BattleController.Instance.Units.Count);
 
-        Spawn();
+        BattleUnit me = Spawn().Me;
         Scene.Run(2);
         Assert.False(Singleton<UIManager>.Instance.GetUI<UILoading>().IsVisible());
+
+        // The ground projector follows the player once the player is more than 50 away.
+        Transform projector = GameObject.Find("projector(Clone)").transform;
+        me.Position = projector.position + new Vector3(40, 0, 0);
+        Scene.Run(1);
+        Assert.NotEqual(me.Position.x, projector.position.x);
+        me.Position = projector.position + new Vector3(60, 0, 0);
+        Scene.Run(1);
+        Assert.Equal(me.Position.x, projector.position.x, 3);
     }
 
     [Fact]
@@ -100,16 +108,15 @@ public class LevelTests
     {
         BattleController battle = Spawn();
         Animator animator = Resources.Load<GameObject>("player").GetComponent<Animator>();
-        FieldInfo states = typeof(Animator).GetField("states", BindingFlags.NonPublic | BindingFlags.Instance);
-        object saved = states.GetValue(animator);
-        states.SetValue(animator, System.Array.CreateInstance(saved.GetType().GetElementType(), 0));
+        AnimatorStateData[] saved = animator.states;
+        animator.states = new AnimatorStateData[0];
         try
         {
             battle.LoadUnit(EntityIdManager.GetPlayerEntityId(), 1, 1, new Vector3(500, 0, 500), Quaternion.identity);
         }
         finally
         {
-            states.SetValue(animator, saved);
+            animator.states = saved;
         }
 
         BattleUnit unit = battle.Units.Last();
