@@ -10,20 +10,6 @@ using Xunit;
 /// </summary>
 public class ControlTests
 {
-    static BattleUnit StartBattle()
-    {
-        UltimateJoystick.ClearStates();
-        Scene.Start();
-        for (int i = 0; i < 100 && (GameMaster.Master == null || GameMaster.Master.Battle == null || GameMaster.Master.Battle.Me == null); i++)
-        {
-            Scene.Run(1);
-        }
-        Scene.Run(2);
-        BattleUnit me = GameMaster.Master.Battle.Me;
-        me.Trans.rotation = Quaternion.identity;
-        return me;
-    }
-
     static Transform Hud(string path)
     {
         return GameMaster.Master.UI.GetUI<MainUILogic>().Root.transform.Find(path);
@@ -57,7 +43,7 @@ public class ControlTests
     [Fact]
     public void DraggingTheMoveStickTurnsAndMovesThePlayerAtItsSpeed()
     {
-        BattleUnit me = StartBattle();
+        BattleUnit me = Scene.StartBattle();
         GameObject joy = Hud("dir/Joy").gameObject;
         Vector2 at = joy.transform.position;
         Animator anim = me.Visual.GetAnimator();
@@ -90,7 +76,7 @@ public class ControlTests
     [Fact]
     public void TheLightStickShowsAndTurnsTheVisionLight()
     {
-        BattleUnit me = StartBattle();
+        BattleUnit me = Scene.StartBattle();
         GameObject joy = Hud("dir/LightJoy").gameObject;
         Vector2 at = joy.transform.position;
         Transform light = me.Trans.Find("VisionLight");
@@ -110,7 +96,7 @@ public class ControlTests
     [Fact]
     public void ADragAndReleaseCastsAtTheAimedPoint()
     {
-        BattleUnit me = StartBattle();
+        BattleUnit me = Scene.StartBattle();
         // The grenade (Skill_2, stick Skill1): range 12, radius 3. Half a push to the right aims 6 to the right.
         BattleUnit aimed = Place(0, new Vector3(6, 0, 0), 0);
         BattleUnit byCaster = Place(1, new Vector3(1.5f, 0, -1.5f), 0);
@@ -138,7 +124,7 @@ public class ControlTests
     [Fact]
     public void ATapTargetsTheUnitAheadNotOneFacingTheSameWay()
     {
-        StartBattle();
+        Scene.StartBattle();
         BattleUnit ahead = Place(0, new Vector3(0, 0, 5), 180);
         BattleUnit behind = Place(1, new Vector3(0, 0, -5), 0);
 
@@ -152,7 +138,7 @@ public class ControlTests
     [Fact]
     public void HoldingASkillStickOpensItsTipsAndTheCloseButtonHidesThem()
     {
-        StartBattle();
+        Scene.StartBattle();
         TipsUILogic tips = GameMaster.Master.UI.GetUI<TipsUILogic>();
 
         UltimateJoystick.SetState("Skill1", 0, 0, true);
@@ -171,7 +157,7 @@ public class ControlTests
     [Fact]
     public void AfterACastTheCooldownTextCountsDownToReady()
     {
-        StartBattle();
+        Scene.StartBattle();
         // The shock wave (Skill_3, stick Skill2) is a direction skill: a tap with no one near casts ahead.
         Text cd = Hud("skills/Skill_3/CDText").GetComponent<Text>();
         Tap("Skill2", 0, 0, 1);

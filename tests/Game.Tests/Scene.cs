@@ -38,6 +38,23 @@ public static class Scene
         Host.Start("127.0.0.1", loginPort == 0 ? FreePort() : loginPort, test);
     }
 
+    /// <summary>
+    /// The start, then frames until the player's unit is in the battle (sticks released, facing +z).
+    /// </summary>
+    public static BattleUnit StartBattle()
+    {
+        UltimateJoystick.ClearStates();
+        Start();
+        for (int i = 0; i < 100 && (GameMaster.Master == null || GameMaster.Master.Battle == null || GameMaster.Master.Battle.Me == null); i++)
+        {
+            Run(1);
+        }
+        Run(2);
+        BattleUnit me = GameMaster.Master.Battle.Me;
+        me.Trans.rotation = Quaternion.identity;
+        return me;
+    }
+
     public static void Run(int frames)
     {
         Host.Run(frames);

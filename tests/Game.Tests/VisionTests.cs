@@ -11,19 +11,6 @@ using Xunit;
 /// </summary>
 public class VisionTests
 {
-    static BattleUnit StartBattle()
-    {
-        Scene.Start();
-        for (int i = 0; i < 100 && (GameMaster.Master == null || GameMaster.Master.Battle == null || GameMaster.Master.Battle.Me == null); i++)
-        {
-            Scene.Run(1);
-        }
-        Scene.Run(2);
-        BattleUnit me = GameMaster.Master.Battle.Me;
-        me.Trans.rotation = Quaternion.identity;
-        return me;
-    }
-
     /// <summary>
     /// The first other unit, held still (tree and agent off) at the given world position.
     /// </summary>
@@ -65,7 +52,7 @@ public class VisionTests
     [Fact]
     public void UnitsAndPickupsShowInTheViewOrTheLightAndHideOutside()
     {
-        BattleUnit me = StartBattle();
+        BattleUnit me = Scene.StartBattle();
         // 视野 15 all around; the light reaches 20 in a 60° cone.
         BattleUnit u = Place(me.Position + new Vector3(5, 0, 0));
         Scene.Run(2);
@@ -132,7 +119,7 @@ public class VisionTests
     [Fact]
     public void RunningLeavesFootprintsThatFadeHideOutOfViewAndGoAfterTenSeconds()
     {
-        BattleUnit me = StartBattle();
+        BattleUnit me = Scene.StartBattle();
         me.Visual.Move(new Vector2(1, 0), true);
         Scene.Run(40);
         me.Visual.Move(Vector2.zero, false);
@@ -171,7 +158,7 @@ public class VisionTests
     [Fact]
     public void TheMinimapPlacesTheIconsAndTheZoneShrinksAndHurtsWhoIsOutside()
     {
-        BattleUnit me = StartBattle();
+        BattleUnit me = Scene.StartBattle();
         Transform map = GameObject.Find("UICanvas1/MiniMap").transform;
         MiniMapManager manager = map.GetComponent<MiniMapManager>();
         Transform dead = map.Find("deadCircle");
@@ -224,7 +211,7 @@ public class VisionTests
     [Fact]
     public void TheBigMapOpensAndClosesWithTheZoneGoingOnInMapUnits()
     {
-        BattleUnit me = StartBattle();
+        BattleUnit me = Scene.StartBattle();
         Transform map = GameObject.Find("UICanvas1/MiniMap").transform;
         MiniMapManager manager = map.GetComponent<MiniMapManager>();
         Transform dead = map.Find("deadCircle");

@@ -9,6 +9,12 @@ namespace BehaviorDesigner.Runtime.Tasks
     {
         private int m_Current;
 
+        // The child result that ends the run with that result; Selector stops on Success instead.
+        protected virtual TaskStatus StopOn
+        {
+            get { return TaskStatus.Failure; }
+        }
+
         public override void OnStart()
         {
             m_Current = 0;
@@ -19,17 +25,13 @@ namespace BehaviorDesigner.Runtime.Tasks
             while (m_Current < children.Count)
             {
                 TaskStatus status = RunChild(m_Current);
-                if (status == TaskStatus.Running)
+                if (status == TaskStatus.Running || status == StopOn)
                 {
-                    return TaskStatus.Running;
-                }
-                if (status == TaskStatus.Failure)
-                {
-                    return TaskStatus.Failure;
+                    return status;
                 }
                 m_Current++;
             }
-            return TaskStatus.Success;
+            return StopOn == TaskStatus.Failure ? TaskStatus.Success : TaskStatus.Failure;
         }
     }
 
@@ -37,31 +39,11 @@ namespace BehaviorDesigner.Runtime.Tasks
     /// Runs the children in order; succeeds at the first child that succeeds, fails when all have failed.
     /// </summary>
     [TaskCategory("Composites")]
-    public class Selector : Composite
+    public class Selector : Sequence
     {
-        private int m_Current;
-
-        public override void OnStart()
+        protected override TaskStatus StopOn
         {
-            m_Current = 0;
-        }
-
-        public override TaskStatus OnUpdate()
-        {
-            while (m_Current < children.Count)
-            {
-                TaskStatus status = RunChild(m_Current);
-                if (status == TaskStatus.Running)
-                {
-                    return TaskStatus.Running;
-                }
-                if (status == TaskStatus.Success)
-                {
-                    return TaskStatus.Success;
-                }
-                m_Current++;
-            }
-            return TaskStatus.Failure;
+            get { return TaskStatus.Success; }
         }
     }
 
