@@ -18,29 +18,15 @@ public static class PROTO_LOGIN
     }
 
     [ProtoContract(Name = "TCM_LOGIN")]
-    public class TCM_LOGIN : IExtensible
+    public class TCM_LOGIN : Extensible
     {
-        private IExtension extensionObject;
-
-        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
-        {
-            return Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
-        }
-
         [ProtoMember(1, Name = "account", IsRequired = true)]
         public string account { get; set; }
     }
 
     [ProtoContract(Name = "TSM_LOGIN_RESULT")]
-    public class TSM_LOGIN_RESULT : IExtensible
+    public class TSM_LOGIN_RESULT : Extensible
     {
-        private IExtension extensionObject;
-
-        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
-        {
-            return Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
-        }
-
         [ProtoMember(1, Name = "result", IsRequired = true)]
         public bool result { get; set; }
     }

@@ -8,7 +8,7 @@ using ProtoBuf.Meta;
 /// </summary>
 public class ProtoObjects
 {
-    protected RuntimeTypeModel mModel = RuntimeTypeModel.Create();
+    private RuntimeTypeModel mModel = RuntimeTypeModel.Create();
 
     public ProtoObjects()
     {

@@ -10,9 +10,7 @@ namespace UnityEngine
     {
         Default = 0,
         Once = 1,
-        Clamp = 1,
         Loop = 2,
-        PingPong = 4,
         ClampForever = 8
     }
 
@@ -20,73 +18,27 @@ namespace UnityEngine
     {
         public float length { get; set; } = 1f;
 
-        public float frameRate { get; set; } = 30f;
-
         public WrapMode wrapMode { get; set; }
-
-        public bool legacy { get; set; }
-
-        public bool isLooping
-        {
-            get { return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong; }
-        }
     }
 
     public struct AnimatorClipInfo
     {
-        internal AnimationClip m_Clip;
-        internal float m_Weight;
-
-        public AnimationClip clip
-        {
-            get { return m_Clip; }
-        }
-
-        public float weight
-        {
-            get { return m_Weight; }
-        }
+        public AnimationClip clip { get; internal set; }
     }
 
     public struct AnimatorStateInfo
     {
         internal string m_Name;
         internal string m_LayerName;
-        internal string m_Tag;
-        internal float m_NormalizedTime;
-        internal float m_Length;
-        internal bool m_Loop;
-        internal float m_Speed;
 
         public bool IsName(string name)
         {
             return m_Name != null && (name == m_Name || name == m_LayerName + "." + m_Name);
         }
 
-        public bool IsTag(string tag)
-        {
-            return m_Tag != null && m_Tag == tag;
-        }
+        public float normalizedTime { get; internal set; }
 
-        public float normalizedTime { get { return m_NormalizedTime; } }
-        public float length { get { return m_Length; } }
-        public bool loop { get { return m_Loop; } }
-        public float speed { get { return m_Speed; } }
-        public int shortNameHash { get { return Animator.StringToHash(m_Name); } }
-        public int nameHash { get { return Animator.StringToHash(m_LayerName + "." + m_Name); } }
-        public int fullPathHash { get { return nameHash; } }
-        public int tagHash { get { return Animator.StringToHash(m_Tag); } }
-    }
-
-    public enum AnimatorCullingMode
-    {
-        AlwaysAnimate = 0,
-        CullUpdateTransforms = 1,
-        CullCompletely = 2
-    }
-
-    public class RuntimeAnimatorController : Object
-    {
+        public bool loop { get; internal set; }
     }
 
     // Controller data of the stand-in Animator, read from the prefab ("states", "parameters", "layers").
@@ -98,12 +50,10 @@ namespace UnityEngine
         public float length = 1f;    // clip length in seconds
         public bool loop = true;
         public int layer;
-        public string tag;
         // the parameter condition that selects this state (none: reached only by Play/CrossFade or as the default)
         public string param;
         public float? greater;
         public float? less;
-        public float? equals;
         public bool? isTrue;
     }
 
@@ -124,62 +74,21 @@ namespace UnityEngine
 
         private bool m_Initialized;
         private Dictionary<string, float> m_Params;
-        private HashSet<string> m_Triggers;
-        private float[] m_Weights;
         private AnimatorStateData[] m_Current;
         private float[] m_Time;
-        private Dictionary<string, AnimationClip> m_Clips;
 
         public float speed { get; set; } = 1f;
 
         public bool applyRootMotion { get; set; }
-
-        public AnimatorCullingMode cullingMode { get; set; }
-
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-
-        public Avatar avatar { get; set; }
 
         public Vector3 deltaPosition
         {
             get { return Vector3.zero; }
         }
 
-        public Quaternion deltaRotation
-        {
-            get { return Quaternion.identity; }
-        }
-
-        public bool isInitialized
-        {
-            get { return m_Initialized; }
-        }
-
-        public bool hasRootMotion
-        {
-            get { return false; }
-        }
-
         public int layerCount
         {
             get { return layers == null || layers.Length == 0 ? 1 : layers.Length; }
-        }
-
-        public static int StringToHash(string name)
-        {
-            if (name == null)
-            {
-                return 0;
-            }
-            unchecked
-            {
-                int h = (int)2166136261;
-                foreach (char c in name)
-                {
-                    h = (h ^ c) * 16777619;
-                }
-                return h;
-            }
         }
 
         private void EnsureInit()
@@ -190,7 +99,6 @@ namespace UnityEngine
             }
             m_Initialized = true;
             m_Params = new Dictionary<string, float>();
-            m_Triggers = new HashSet<string>();
             if (parameters != null)
             {
                 foreach (AnimatorParameterData p in parameters)
@@ -199,11 +107,8 @@ namespace UnityEngine
                 }
             }
             int n = layerCount;
-            m_Weights = new float[n];
-            m_Weights[0] = 1f;
             m_Current = new AnimatorStateData[n];
             m_Time = new float[n];
-            m_Clips = new Dictionary<string, AnimationClip>();
             if (states != null)
             {
                 foreach (AnimatorStateData s in states)
@@ -239,24 +144,9 @@ namespace UnityEngine
             return -1;
         }
 
-        public string GetLayerName(int layerIndex)
-        {
-            return LayerName(layerIndex);
-        }
-
+        // Layer weights change no state here: nothing reads them.
         public void SetLayerWeight(int layerIndex, float weight)
         {
-            EnsureInit();
-            if (layerIndex >= 0 && layerIndex < m_Weights.Length)
-            {
-                m_Weights[layerIndex] = weight;
-            }
-        }
-
-        public float GetLayerWeight(int layerIndex)
-        {
-            EnsureInit();
-            return layerIndex >= 0 && layerIndex < m_Weights.Length ? m_Weights[layerIndex] : 0f;
         }
 
         // ---- parameters ----
@@ -269,17 +159,11 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value, float dampTime, float deltaTime)
         {
-            EnsureInit();
             float current = GetFloat(name);
             m_Params[name] = dampTime <= 0f ? value : current + (value - current) * Mathf.Clamp01(deltaTime / (dampTime + deltaTime));
         }
 
-        public void SetFloat(int id, float value)
-        {
-            SetFloat(NameOf(id), value);
-        }
-
-        public float GetFloat(string name)
+        private float GetFloat(string name)
         {
             EnsureInit();
             float v;
@@ -301,154 +185,41 @@ namespace UnityEngine
             SetFloat(name, value ? 1f : 0f);
         }
 
-        public void SetBool(int id, bool value)
-        {
-            SetBool(NameOf(id), value);
-        }
-
-        public bool GetBool(string name)
-        {
-            return GetFloat(name) != 0f;
-        }
-
-        public void SetTrigger(string name)
-        {
-            SetFloat(name, 1f);
-            m_Triggers.Add(name);
-        }
-
-        public void ResetTrigger(string name)
-        {
-            SetFloat(name, 0f);
-            m_Triggers.Remove(name);
-        }
-
-        private string NameOf(int id)
-        {
-            EnsureInit();
-            foreach (string k in m_Params.Keys)
-            {
-                if (StringToHash(k) == id)
-                {
-                    return k;
-                }
-            }
-            return id.ToString();
-        }
-
         // ---- states ----
 
-        private AnimatorStateData FindState(string stateName, int layer)
+        public void Play(string stateName)
         {
-            if (states == null || stateName == null)
+            EnsureInit();
+            AnimatorStateData s = null;
+            if (states != null && stateName != null)
             {
-                return null;
+                s = Array.Find(states, x => x.name == stateName || LayerName(x.layer) + "." + x.name == stateName);
             }
-            foreach (AnimatorStateData s in states)
-            {
-                if ((layer < 0 || s.layer == layer) && (s.name == stateName || LayerName(s.layer) + "." + s.name == stateName))
-                {
-                    return s;
-                }
-            }
-            return null;
-        }
-
-        private AnimatorStateData FindState(int hash, int layer)
-        {
-            if (states == null)
-            {
-                return null;
-            }
-            foreach (AnimatorStateData s in states)
-            {
-                if ((layer < 0 || s.layer == layer) && (StringToHash(s.name) == hash || StringToHash(LayerName(s.layer) + "." + s.name) == hash))
-                {
-                    return s;
-                }
-            }
-            return null;
-        }
-
-        private void GoTo(AnimatorStateData s, float normalizedTime)
-        {
             if (s == null)
             {
                 Debug.LogWarning("Animator.GotoState: State could not be found");
                 return;
             }
-            EnsureInit();
             if (s.layer < 0 || s.layer >= m_Current.Length)
             {
                 return;
             }
             m_Current[s.layer] = s;
-            m_Time[s.layer] = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * s.length;
-        }
-
-        public void Play(string stateName)
-        {
-            Play(stateName, -1, float.NegativeInfinity);
-        }
-
-        public void Play(string stateName, int layer)
-        {
-            Play(stateName, layer, float.NegativeInfinity);
-        }
-
-        public void Play(string stateName, int layer, float normalizedTime)
-        {
-            EnsureInit();
-            GoTo(FindState(stateName, layer), normalizedTime);
-        }
-
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            EnsureInit();
-            GoTo(FindState(stateNameHash, layer), normalizedTime);
+            m_Time[s.layer] = 0f;
         }
 
         public void CrossFade(string stateName, float normalizedTransitionDuration)
         {
-            Play(stateName, -1, float.NegativeInfinity);
-        }
-
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer)
-        {
-            Play(stateName, layer, float.NegativeInfinity);
-        }
-
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset)
-        {
-            Play(stateName, layer, normalizedTimeOffset);
+            Play(stateName);
         }
 
         public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration)
         {
-            Play(stateName, -1, float.NegativeInfinity);
-        }
-
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer)
-        {
-            Play(stateName, layer, float.NegativeInfinity);
+            Play(stateName);
         }
 
         public void StopPlayback()
         {
-        }
-
-        public void StartPlayback()
-        {
-        }
-
-        public void Rebind()
-        {
-            m_Initialized = false;
-        }
-
-        public bool IsInTransition(int layerIndex)
-        {
-            return false;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -462,17 +233,9 @@ namespace UnityEngine
             AnimatorStateData s = m_Current[layerIndex];
             info.m_Name = s.name;
             info.m_LayerName = LayerName(layerIndex);
-            info.m_Tag = s.tag;
-            info.m_Length = s.length;
-            info.m_Loop = s.loop;
-            info.m_Speed = speed;
-            info.m_NormalizedTime = s.length > 0f ? m_Time[layerIndex] / s.length : 1f;
+            info.loop = s.loop;
+            info.normalizedTime = s.length > 0f ? m_Time[layerIndex] / s.length : 1f;
             return info;
-        }
-
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex)
-        {
-            return new AnimatorStateInfo();
         }
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
@@ -483,19 +246,9 @@ namespace UnityEngine
                 return new AnimatorClipInfo[0];
             }
             AnimatorStateData s = m_Current[layerIndex];
-            string clipName = s.clip ?? s.name;
-            AnimationClip clip;
-            if (!m_Clips.TryGetValue(clipName, out clip))
-            {
-                clip = new AnimationClip();
-                clip.name = clipName;
-                clip.length = s.length;
-                clip.wrapMode = s.loop ? WrapMode.Loop : WrapMode.Once;
-                m_Clips[clipName] = clip;
-            }
             AnimatorClipInfo info = new AnimatorClipInfo();
-            info.m_Clip = clip;
-            info.m_Weight = 1f;
+            info.clip = new AnimationClip();
+            info.clip.name = s.clip ?? s.name;
             return new[] { info };
         }
 
@@ -517,11 +270,6 @@ namespace UnityEngine
             {
                 any = true;
                 if (!(v < s.less.Value)) return false;
-            }
-            if (s.equals.HasValue)
-            {
-                any = true;
-                if (Math.Abs(v - s.equals.Value) > 1e-4f) return false;
             }
             if (s.isTrue.HasValue)
             {
@@ -549,22 +297,18 @@ namespace UnityEngine
                     {
                         m_Current[layer] = s;
                         m_Time[layer] = 0f;
-                        if (m_Triggers.Remove(s.param))
-                        {
-                            m_Params[s.param] = 0f;
-                        }
                     }
                     break;
                 }
             }
         }
 
-        // Advances the animator by dt seconds (Unity's manual Animator.Update).
-        public void Update(float deltaTime)
+        // Each frame: select the states, advance their times, then send OnAnimatorMove.
+        internal override void EngineUpdate()
         {
             EnsureInit();
             SelectStates();
-            float dt = deltaTime * speed;
+            float dt = Time.deltaTime * speed;
             for (int layer = 0; layer < m_Current.Length; layer++)
             {
                 if (m_Current[layer] != null)
@@ -572,11 +316,6 @@ namespace UnityEngine
                     m_Time[layer] += dt;
                 }
             }
-        }
-
-        internal override void EngineUpdate()
-        {
-            Update(Time.deltaTime);
             foreach (Component c in gameObject.m_Components.ToArray())
             {
                 Behaviour b = c as Behaviour;
@@ -586,65 +325,6 @@ namespace UnityEngine
                 }
             }
         }
-    }
-
-    public sealed class Avatar : Object
-    {
-    }
-
-    public sealed class AnimationState
-    {
-        internal AnimationClip m_Clip;
-        internal bool m_HasWrapMode;
-        internal WrapMode m_WrapMode;
-
-        public string name { get; set; }
-
-        public AnimationClip clip
-        {
-            get { return m_Clip; }
-        }
-
-        public bool enabled { get; set; }
-
-        public float time { get; set; }
-
-        public float speed { get; set; } = 1f;
-
-        public float weight { get; set; } = 1f;
-
-        public float length
-        {
-            get { return m_Clip == null ? 0f : m_Clip.length; }
-        }
-
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
-        }
-
-        public WrapMode wrapMode
-        {
-            get { return m_HasWrapMode ? m_WrapMode : (m_Clip == null ? WrapMode.Default : m_Clip.wrapMode); }
-            set
-            {
-                m_HasWrapMode = true;
-                m_WrapMode = value;
-            }
-        }
-    }
-
-    public enum QueueMode
-    {
-        CompleteOthers = 0,
-        PlayNow = 2
-    }
-
-    public enum PlayMode
-    {
-        StopSameLayer = 0,
-        StopAll = 4
     }
 
     // Clip data of the stand-in legacy Animation, read from the prefab ("clips": [{"name": "run", "length": 1}]).
@@ -658,40 +338,37 @@ namespace UnityEngine
 
     public sealed class Animation : Behaviour
     {
-        [SerializeField] internal AnimationClipData[] clips = new AnimationClipData[0];
-        // the default clip, played on enable when playAutomatically is set
-        [SerializeField] internal string clipName;
-
-        private Dictionary<string, AnimationState> m_States;
-        private readonly List<string> m_Queue = new List<string>();
-
-        public bool playAutomatically { get; set; } = true;
-
-        public WrapMode wrapMode { get; set; }
-
-        public AnimationClip clip
+        private sealed class State
         {
-            get { return clipName == null ? null : GetClip(clipName); }
-            set { clipName = value == null ? null : value.name; }
+            public AnimationClip clip;
+            public bool enabled;
+            public float time;
         }
 
-        private Dictionary<string, AnimationState> States
+        [SerializeField] internal AnimationClipData[] clips = new AnimationClipData[0];
+        // the default clip, played on enable
+        [SerializeField] internal string clipName;
+
+        private Dictionary<string, State> m_States;
+        private readonly List<string> m_Queue = new List<string>();
+
+        private Dictionary<string, State> States
         {
             get
             {
                 if (m_States == null)
                 {
-                    m_States = new Dictionary<string, AnimationState>();
+                    m_States = new Dictionary<string, State>();
                     if (clips != null)
                     {
                         foreach (AnimationClipData d in clips)
                         {
-                            AnimationClip c = new AnimationClip();
-                            c.name = d.name;
-                            c.length = d.length;
-                            c.wrapMode = d.wrapMode;
-                            c.legacy = true;
-                            AddClip(c, d.name);
+                            State s = new State();
+                            s.clip = new AnimationClip();
+                            s.clip.name = d.name;
+                            s.clip.length = d.length;
+                            s.clip.wrapMode = d.wrapMode;
+                            m_States[d.name] = s;
                         }
                     }
                 }
@@ -707,80 +384,51 @@ namespace UnityEngine
 
         private void OnEnable()
         {
-            if (playAutomatically && !string.IsNullOrEmpty(clipName) && !isPlaying)
+            if (!string.IsNullOrEmpty(clipName) && !AnyPlaying())
             {
                 Play(clipName);
             }
         }
 
-        public AnimationState this[string name]
+        private State Find(string name)
         {
-            get
-            {
-                AnimationState s;
-                return States.TryGetValue(name, out s) ? s : null;
-            }
-        }
-
-        public int GetClipCount()
-        {
-            return States.Count;
-        }
-
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            AnimationState s = new AnimationState();
-            s.name = newName;
-            s.m_Clip = clip;
-            States[newName] = s;
-        }
-
-        public void RemoveClip(string clipName)
-        {
-            States.Remove(clipName);
+            State s;
+            return States.TryGetValue(name, out s) ? s : null;
         }
 
         public AnimationClip GetClip(string name)
         {
-            AnimationState s;
-            return States.TryGetValue(name, out s) ? s.clip : null;
+            State s = Find(name);
+            return s == null ? null : s.clip;
         }
 
-        public bool isPlaying
+        private bool AnyPlaying()
         {
-            get
+            foreach (State s in States.Values)
             {
-                foreach (AnimationState s in States.Values)
+                if (s.enabled)
                 {
-                    if (s.enabled)
-                    {
-                        return true;
-                    }
+                    return true;
                 }
-                return false;
             }
+            return false;
         }
 
         public bool IsPlaying(string name)
         {
-            AnimationState s = this[name];
+            State s = Find(name);
             return s != null && s.enabled;
-        }
-
-        public bool Play()
-        {
-            return clipName != null && Play(clipName);
         }
 
         public bool Play(string animation)
         {
-            AnimationState s = this[animation];
+            State s = Find(animation);
             if (s == null)
             {
                 Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
                 return false;
             }
-            foreach (AnimationState other in States.Values)
+            foreach (State other in States.Values)
             {
                 other.enabled = false;
             }
@@ -790,44 +438,19 @@ namespace UnityEngine
             return true;
         }
 
-        public bool Play(string animation, PlayMode mode)
-        {
-            return Play(animation);
-        }
-
         public void CrossFade(string animation)
         {
             Play(animation);
         }
 
-        public void CrossFade(string animation, float fadeLength)
+        // Plays after the current clips finish (at once when none plays).
+        public void CrossFadeQueued(string animation)
         {
-            Play(animation);
-        }
-
-        public void CrossFade(string animation, float fadeLength, PlayMode mode)
-        {
-            Play(animation);
-        }
-
-        public AnimationState CrossFadeQueued(string animation)
-        {
-            return CrossFadeQueued(animation, 0.3f, QueueMode.CompleteOthers);
-        }
-
-        public AnimationState CrossFadeQueued(string animation, float fadeLength)
-        {
-            return CrossFadeQueued(animation, fadeLength, QueueMode.CompleteOthers);
-        }
-
-        public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue)
-        {
-            AnimationState s = this[animation];
-            if (s == null)
+            if (Find(animation) == null)
             {
-                return null;
+                return;
             }
-            if (queue == QueueMode.PlayNow || !isPlaying)
+            if (!AnyPlaying())
             {
                 Play(animation);
             }
@@ -835,27 +458,11 @@ namespace UnityEngine
             {
                 m_Queue.Add(animation);
             }
-            return s;
-        }
-
-        public AnimationState PlayQueued(string animation)
-        {
-            return CrossFadeQueued(animation, 0f, QueueMode.CompleteOthers);
-        }
-
-        public void Stop()
-        {
-            foreach (AnimationState s in States.Values)
-            {
-                s.enabled = false;
-                s.time = 0f;
-            }
-            m_Queue.Clear();
         }
 
         public void Stop(string name)
         {
-            AnimationState s = this[name];
+            State s = Find(name);
             if (s != null)
             {
                 s.enabled = false;
@@ -863,30 +470,25 @@ namespace UnityEngine
             }
         }
 
-        public void Sample()
-        {
-        }
-
         internal override void EngineUpdate()
         {
             float dt = Time.deltaTime;
             bool finished = false;
-            foreach (AnimationState s in new List<AnimationState>(States.Values))
+            foreach (State s in new List<State>(States.Values))
             {
                 if (!s.enabled)
                 {
                     continue;
                 }
-                s.time += dt * s.speed;
-                WrapMode mode = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
-                if (s.time >= s.length && (mode == WrapMode.Once || mode == WrapMode.Default))
+                s.time += dt;
+                if (s.time >= s.clip.length && (s.clip.wrapMode == WrapMode.Once || s.clip.wrapMode == WrapMode.Default))
                 {
                     s.enabled = false;
                     s.time = 0f;
                     finished = true;
                 }
             }
-            if (finished && !isPlaying && m_Queue.Count > 0)
+            if (finished && !AnyPlaying() && m_Queue.Count > 0)
             {
                 string next = m_Queue[0];
                 m_Queue.RemoveAt(0);

@@ -1,9 +1,8 @@
-// Stand-in for UnityEngine.EventSystems (Unity engine): pointer events and their handler interfaces, EventSystem,
-// UIBehaviour and EventTrigger. There is no raycasting: the host or a test injects pointer events aimed at a
+// Stand-in for UnityEngine.EventSystems (Unity engine): pointer events and their handler interfaces, EventSystem
+// (static), UIBehaviour and EventTrigger. There is no raycasting: the host or a test injects pointer events aimed at a
 // GameObject (EventSystem.PointerDown/PointerDrag/PointerUp/Click), and they go to the handlers of the first
 // object, from the target up through its parents, whose active and enabled components handle that event.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
@@ -26,16 +25,6 @@ namespace UnityEngine.EventSystems
         void OnPointerClick(PointerEventData eventData);
     }
 
-    public interface IPointerEnterHandler : IEventSystemHandler
-    {
-        void OnPointerEnter(PointerEventData eventData);
-    }
-
-    public interface IPointerExitHandler : IEventSystemHandler
-    {
-        void OnPointerExit(PointerEventData eventData);
-    }
-
     public interface IInitializePotentialDragHandler : IEventSystemHandler
     {
         void OnInitializePotentialDrag(PointerEventData eventData);
@@ -56,177 +45,45 @@ namespace UnityEngine.EventSystems
         void OnEndDrag(PointerEventData eventData);
     }
 
-    public interface IScrollHandler : IEventSystemHandler
+    public class PointerEventData
     {
-        void OnScroll(PointerEventData eventData);
-    }
-
-    public class BaseEventData
-    {
-        protected readonly EventSystem m_EventSystem;
-
-        public BaseEventData(EventSystem eventSystem)
-        {
-            m_EventSystem = eventSystem;
-        }
-
-        public bool used { get; private set; }
-
-        public GameObject selectedObject { get; set; }
-
-        public void Use()
-        {
-            used = true;
-        }
-
-        public void Reset()
-        {
-            used = false;
-        }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public enum InputButton
-        {
-            Left = 0,
-            Right = 1,
-            Middle = 2
-        }
-
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-        {
-        }
-
         public Vector2 position { get; set; }
 
-        public Vector2 delta { get; set; }
-
         public Vector2 pressPosition { get; set; }
-
-        public Vector2 scrollDelta { get; set; }
-
-        public InputButton button { get; set; }
-
-        public int pointerId { get; set; }
-
-        public int clickCount { get; set; }
-
-        public float clickTime { get; set; }
 
         public bool dragging { get; set; }
 
         public bool eligibleForClick { get; set; }
 
-        public bool useDragThreshold { get; set; } = true;
-
-        public GameObject pointerEnter { get; set; }
-
         public GameObject pointerPress { get; set; }
 
-        public GameObject rawPointerPress { get; set; }
-
         public GameObject pointerDrag { get; set; }
-
-        public Camera enterEventCamera { get; set; }
-
-        public Camera pressEventCamera { get; set; }
-
-        public bool IsPointerMoving()
-        {
-            return delta.sqrMagnitude > 0f;
-        }
     }
 
     public abstract class UIBehaviour : MonoBehaviour
     {
-        protected virtual void Awake()
-        {
-        }
-
-        protected virtual void OnEnable()
-        {
-        }
-
         protected virtual void Start()
         {
         }
 
-        protected virtual void OnDisable()
-        {
-        }
-
-        protected virtual void OnDestroy()
-        {
-        }
-
-        public virtual bool IsActive()
+        public bool IsActive()
         {
             return isActiveAndEnabled;
         }
     }
 
-    public class EventSystem : UIBehaviour
+    public static class EventSystem
     {
+        // the pointer event in progress (from PointerDown until PointerUp), or null
         private static PointerEventData s_Pointer;
-
-        public static EventSystem current { get; set; }
-
-        public GameObject currentSelectedGameObject { get; private set; }
-
-        public GameObject firstSelectedGameObject { get; set; }
-
-        public bool sendNavigationEvents { get; set; } = true;
-
-        public int pixelDragThreshold { get; set; } = 5;
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            if (current == null)
-            {
-                current = this;
-            }
-        }
-
-        protected override void OnDisable()
-        {
-            if (current == this)
-            {
-                current = null;
-            }
-            base.OnDisable();
-        }
-
-        public void SetSelectedGameObject(GameObject selected)
-        {
-            currentSelectedGameObject = selected;
-        }
-
-        public bool IsPointerOverGameObject()
-        {
-            return s_Pointer != null && s_Pointer.pointerPress != null;
-        }
-
-        // ---- stand-in pointer injection ----
-
-        // The pointer event in progress (from PointerDown until PointerUp), or null.
-        public static PointerEventData CurrentPointer
-        {
-            get { return s_Pointer; }
-        }
 
         // Presses the pointer on target at a screen position: IPointerDownHandler.
         public static void PointerDown(GameObject target, Vector2 screenPosition)
         {
-            PointerEventData e = new PointerEventData(current);
+            PointerEventData e = new PointerEventData();
             e.position = screenPosition;
             e.pressPosition = screenPosition;
-            e.delta = Vector2.zero;
             e.eligibleForClick = true;
-            e.clickTime = Time.unscaledTime;
-            e.rawPointerPress = target;
-            e.pointerEnter = target;
             s_Pointer = e;
             e.pointerPress = Execute<IPointerDownHandler>(target, e, (h, d) => h.OnPointerDown(d)) ?? FindHandler<IPointerClickHandler>(target);
             e.pointerDrag = FindHandler<IDragHandler>(target);
@@ -236,17 +93,21 @@ namespace UnityEngine.EventSystems
             }
         }
 
+        // The pointer in progress (pressed on target first if there is none), moved to a screen position.
+        private static PointerEventData Move(GameObject target, Vector2 screenPosition)
+        {
+            if (s_Pointer == null)
+            {
+                PointerDown(target, screenPosition);
+            }
+            s_Pointer.position = screenPosition;
+            return s_Pointer;
+        }
+
         // Moves the pressed pointer to a screen position: IBeginDragHandler on the first move, then IDragHandler.
         public static void PointerDrag(GameObject target, Vector2 screenPosition)
         {
-            PointerEventData e = s_Pointer;
-            if (e == null)
-            {
-                PointerDown(target, screenPosition);
-                e = s_Pointer;
-            }
-            e.delta = screenPosition - e.position;
-            e.position = screenPosition;
+            PointerEventData e = Move(target, screenPosition);
             if (e.pointerDrag == null)
             {
                 e.pointerDrag = FindHandler<IDragHandler>(target);
@@ -267,14 +128,7 @@ namespace UnityEngine.EventSystems
         // Releases the pointer: IPointerUpHandler, then IEndDragHandler after a drag, else IPointerClickHandler.
         public static void PointerUp(GameObject target, Vector2 screenPosition)
         {
-            PointerEventData e = s_Pointer;
-            if (e == null)
-            {
-                PointerDown(target, screenPosition);
-                e = s_Pointer;
-            }
-            e.delta = screenPosition - e.position;
-            e.position = screenPosition;
+            PointerEventData e = Move(target, screenPosition);
             GameObject pressed = e.pointerPress ?? target;
             Execute<IPointerUpHandler>(pressed, e, (h, d) => h.OnPointerUp(d));
             if (e.dragging && e.pointerDrag != null)
@@ -286,13 +140,9 @@ namespace UnityEngine.EventSystems
                 GameObject clickTarget = FindHandler<IPointerClickHandler>(target);
                 if (clickTarget != null && clickTarget == FindHandler<IPointerClickHandler>(pressed))
                 {
-                    e.clickCount = 1;
                     Execute<IPointerClickHandler>(clickTarget, e, (h, d) => h.OnPointerClick(d));
                 }
             }
-            e.dragging = false;
-            e.pointerPress = null;
-            e.pointerDrag = null;
             s_Pointer = null;
         }
 
@@ -355,18 +205,6 @@ namespace UnityEngine.EventSystems
         {
             s_Pointer = null;
         }
-    }
-
-    public enum EventTriggerType
-    {
-        PointerEnter = 0,
-        PointerExit = 1,
-        PointerDown = 2,
-        PointerUp = 3,
-        PointerClick = 4,
-        Drag = 5,
-        BeginDrag = 13,
-        EndDrag = 14
     }
 
     public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler,

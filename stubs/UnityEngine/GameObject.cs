@@ -24,15 +24,7 @@ namespace UnityEngine
             EnterScene();
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
-        private GameObject(string name, Type transformType, bool detached)
+        private GameObject(string name, Type transformType)
         {
             this.name = name;
             SetTransform((Transform)Activator.CreateInstance(transformType, true));
@@ -41,7 +33,7 @@ namespace UnityEngine
         // A GameObject that is not in the scene (prefab templates, copies under construction).
         internal static GameObject CreateDetached(string name, Type transformType)
         {
-            return new GameObject(name, transformType ?? typeof(Transform), true);
+            return new GameObject(name, transformType);
         }
 
         private void SetTransform(Transform t)
@@ -73,8 +65,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
-
         public bool activeSelf
         {
             get { return m_ActiveSelf; }
@@ -93,13 +83,6 @@ namespace UnityEngine
             }
         }
 
-        [Obsolete("use activeSelf / activeInHierarchy")]
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
-        }
-
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value)
@@ -116,12 +99,7 @@ namespace UnityEngine
         [Obsolete("use SetActive")]
         public void SetActiveRecursively(bool state)
         {
-            m_ActiveSelf = state;
-            for (int i = 0; i < m_Transform.childCount; i++)
-            {
-                Transform c = m_Transform.GetChild(i);
-                c.gameObject.SetActiveRecursivelyNoRefresh(state);
-            }
+            SetActiveRecursivelyNoRefresh(state);
             if (m_InScene)
             {
                 PlayerLoop.Refresh(this);
@@ -135,11 +113,6 @@ namespace UnityEngine
             {
                 m_Transform.GetChild(i).gameObject.SetActiveRecursivelyNoRefresh(state);
             }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return m_Tag == tag;
         }
 
         // Puts a detached hierarchy into the scene: registers it and runs Awake/OnEnable where active.
@@ -178,10 +151,6 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
-            if (componentType == typeof(Transform))
-            {
-                return m_Transform;
-            }
             if (typeof(Transform).IsAssignableFrom(componentType))
             {
                 if (componentType.IsInstanceOfType(m_Transform))
@@ -198,7 +167,7 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                if (req.m_Type0 != null && GetComponent(req.m_Type0) == null)
+                if (GetComponent(req.m_Type0) == null)
                 {
                     AddComponent(req.m_Type0);
                 }
@@ -239,18 +208,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-            {
-                if ((c.GetType().Name == type || c.GetType().FullName == type) && !c.m_Destroyed)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -264,59 +221,22 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in m_Components)
-            {
-                if (type.IsInstanceOfType(c) && !c.m_Destroyed)
-                {
-                    list.Add(c);
-                }
-            }
-            return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentInChildren<T>(false);
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             T[] all = GetComponentsInChildren<T>(includeInactive);
             return all.Length > 0 ? all[0] : default(T);
         }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            List<Component> list = new List<Component>();
-            CollectInChildren(type, false, list, true);
-            return list.Count > 0 ? list[0] : null;
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<Component> list = new List<Component>();
-            CollectInChildren(typeof(T), includeInactive, list, false);
+            CollectInChildren(typeof(T), includeInactive, list);
             T[] result = new T[list.Count];
             for (int i = 0; i < list.Count; i++)
             {
                 result[i] = (T)(object)list[i];
             }
             return result;
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            List<Component> list = new List<Component>();
-            CollectInChildren(type, includeInactive, list, false);
-            return list.ToArray();
         }
 
         private bool VisibleForSearch(bool includeInactive)
@@ -337,7 +257,7 @@ namespace UnityEngine
             return true;
         }
 
-        internal void CollectInChildren(Type type, bool includeInactive, List<Component> list, bool firstOnly)
+        private void CollectInChildren(Type type, bool includeInactive, List<Component> list)
         {
             if (VisibleForSearch(includeInactive))
             {
@@ -346,20 +266,12 @@ namespace UnityEngine
                     if (type.IsInstanceOfType(c) && !c.m_Destroyed)
                     {
                         list.Add(c);
-                        if (firstOnly)
-                        {
-                            return;
-                        }
                     }
                 }
             }
             for (int i = 0; i < m_Transform.childCount; i++)
             {
-                m_Transform.GetChild(i).gameObject.CollectInChildren(type, includeInactive, list, firstOnly);
-                if (firstOnly && list.Count > 0)
-                {
-                    return;
-                }
+                m_Transform.GetChild(i).gameObject.CollectInChildren(type, includeInactive, list);
             }
         }
 
@@ -378,30 +290,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> list = new List<T>();
-            for (Transform t = m_Transform; t != null; t = t.parent)
-            {
-                if (t.gameObject.VisibleForSearch(includeInactive))
-                {
-                    list.AddRange(t.gameObject.GetComponents<T>());
-                }
-            }
-            return list.ToArray();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            foreach (Component c in m_Components.ToArray())
-            {
-                if (c is Behaviour)
-                {
-                    PlayerLoop.Send((Behaviour)c, methodName);
-                }
-            }
         }
 
         public void SendMessage(string methodName, object value)
@@ -461,24 +349,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in PlayerLoop.AllGameObjects())
-            {
-                if (go.m_Tag == tag && go.activeInHierarchy)
-                {
-                    list.Add(go);
-                }
-            }
-            return list.ToArray();
         }
     }
 }

@@ -72,55 +72,20 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return CloneObject(original, null, false, Vector3.zero, Quaternion.identity, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return CloneObject(original, parent, false, Vector3.zero, Quaternion.identity, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return CloneObject(original, parent, false, Vector3.zero, Quaternion.identity, instantiateInWorldSpace);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return CloneObject(original, null, true, position, rotation, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return CloneObject(original, parent, true, position, rotation, null);
+            return CloneObject(original, false, Vector3.zero, Quaternion.identity);
         }
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)CloneObject(original, null, false, Vector3.zero, Quaternion.identity, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)CloneObject(original, parent, false, Vector3.zero, Quaternion.identity, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)CloneObject(original, parent, false, Vector3.zero, Quaternion.identity, worldPositionStays);
+            return (T)CloneObject(original, false, Vector3.zero, Quaternion.identity);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)CloneObject(original, null, true, position, rotation, null);
+            return (T)CloneObject(original, true, position, rotation);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)CloneObject(original, parent, true, position, rotation, null);
-        }
-
-        private static Object CloneObject(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation, bool? worldStays)
+        private static Object CloneObject(Object original, bool placed, Vector3 position, Quaternion rotation)
         {
             if (IsNull(original))
             {
@@ -143,21 +108,16 @@ namespace UnityEngine
             GameObject root = Cloner.CloneHierarchy(go, map);
             root.name = go.name + "(Clone)";
             Transform rt = root.transform;
-            Transform st = go.transform;
-            if (parent != null)
-            {
-                rt.AttachTo(parent);
-            }
             if (placed)
             {
                 rt.position = position;
                 rt.rotation = rotation;
             }
-            else if (parent == null || worldStays == true)
+            else
             {
                 // the copy keeps the original's place in the world
-                rt.position = st.position;
-                rt.rotation = st.rotation;
+                rt.position = go.transform.position;
+                rt.rotation = go.transform.rotation;
             }
             root.EnterScene();
             if (comp != null)
@@ -186,15 +146,6 @@ namespace UnityEngine
                 return;
             }
             PlayerLoop.ScheduleDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj))
-            {
-                return;
-            }
-            PlayerLoop.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)

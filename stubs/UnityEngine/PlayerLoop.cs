@@ -14,7 +14,6 @@ namespace UnityEngine
             public MonoBehaviour Owner;
             public string Method;
             public float Due;
-            public float Repeat;
         }
 
         private sealed class PendingDestroy
@@ -38,16 +37,14 @@ namespace UnityEngine
         public static void Step(float dt)
         {
             Time.s_FrameCount++;
-            Time.s_DeltaTime = dt * Time.timeScale;
-            Time.s_UnscaledDeltaTime = dt;
-            Time.s_Time += Time.s_DeltaTime;
-            Time.s_TimeSinceLevelLoad += Time.s_DeltaTime;
-            Time.s_RealtimeSinceStartup += dt;
+            Time.s_DeltaTime = dt;
+            Time.s_Time += dt;
+            Time.s_TimeSinceLevelLoad += dt;
 
             RunStarts();
 
-            s_FixedAccumulator += Time.s_DeltaTime;
-            while (s_FixedAccumulator >= Time.fixedDeltaTime - 1e-6f && Time.fixedDeltaTime > 0f)
+            s_FixedAccumulator += dt;
+            while (s_FixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
             {
                 s_FixedAccumulator -= Time.fixedDeltaTime;
                 Time.s_InFixedTimeStep = true;
@@ -61,7 +58,6 @@ namespace UnityEngine
                     }
                 }
                 Time.s_InFixedTimeStep = false;
-                Physics.UpdateTriggers();
             }
 
             foreach (Behaviour b in s_Behaviours.ToArray())
@@ -155,15 +151,7 @@ namespace UnityEngine
             Time.ResetAll();
             Input.ResetAll();
             GUI.ResetAll();
-            Physics.ResetAll();
             UnityEngine.EventSystems.EventSystem.ResetPointer();
-            UnityEngine.EventSystems.EventSystem.current = null;
-        }
-
-        // Number of live GameObjects in the scene (stand-in helper for tests).
-        public static int ObjectCount
-        {
-            get { return s_Objects.Count; }
         }
 
         private static void RunStarts()
@@ -328,23 +316,11 @@ namespace UnityEngine
             }
             Coroutine c = new Coroutine();
             c.m_Owner = owner;
-            c.m_Routine = routine;
             c.m_Stack.Push(routine);
             s_Coroutines.Add(c);
             Advance(c);
             c.m_LastFrame = Time.frameCount;
             return c;
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine routine, IEnumerator e)
-        {
-            foreach (Coroutine c in s_Coroutines)
-            {
-                if (c.m_Owner == owner && (routine == null && e == null || c == routine || c.m_Routine == e))
-                {
-                    c.m_Done = true;
-                }
-            }
         }
 
         private static void Advance(Coroutine c)
@@ -435,24 +411,13 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
             InvokeEntry e = new InvokeEntry();
             e.Owner = owner;
             e.Method = method;
             e.Due = Time.time + time;
-            e.Repeat = repeat;
             s_Invokes.Add(e);
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            s_Invokes.RemoveAll(e => e.Owner == (Object)owner && (method == null || e.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_Invokes.Exists(e => e.Owner == (Object)owner && e.Method == method);
         }
 
         private static void RunInvokes()
@@ -464,18 +429,11 @@ namespace UnityEngine
                     s_Invokes.Remove(e);
                     continue;
                 }
-                if (Time.time + 1e-5f < e.Due || !s_Invokes.Contains(e))
+                if (Time.time + 1e-5f < e.Due)
                 {
                     continue;
                 }
-                if (e.Repeat > 0f)
-                {
-                    e.Due += e.Repeat;
-                }
-                else
-                {
-                    s_Invokes.Remove(e);
-                }
+                s_Invokes.Remove(e);
                 Send(e.Owner, e.Method);
             }
         }
@@ -653,9 +611,7 @@ namespace UnityEngine
     {
         internal static float s_Time;
         internal static float s_DeltaTime;
-        internal static float s_UnscaledDeltaTime;
         internal static float s_TimeSinceLevelLoad;
-        internal static float s_RealtimeSinceStartup;
         internal static float s_FixedTime;
         internal static int s_FrameCount;
         internal static bool s_InFixedTimeStep;
@@ -670,17 +626,8 @@ namespace UnityEngine
             get { return s_InFixedTimeStep ? fixedDeltaTime : s_DeltaTime; }
         }
 
+        // there is no time scale: unscaled time is game time
         public static float unscaledDeltaTime
-        {
-            get { return s_UnscaledDeltaTime; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return s_RealtimeSinceStartup; }
-        }
-
-        public static float smoothDeltaTime
         {
             get { return s_DeltaTime; }
         }
@@ -690,18 +637,14 @@ namespace UnityEngine
             get { return s_FixedTime; }
         }
 
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-
-        public static float timeScale { get; set; } = 1f;
+        public static float fixedDeltaTime
+        {
+            get { return 0.02f; }
+        }
 
         public static float timeSinceLevelLoad
         {
             get { return s_TimeSinceLevelLoad; }
-        }
-
-        public static float realtimeSinceStartup
-        {
-            get { return s_RealtimeSinceStartup; }
         }
 
         public static int frameCount
@@ -709,23 +652,14 @@ namespace UnityEngine
             get { return s_FrameCount; }
         }
 
-        public static bool inFixedTimeStep
-        {
-            get { return s_InFixedTimeStep; }
-        }
-
         internal static void ResetAll()
         {
             s_Time = 0f;
             s_DeltaTime = 0f;
-            s_UnscaledDeltaTime = 0f;
             s_TimeSinceLevelLoad = 0f;
-            s_RealtimeSinceStartup = 0f;
             s_FixedTime = 0f;
             s_FrameCount = 0;
             s_InFixedTimeStep = false;
-            fixedDeltaTime = 0.02f;
-            timeScale = 1f;
         }
     }
 }

@@ -7,26 +7,15 @@ namespace UnityEngine
     {
         public enum Edge
         {
-            Left = 0,
             Right = 1,
             Top = 2,
             Bottom = 3
-        }
-
-        public enum Axis
-        {
-            Horizontal = 0,
-            Vertical = 1
         }
 
         private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
         private Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
         private Vector2 m_SizeDelta = new Vector2(100f, 100f);
-
-        internal RectTransform()
-        {
-        }
 
         internal override void CopyExtraStateFrom(Transform t)
         {
@@ -38,18 +27,6 @@ namespace UnityEngine
                 m_Pivot = r.m_Pivot;
                 m_SizeDelta = r.m_SizeDelta;
             }
-        }
-
-        public Vector2 anchorMin
-        {
-            get { return m_AnchorMin; }
-            set { m_AnchorMin = value; }
-        }
-
-        public Vector2 anchorMax
-        {
-            get { return m_AnchorMax; }
-            set { m_AnchorMax = value; }
         }
 
         public Vector2 pivot
@@ -96,22 +73,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 anchoredPosition3D
-        {
-            get
-            {
-                Vector2 a = anchoredPosition;
-                return new Vector3(a.x, a.y, localPosition.z);
-            }
-            set
-            {
-                anchoredPosition = new Vector2(value.x, value.y);
-                Vector3 lp = localPosition;
-                lp.z = value.z;
-                localPosition = lp;
-            }
-        }
-
         public Rect rect
         {
             get
@@ -120,26 +81,6 @@ namespace UnityEngine
                 Vector2 size = new Vector2(m_SizeDelta.x + (m_AnchorMax.x - m_AnchorMin.x) * pr.width, m_SizeDelta.y + (m_AnchorMax.y - m_AnchorMin.y) * pr.height);
                 return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
             }
-        }
-
-        public Vector2 offsetMin
-        {
-            get { return anchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); }
-        }
-
-        public Vector2 offsetMax
-        {
-            get { return anchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot); }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            Rect pr = ParentRect();
-            float parentSize = i == 0 ? pr.width : pr.height;
-            Vector2 sd = m_SizeDelta;
-            sd[i] = size - parentSize * (m_AnchorMax[i] - m_AnchorMin[i]);
-            m_SizeDelta = sd;
         }
 
         // Anchors the rect to one parent edge, inset from it, with the given size along that axis.
@@ -161,20 +102,11 @@ namespace UnityEngine
             pos[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
             anchoredPosition = pos;
         }
-
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0f));
-            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
-            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
-            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
-        }
     }
 
     public static class RectTransformUtility
     {
-        // The screen point projected onto the rect's plane, in world space. Without a camera (an overlay canvas)
+        // The screen point on the rect's plane, in world space. No canvas here has a camera (overlay canvases), so
         // world space is screen pixels.
         public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
         {
@@ -183,24 +115,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            if (cam == null)
-            {
-                worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect.position.z);
-                return true;
-            }
-            Ray ray = cam.ScreenPointToRay(screenPoint);
-            Vector3 normal = rect.rotation * Vector3.back;
-            float denom = Vector3.Dot(normal, ray.direction);
-            if (System.Math.Abs(denom) < 1e-6f)
-            {
-                return false;
-            }
-            float t = Vector3.Dot(normal, rect.position - ray.origin) / denom;
-            if (t < 0f)
-            {
-                return false;
-            }
-            worldPoint = ray.GetPoint(t);
+            worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect.position.z);
             return true;
         }
 
@@ -215,62 +130,15 @@ namespace UnityEngine
             localPoint = rect.InverseTransformPoint(world);
             return true;
         }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-        {
-            Vector2 local;
-            return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out local) && rect.rect.Contains(local);
-        }
-
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
-        {
-            return cam == null ? new Vector2(worldPoint.x, worldPoint.y) : (Vector2)cam.WorldToScreenPoint(worldPoint);
-        }
-    }
-
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
     }
 
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
-
-        public Camera worldCamera { get; set; }
-
-        public int sortingOrder { get; set; }
-
-        public bool overrideSorting { get; set; }
-
-        public float scaleFactor { get; set; } = 1f;
-
-        public float planeDistance { get; set; } = 100f;
-
-        public bool isRootCanvas
-        {
-            get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; }
-        }
-
-        public static void ForceUpdateCanvases()
-        {
-        }
+        public Camera worldCamera { get; }
     }
 
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
-
-        public bool interactable { get; set; } = true;
-
-        public bool blocksRaycasts { get; set; } = true;
-
-        public bool ignoreParentGroups { get; set; }
-    }
-
-    public sealed class CanvasRenderer : Component
-    {
     }
 }

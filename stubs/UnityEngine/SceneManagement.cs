@@ -6,20 +6,7 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        public string name { get; internal set; }
-
         public int buildIndex { get; internal set; }
-
-        public bool isLoaded
-        {
-            get { return true; }
-        }
-    }
-
-    public enum LoadSceneMode
-    {
-        Single = 0,
-        Additive = 1
     }
 
     public static class SceneManager
@@ -42,15 +29,9 @@ namespace UnityEngine.SceneManagement
             PlayerLoop.RequestSceneLoad(sceneBuildIndex.ToString());
         }
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            PlayerLoop.RequestSceneLoad(sceneName);
-        }
-
         public static Scene GetActiveScene()
         {
             Scene s = new Scene();
-            s.name = s_Active;
             int index;
             s.buildIndex = int.TryParse(s_Active, out index) ? index : -1;
             return s;

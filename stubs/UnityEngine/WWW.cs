@@ -1,8 +1,6 @@
 // Stand-in for UnityEngine (Unity engine): WWW and WWWForm. There is no network: each request is recorded in
 // WWW.Requests and is done at once, without error unless a test sets WWW.FailWith.
-using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -25,26 +23,9 @@ namespace UnityEngine
         {
             get { return m_Fields.AsReadOnly(); }
         }
-
-        public byte[] data
-        {
-            get
-            {
-                StringBuilder sb = new StringBuilder();
-                foreach (KeyValuePair<string, string> f in m_Fields)
-                {
-                    if (sb.Length > 0)
-                    {
-                        sb.Append('&');
-                    }
-                    sb.Append(Uri.EscapeDataString(f.Key)).Append('=').Append(Uri.EscapeDataString(f.Value ?? ""));
-                }
-                return Encoding.UTF8.GetBytes(sb.ToString());
-            }
-        }
     }
 
-    public sealed class WWW : IDisposable
+    public sealed class WWW
     {
         // Stand-in: every request made, in order.
         public static readonly List<WWW> Requests = new List<WWW>();
@@ -55,10 +36,6 @@ namespace UnityEngine
         private readonly string m_Url;
         private readonly WWWForm m_Form;
         private readonly string m_Error;
-
-        public WWW(string url) : this(url, (WWWForm)null)
-        {
-        }
 
         public WWW(string url, WWWForm form)
         {
@@ -84,28 +61,9 @@ namespace UnityEngine
             get { return true; }
         }
 
-        public float progress
-        {
-            get { return 1f; }
-        }
-
         public string error
         {
             get { return m_Error; }
-        }
-
-        public string text
-        {
-            get { return ""; }
-        }
-
-        public byte[] bytes
-        {
-            get { return new byte[0]; }
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

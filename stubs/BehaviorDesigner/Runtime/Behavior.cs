@@ -102,28 +102,6 @@ namespace BehaviorDesigner.Runtime
             return m_Variables.TryGetValue(name, out variable) ? variable : null;
         }
 
-        /// <summary>
-        /// Copies item's value into the tree variable of that name (which the tasks share), or adds item as it.
-        /// </summary>
-        public void SetVariable(string name, SharedVariable item)
-        {
-            SharedVariable variable;
-            if (m_Variables.TryGetValue(name, out variable))
-            {
-                variable.SetValue(item.GetValue());
-            }
-            else
-            {
-                item.Name = name;
-                m_Variables[name] = item;
-            }
-        }
-
-        public void SetVariableValue(string name, object value)
-        {
-            m_Variables[name].SetValue(value);
-        }
-
         public T FindTask<T>() where T : Task
         {
             return Find<T>(m_Root);
@@ -131,7 +109,7 @@ namespace BehaviorDesigner.Runtime
 
         internal bool HasReceivedEvent(string name)
         {
-            return name != null && m_ReceivedEvents.Contains(name);
+            return m_ReceivedEvents.Contains(name);
         }
 
         /// <summary>
@@ -200,9 +178,9 @@ namespace BehaviorDesigner.Runtime
             ParentTask parent = task as ParentTask;
             if (parent != null)
             {
-                for (int i = 0; i < parent.Children.Count; i++)
+                for (int i = 0; i < parent.children.Count; i++)
                 {
-                    Awaken(parent.Children[i]);
+                    Awaken(parent.children[i]);
                 }
             }
         }
@@ -220,9 +198,9 @@ namespace BehaviorDesigner.Runtime
             ParentTask parent = task as ParentTask;
             if (parent != null)
             {
-                for (int i = 0; i < parent.Children.Count; i++)
+                for (int i = 0; i < parent.children.Count; i++)
                 {
-                    T found = Find<T>(parent.Children[i]);
+                    T found = Find<T>(parent.children[i]);
                     if (found != null)
                     {
                         return found;

@@ -7,14 +7,12 @@ namespace BehaviorDesigner.Runtime
     public enum UpdateIntervalType
     {
         EveryFrame,
-        SpecifySeconds,
         Manual
     }
 
     /// <summary>
     /// Created on a GameObject of its own when the first tree is enabled (and again after a scene load destroyed it).
-    /// Its Update ticks every enabled tree once a frame (EveryFrame) or every UpdateIntervalSeconds (SpecifySeconds);
-    /// with Manual only Tick(tree) runs a tree.
+    /// Its Update ticks every enabled tree once a frame (EveryFrame); with Manual only Tick(tree) runs a tree.
     /// </summary>
     public class BehaviorManager : MonoBehaviour
     {
@@ -22,11 +20,7 @@ namespace BehaviorDesigner.Runtime
 
         private static readonly List<Behavior> s_Trees = new List<Behavior>();
 
-        private float m_Elapsed;
-
         public UpdateIntervalType UpdateInterval { get; set; } = UpdateIntervalType.EveryFrame;
-
-        public float UpdateIntervalSeconds { get; set; }
 
         public void Tick(Behavior behavior)
         {
@@ -42,10 +36,7 @@ namespace BehaviorDesigner.Runtime
             {
                 instance = new GameObject("Behavior Manager").AddComponent<BehaviorManager>();
             }
-            if (!s_Trees.Contains(behavior))
-            {
-                s_Trees.Add(behavior);
-            }
+            s_Trees.Add(behavior);
         }
 
         internal static void Unregister(Behavior behavior)
@@ -58,15 +49,6 @@ namespace BehaviorDesigner.Runtime
             if (UpdateInterval == UpdateIntervalType.Manual)
             {
                 return;
-            }
-            if (UpdateInterval == UpdateIntervalType.SpecifySeconds)
-            {
-                m_Elapsed += Time.deltaTime;
-                if (m_Elapsed < UpdateIntervalSeconds)
-                {
-                    return;
-                }
-                m_Elapsed = 0f;
             }
             s_Trees.RemoveAll(t => t == null);
             foreach (Behavior tree in s_Trees.ToArray())

@@ -8,22 +8,9 @@ namespace BehaviorDesigner.Runtime
 {
     public abstract class SharedVariable
     {
-        /// <summary>
-        /// The tree variable's name; empty for a task's own (unshared) value.
-        /// </summary>
-        public string Name { get; set; }
-
-        public abstract object GetValue();
-
         public abstract void SetValue(object value);
 
         internal abstract Type ValueType { get; }
-
-        public override string ToString()
-        {
-            object value = GetValue();
-            return value == null ? "(null)" : value.ToString();
-        }
     }
 
     public abstract class SharedVariable<T> : SharedVariable
@@ -36,14 +23,9 @@ namespace BehaviorDesigner.Runtime
             set { mValue = value; }
         }
 
-        public override object GetValue()
-        {
-            return mValue;
-        }
-
         public override void SetValue(object value)
         {
-            mValue = value == null ? default(T) : (T)value;
+            mValue = (T)value;
         }
 
         internal override Type ValueType
@@ -56,12 +38,6 @@ namespace BehaviorDesigner.Runtime
     public class SharedBool : SharedVariable<bool>
     {
         public static implicit operator SharedBool(bool value) { return new SharedBool { mValue = value }; }
-    }
-
-    [Serializable]
-    public class SharedInt : SharedVariable<int>
-    {
-        public static implicit operator SharedInt(int value) { return new SharedInt { mValue = value }; }
     }
 
     [Serializable]
@@ -85,7 +61,6 @@ namespace BehaviorDesigner.Runtime
     [Serializable]
     public class SharedGameObject : SharedVariable<GameObject>
     {
-        public static implicit operator SharedGameObject(GameObject value) { return new SharedGameObject { mValue = value }; }
     }
 
     [Serializable]
@@ -95,13 +70,5 @@ namespace BehaviorDesigner.Runtime
         {
             mValue = new List<GameObject>();
         }
-
-        public static implicit operator SharedGameObjectList(List<GameObject> value) { return new SharedGameObjectList { mValue = value }; }
-    }
-
-    [Serializable]
-    public class SharedTransform : SharedVariable<Transform>
-    {
-        public static implicit operator SharedTransform(Transform value) { return new SharedTransform { mValue = value }; }
     }
 }

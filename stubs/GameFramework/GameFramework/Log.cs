@@ -11,34 +11,14 @@ namespace GameFramework
             UnityEngine.Debug.Log(message);
         }
 
-        public static void Info(string format, params object[] args)
-        {
-            UnityEngine.Debug.Log(string.Format(format, args));
-        }
-
-        public static void Warning(string message)
-        {
-            UnityEngine.Debug.LogWarning(message);
-        }
-
         public static void Warning(string format, params object[] args)
         {
             UnityEngine.Debug.LogWarning(string.Format(format, args));
         }
 
-        public static void Error(string message)
-        {
-            UnityEngine.Debug.LogError(message);
-        }
-
         public static void Error(string format, params object[] args)
         {
             UnityEngine.Debug.LogError(string.Format(format, args));
-        }
-
-        public static void Fatal(string message)
-        {
-            UnityEngine.Debug.LogError("[Fatal] " + message);
         }
 
         public static void Fatal(string format, params object[] args)

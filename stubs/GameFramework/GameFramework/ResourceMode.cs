@@ -4,6 +4,5 @@ namespace GameFramework.Resource
     public enum ResourceMode
     {
         Package,
-        Updatable,
     }
 }

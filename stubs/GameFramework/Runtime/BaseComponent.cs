@@ -4,18 +4,14 @@ using UnityEngine;
 namespace UnityGameFramework.Runtime
 {
     /// <summary>
-    /// Framework settings. Awake keeps the framework root object across scene loads, so the procedures,
+    /// Framework settings (never editor resource mode). Awake keeps the framework root object across scene loads, so the procedures,
     /// events and entities survive SceneComponent.LoadScene.
     /// </summary>
     public sealed class BaseComponent : GameFrameworkComponent
     {
-        [SerializeField]
-        private bool m_EditorResourceMode = false;
-
         public bool EditorResourceMode
         {
-            get { return m_EditorResourceMode; }
-            set { m_EditorResourceMode = value; }
+            get { return false; }
         }
 
         protected override void Awake()

@@ -10,14 +10,11 @@ namespace UnityGameFramework.Runtime
     {
         public int Id { get; private set; }
 
-        public string EntityAssetName { get; private set; }
-
         public EntityLogic Logic { get; private set; }
 
-        internal void Init(int entityId, string entityAssetName, EntityLogic logic)
+        internal void Init(int entityId, EntityLogic logic)
         {
             Id = entityId;
-            EntityAssetName = entityAssetName;
             Logic = logic;
         }
     }
@@ -28,8 +25,6 @@ namespace UnityGameFramework.Runtime
     /// </summary>
     public abstract class EntityLogic : MonoBehaviour
     {
-        public Entity Entity { get; internal set; }
-
         protected internal virtual void OnInit(object userData)
         {
         }

@@ -64,18 +64,13 @@ namespace UnityGameFramework.Runtime
                 logic = instance.AddComponent<T>();
             }
 
-            entity.Init(entityId, entityAssetName, logic);
-            logic.Entity = entity;
+            entity.Init(entityId, logic);
             m_Entities[entityId] = entity;
 
             logic.OnInit(userData);
             logic.OnShow(userData);
 
-            EventComponent eventComponent = GetFrameworkComponent<EventComponent>();
-            if (eventComponent != null)
-            {
-                eventComponent.Fire(this, new ShowEntitySuccessEventArgs(entity, typeof(T), userData));
-            }
+            GetFrameworkComponent<EventComponent>().Fire(this, new ShowEntitySuccessEventArgs(entity));
         }
 
         public void HideEntity(int entityId)

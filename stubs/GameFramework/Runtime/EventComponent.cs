@@ -13,8 +13,7 @@ namespace UnityGameFramework.Runtime
     }
 
     /// <summary>
-    /// Handlers per EventId. Fire queues the event (from any thread) and Update delivers the queued events on
-    /// the main thread; FireNow delivers at once.
+    /// Handlers per EventId. The framework components Fire events into a queue that Update delivers.
     /// </summary>
     public sealed class EventComponent : GameFrameworkComponent
     {
@@ -23,11 +22,6 @@ namespace UnityGameFramework.Runtime
 
         public void Subscribe(EventId id, EventHandler<GameEventArgs> handler)
         {
-            if (handler == null)
-            {
-                throw new ArgumentNullException("handler");
-            }
-
             EventHandler<GameEventArgs> handlers;
             m_Handlers.TryGetValue(id, out handlers);
             m_Handlers[id] = handlers + handler;
@@ -35,53 +29,27 @@ namespace UnityGameFramework.Runtime
 
         public void Unsubscribe(EventId id, EventHandler<GameEventArgs> handler)
         {
-            if (handler == null)
-            {
-                throw new ArgumentNullException("handler");
-            }
-
             EventHandler<GameEventArgs> handlers;
-            if (m_Handlers.TryGetValue(id, out handlers))
-            {
-                m_Handlers[id] = handlers - handler;
-            }
+            m_Handlers.TryGetValue(id, out handlers);
+            m_Handlers[id] = handlers - handler;
         }
 
-        public void Fire(object sender, GameEventArgs e)
+        internal void Fire(object sender, GameEventArgs e)
         {
-            lock (m_Events)
-            {
-                m_Events.Enqueue(new KeyValuePair<object, GameEventArgs>(sender, e));
-            }
-        }
-
-        public void FireNow(object sender, GameEventArgs e)
-        {
-            EventHandler<GameEventArgs> handlers;
-            if (m_Handlers.TryGetValue((EventId)e.Id, out handlers) && handlers != null)
-            {
-                handlers(sender, e);
-            }
+            m_Events.Enqueue(new KeyValuePair<object, GameEventArgs>(sender, e));
         }
 
         private void Update()
         {
             // Only the events queued before this frame's delivery started; one fired by a handler waits a frame.
-            int count;
-            lock (m_Events)
+            for (int count = m_Events.Count; count > 0; count--)
             {
-                count = m_Events.Count;
-            }
-
-            for (int i = 0; i < count; i++)
-            {
-                KeyValuePair<object, GameEventArgs> item;
-                lock (m_Events)
+                KeyValuePair<object, GameEventArgs> item = m_Events.Dequeue();
+                EventHandler<GameEventArgs> handlers;
+                if (m_Handlers.TryGetValue((EventId)item.Value.Id, out handlers) && handlers != null)
                 {
-                    item = m_Events.Dequeue();
+                    handlers(item.Key, item.Value);
                 }
-
-                FireNow(item.Key, item.Value);
             }
         }
     }
@@ -96,29 +64,17 @@ namespace UnityGameFramework.Runtime
 
     public sealed class LoadSceneSuccessEventArgs : GameEventArgs
     {
-        public LoadSceneSuccessEventArgs(string sceneAssetName, object userData)
-        {
-            SceneAssetName = sceneAssetName;
-            UserData = userData;
-        }
-
         public override int Id
         {
             get { return (int)EventId.LoadSceneSuccess; }
         }
-
-        public string SceneAssetName { get; private set; }
-
-        public object UserData { get; private set; }
     }
 
     public sealed class ShowEntitySuccessEventArgs : GameEventArgs
     {
-        public ShowEntitySuccessEventArgs(Entity entity, Type entityLogicType, object userData)
+        public ShowEntitySuccessEventArgs(Entity entity)
         {
             Entity = entity;
-            EntityLogicType = entityLogicType;
-            UserData = userData;
         }
 
         public override int Id
@@ -127,9 +83,5 @@ namespace UnityGameFramework.Runtime
         }
 
         public Entity Entity { get; private set; }
-
-        public Type EntityLogicType { get; private set; }
-
-        public object UserData { get; private set; }
     }
 }

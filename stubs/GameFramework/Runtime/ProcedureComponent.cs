@@ -1,7 +1,7 @@
 // Stand-in for UnityGameFramework.Runtime (Unity Game Framework): ProcedureComponent, which runs the procedure FSM.
 using System;
-using System.Reflection;
 using GameFramework;
+using GameFramework.Fsm;
 using GameFramework.Procedure;
 using UnityEngine;
 
@@ -9,7 +9,8 @@ namespace UnityGameFramework.Runtime
 {
     /// <summary>
     /// The procedures as a scene sets them: full type names of the available procedures and of the entrance
-    /// one. Start creates them, runs OnInit for all and enters the entrance; Update drives OnUpdate.
+    /// one. Start creates them and the FSM named "Procedure" (which runs OnInit for all) and enters the
+    /// entrance; Update drives OnUpdate.
     /// </summary>
     public sealed class ProcedureComponent : GameFrameworkComponent
     {
@@ -17,12 +18,7 @@ namespace UnityGameFramework.Runtime
 
         public string m_EntranceProcedureTypeName = null;
 
-        private ProcedureManager m_ProcedureManager = null;
-
-        public ProcedureBase CurrentProcedure
-        {
-            get { return m_ProcedureManager != null ? m_ProcedureManager.CurrentProcedure : null; }
-        }
+        private Fsm<IProcedureManager> m_ProcedureFsm = null;
 
         private void Start()
         {
@@ -30,7 +26,7 @@ namespace UnityGameFramework.Runtime
             Type entranceType = null;
             for (int i = 0; i < m_AvailableProcedureTypeNames.Length; i++)
             {
-                Type procedureType = FindType(m_AvailableProcedureTypeNames[i]);
+                Type procedureType = Type.GetType(m_AvailableProcedureTypeNames[i]);
                 if (procedureType == null || !typeof(ProcedureBase).IsAssignableFrom(procedureType))
                 {
                     Log.Error("Can not find procedure type '{0}'.", m_AvailableProcedureTypeNames[i]);
@@ -50,53 +46,27 @@ namespace UnityGameFramework.Runtime
                 return;
             }
 
-            m_ProcedureManager = new ProcedureManager();
-            m_ProcedureManager.Initialize(procedures);
-            m_ProcedureManager.StartProcedure(entranceType);
+            m_ProcedureFsm = new Fsm<IProcedureManager>("Procedure", procedures);
+            m_ProcedureFsm.Start(entranceType);
         }
 
         private void Update()
         {
-            if (m_ProcedureManager != null)
+            if (m_ProcedureFsm != null)
             {
-                m_ProcedureManager.Update(Time.deltaTime, Time.unscaledDeltaTime);
+                m_ProcedureFsm.Update(Time.deltaTime, Time.unscaledDeltaTime);
             }
         }
 
         protected override void OnDestroy()
         {
-            if (m_ProcedureManager != null)
+            if (m_ProcedureFsm != null)
             {
-                m_ProcedureManager.Shutdown();
-                m_ProcedureManager = null;
+                m_ProcedureFsm.Shutdown();
+                m_ProcedureFsm = null;
             }
 
             base.OnDestroy();
-        }
-
-        private static Type FindType(string typeName)
-        {
-            if (string.IsNullOrEmpty(typeName))
-            {
-                return null;
-            }
-
-            Type type = Type.GetType(typeName);
-            if (type != null)
-            {
-                return type;
-            }
-
-            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                type = assembly.GetType(typeName);
-                if (type != null)
-                {
-                    return type;
-                }
-            }
-
-            return null;
         }
     }
 }

@@ -1,7 +1,5 @@
 // Stand-in for UnityGameFramework.Runtime (Unity Game Framework): ResourceComponent.
-using GameFramework;
 using GameFramework.Resource;
-using UnityEngine;
 
 namespace UnityGameFramework.Runtime
 {
@@ -11,25 +9,14 @@ namespace UnityGameFramework.Runtime
     /// </summary>
     public sealed class ResourceComponent : GameFrameworkComponent
     {
-        [SerializeField]
-        private ResourceMode m_ResourceMode = ResourceMode.Package;
-
         public ResourceMode ResourceMode
         {
-            get { return m_ResourceMode; }
-            set { m_ResourceMode = value; }
+            get { return ResourceMode.Package; }
         }
 
         public void InitResources()
         {
-            EventComponent eventComponent = GetFrameworkComponent<EventComponent>();
-            if (eventComponent == null)
-            {
-                Log.Fatal("Event component is invalid.");
-                return;
-            }
-
-            eventComponent.Fire(this, new ResourceInitCompleteEventArgs());
+            GetFrameworkComponent<EventComponent>().Fire(this, new ResourceInitCompleteEventArgs());
         }
     }
 }

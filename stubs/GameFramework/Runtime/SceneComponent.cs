@@ -28,12 +28,6 @@ namespace UnityGameFramework.Runtime
 
         public void LoadScene(string sceneAssetName)
         {
-            if (string.IsNullOrEmpty(sceneAssetName))
-            {
-                Log.Error("Scene asset name is invalid.");
-                return;
-            }
-
             if (m_LoadingSceneAssetNames.Contains(sceneAssetName))
             {
                 Log.Error("Scene asset '{0}' is being loaded.", sceneAssetName);
@@ -62,11 +56,7 @@ namespace UnityGameFramework.Runtime
             }
 
             m_LoadingSceneAssetNames.Remove(sceneAssetName);
-            EventComponent eventComponent = GetFrameworkComponent<EventComponent>();
-            if (eventComponent != null)
-            {
-                eventComponent.Fire(this, new LoadSceneSuccessEventArgs(sceneAssetName, null));
-            }
+            GetFrameworkComponent<EventComponent>().Fire(this, new LoadSceneSuccessEventArgs());
         }
     }
 }

@@ -5,15 +5,9 @@ namespace UnityGameFramework.Runtime
 {
     public sealed class VarString : Variable<string>
     {
-        public VarString()
-        {
-        }
     }
 
     public sealed class VarBool : Variable<bool>
     {
-        public VarBool()
-        {
-        }
     }
 }

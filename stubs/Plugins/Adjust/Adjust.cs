@@ -2,25 +2,20 @@
 // network; it records the config and every tracked event and answers through the delegates it was handed.
 using System;
 using System.Collections.Generic;
+using LitJson;
 using UnityEngine;
 
 namespace com.adjust.sdk
 {
     public enum AdjustEnvironment
     {
-        Sandbox,
         Production
     }
 
     public enum AdjustLogLevel
     {
         Verbose,
-        Debug,
-        Info,
-        Warn,
-        Error,
-        Assert,
-        Suppress
+        Info
     }
 
     public class Adjust : MonoBehaviour
@@ -86,28 +81,24 @@ namespace com.adjust.sdk
         }
     }
 
+    /// <summary>
+    /// Keeps what start and trackEvent read; the settings and the failure/deeplink delegates they never use are
+    /// taken and dropped (this stand-in never fails).
+    /// </summary>
     public class AdjustConfig
     {
         public AdjustConfig(string appToken, AdjustEnvironment environment, bool allowSuppressLogLevel)
         {
             AppToken = appToken;
             Environment = environment;
-            AllowSuppressLogLevel = allowSuppressLogLevel;
-            LogLevel = AdjustLogLevel.Info;
         }
 
         public string AppToken { get; private set; }
         public AdjustEnvironment Environment { get; private set; }
-        public bool AllowSuppressLogLevel { get; private set; }
         public AdjustLogLevel LogLevel { get; private set; }
-        public bool SendInBackground { get; private set; }
-        public bool LaunchDeferredDeeplink { get; private set; }
         public Action<string> LogDelegate { get; private set; }
         public Action<AdjustEventSuccess> EventSuccessDelegate { get; private set; }
-        public Action<AdjustEventFailure> EventFailureDelegate { get; private set; }
         public Action<AdjustSessionSuccess> SessionSuccessDelegate { get; private set; }
-        public Action<AdjustSessionFailure> SessionFailureDelegate { get; private set; }
-        public Action<string> DeferredDeeplinkDelegate { get; private set; }
         public Action<AdjustAttribution> AttributionChangedDelegate { get; private set; }
 
         public void setLogLevel(AdjustLogLevel logLevel)
@@ -115,47 +106,42 @@ namespace com.adjust.sdk
             LogLevel = logLevel;
         }
 
-        public void setLogDelegate(Action<string> logDelegate, string sceneName = "Adjust")
+        public void setLogDelegate(Action<string> logDelegate)
         {
             LogDelegate = logDelegate;
         }
 
         public void setSendInBackground(bool sendInBackground)
         {
-            SendInBackground = sendInBackground;
         }
 
         public void setLaunchDeferredDeeplink(bool launchDeferredDeeplink)
         {
-            LaunchDeferredDeeplink = launchDeferredDeeplink;
         }
 
-        public void setEventSuccessDelegate(Action<AdjustEventSuccess> eventSuccessDelegate, string sceneName = "Adjust")
+        public void setEventSuccessDelegate(Action<AdjustEventSuccess> eventSuccessDelegate, string sceneName)
         {
             EventSuccessDelegate = eventSuccessDelegate;
         }
 
-        public void setEventFailureDelegate(Action<AdjustEventFailure> eventFailureDelegate, string sceneName = "Adjust")
+        public void setEventFailureDelegate(Action<AdjustEventFailure> eventFailureDelegate, string sceneName)
         {
-            EventFailureDelegate = eventFailureDelegate;
         }
 
-        public void setSessionSuccessDelegate(Action<AdjustSessionSuccess> sessionSuccessDelegate, string sceneName = "Adjust")
+        public void setSessionSuccessDelegate(Action<AdjustSessionSuccess> sessionSuccessDelegate, string sceneName)
         {
             SessionSuccessDelegate = sessionSuccessDelegate;
         }
 
-        public void setSessionFailureDelegate(Action<AdjustSessionFailure> sessionFailureDelegate, string sceneName = "Adjust")
+        public void setSessionFailureDelegate(Action<AdjustSessionFailure> sessionFailureDelegate, string sceneName)
         {
-            SessionFailureDelegate = sessionFailureDelegate;
         }
 
-        public void setDeferredDeeplinkDelegate(Action<string> deferredDeeplinkDelegate, string sceneName = "Adjust")
+        public void setDeferredDeeplinkDelegate(Action<string> deferredDeeplinkDelegate, string sceneName)
         {
-            DeferredDeeplinkDelegate = deferredDeeplinkDelegate;
         }
 
-        public void setAttributionChangedDelegate(Action<AdjustAttribution> attributionChangedDelegate, string sceneName = "Adjust")
+        public void setAttributionChangedDelegate(Action<AdjustAttribution> attributionChangedDelegate, string sceneName)
         {
             AttributionChangedDelegate = attributionChangedDelegate;
         }
@@ -185,60 +171,40 @@ namespace com.adjust.sdk
         }
     }
 
-    public class AdjustEventSuccess
+    /// <summary>
+    /// What every session and event callback carries.
+    /// </summary>
+    public class AdjustResponse
     {
         public string Adid { get; set; }
+        public string Message { get; set; }
+        public string Timestamp { get; set; }
+        public Dictionary<string, object> JsonResponse { get; set; }
+
+        public string GetJsonResponse()
+        {
+            return JsonMapper.ToJson(JsonResponse);
+        }
+    }
+
+    public class AdjustEventSuccess : AdjustResponse
+    {
         public string EventToken { get; set; }
-        public string Message { get; set; }
-        public string Timestamp { get; set; }
-        public Dictionary<string, object> JsonResponse { get; set; }
-
-        public string GetJsonResponse()
-        {
-            return AdjustJson.Write(JsonResponse);
-        }
     }
 
-    public class AdjustEventFailure
+    public class AdjustEventFailure : AdjustResponse
     {
-        public string Adid { get; set; }
         public string EventToken { get; set; }
-        public string Message { get; set; }
-        public string Timestamp { get; set; }
         public bool WillRetry { get; set; }
-        public Dictionary<string, object> JsonResponse { get; set; }
-
-        public string GetJsonResponse()
-        {
-            return AdjustJson.Write(JsonResponse);
-        }
     }
 
-    public class AdjustSessionSuccess
+    public class AdjustSessionSuccess : AdjustResponse
     {
-        public string Adid { get; set; }
-        public string Message { get; set; }
-        public string Timestamp { get; set; }
-        public Dictionary<string, object> JsonResponse { get; set; }
-
-        public string GetJsonResponse()
-        {
-            return AdjustJson.Write(JsonResponse);
-        }
     }
 
-    public class AdjustSessionFailure
+    public class AdjustSessionFailure : AdjustResponse
     {
-        public string Adid { get; set; }
-        public string Message { get; set; }
-        public string Timestamp { get; set; }
         public bool WillRetry { get; set; }
-        public Dictionary<string, object> JsonResponse { get; set; }
-
-        public string GetJsonResponse()
-        {
-            return AdjustJson.Write(JsonResponse);
-        }
     }
 
     public class AdjustAttribution
@@ -251,13 +217,5 @@ namespace com.adjust.sdk
         public string creative { get; set; }
         public string clickLabel { get; set; }
         public string adid { get; set; }
-    }
-
-    internal static class AdjustJson
-    {
-        public static string Write(Dictionary<string, object> response)
-        {
-            return response == null ? null : System.Text.Json.JsonSerializer.Serialize(response);
-        }
     }
 }

@@ -9,7 +9,6 @@ namespace UltimateJoystickExample.ThirdPerson
         protected override void FollowTarget(float deltaTime)
         {
             transform.position = m_Target.position;
-            m_LastTargetPosition = m_Target.position;
         }
     }
 }

@@ -42,7 +42,7 @@ namespace BehaviorDesigner.Runtime.Tasks
     [TaskCategory("Basic")]
     public class HasReceivedEvent : Conditional
     {
-        public SharedString eventName = "";
+        public SharedString eventName;
 
         public override TaskStatus OnUpdate()
         {

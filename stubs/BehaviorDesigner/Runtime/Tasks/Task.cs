@@ -32,10 +32,6 @@ namespace BehaviorDesigner.Runtime.Tasks
             get { return m_Owner; }
         }
 
-        public string FriendlyName { get; set; }
-
-        internal TaskStatus Status { get; private set; }
-
         public virtual void OnAwake()
         {
         }
@@ -85,7 +81,6 @@ namespace BehaviorDesigner.Runtime.Tasks
                 OnStart();
             }
             TaskStatus status = OnUpdate();
-            Status = status;
             if (status != TaskStatus.Running)
             {
                 m_Started = false;
@@ -102,7 +97,6 @@ namespace BehaviorDesigner.Runtime.Tasks
             if (m_Started)
             {
                 m_Started = false;
-                Status = TaskStatus.Inactive;
                 OnEnd();
             }
         }
@@ -118,12 +112,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 
     public abstract class ParentTask : Task
     {
-        protected List<Task> children = new List<Task>();
-
-        public List<Task> Children
-        {
-            get { return children; }
-        }
+        protected internal List<Task> children = new List<Task>();
 
         /// <summary>
         /// Runs child i for one tick (starting, resuming or ending it).
@@ -164,10 +153,7 @@ namespace BehaviorDesigner.Runtime.Tasks
     {
         public TaskCategoryAttribute(string category)
         {
-            Category = category;
         }
-
-        public string Category { get; private set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -175,10 +161,7 @@ namespace BehaviorDesigner.Runtime.Tasks
     {
         public TaskDescriptionAttribute(string description)
         {
-            Description = description;
         }
-
-        public string Description { get; private set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -186,10 +169,7 @@ namespace BehaviorDesigner.Runtime.Tasks
     {
         public TaskIconAttribute(string iconPath)
         {
-            IconPath = iconPath;
         }
-
-        public string IconPath { get; private set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -197,10 +177,7 @@ namespace BehaviorDesigner.Runtime.Tasks
     {
         public HelpURLAttribute(string url)
         {
-            URL = url;
         }
-
-        public string URL { get; private set; }
     }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Class)]
@@ -208,9 +185,6 @@ namespace BehaviorDesigner.Runtime.Tasks
     {
         public TooltipAttribute(string tooltip)
         {
-            Text = tooltip;
         }
-
-        public string Text { get; private set; }
     }
 }

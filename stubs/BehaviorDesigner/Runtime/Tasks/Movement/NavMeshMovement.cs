@@ -9,14 +9,11 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
     {
         [Tooltip("The speed of the agent")]
         public SharedFloat speed = 10f;
-        [Tooltip("The angular speed of the agent")]
-        public SharedFloat angularSpeed = 120f;
-        [Tooltip("The agent has arrived when the remaining distance is at most this")]
-        public SharedFloat arriveDistance = 0.2f;
         [Tooltip("Stop the agent when the task ends")]
         public SharedBool stopOnTaskEnd = true;
-        [Tooltip("Let the agent turn the owner")]
-        public SharedBool updateRotation = true;
+
+        // The agent has arrived when the remaining distance is at most this.
+        private const float ArriveDistance = 0.2f;
 
         protected NavMeshAgent navMeshAgent;
 
@@ -28,9 +25,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         public override void OnStart()
         {
             navMeshAgent.speed = speed.Value;
-            navMeshAgent.angularSpeed = angularSpeed.Value;
             navMeshAgent.isStopped = false;
-            UpdateRotation(updateRotation.Value);
         }
 
         /// <summary>
@@ -49,7 +44,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
 
         protected bool HasArrived()
         {
-            return navMeshAgent.remainingDistance <= arriveDistance.Value;
+            return navMeshAgent.remainingDistance <= ArriveDistance;
         }
 
         protected bool SamplePosition(Vector3 position)
@@ -63,31 +58,12 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
             navMeshAgent.updateRotation = update;
         }
 
-        protected Vector3 Velocity()
-        {
-            return navMeshAgent.velocity;
-        }
-
-        protected void Stop()
-        {
-            navMeshAgent.isStopped = true;
-        }
-
         public override void OnEnd()
         {
             if (stopOnTaskEnd.Value)
             {
-                Stop();
+                navMeshAgent.isStopped = true;
             }
-        }
-
-        public override void OnReset()
-        {
-            speed = 10f;
-            angularSpeed = 120f;
-            arriveDistance = 0.2f;
-            stopOnTaskEnd = true;
-            updateRotation = true;
         }
     }
 }
