@@ -556,9 +556,9 @@ public class NetSession
         PROTO_GATEWAY.TCM_GATE_KEEPACTIVE _gateKeep = new PROTO_GATEWAY.TCM_GATE_KEEPACTIVE();
         _gateKeep.unClientTime = timeValue;
         bytes = NetGatePack.SerializeGate(0, 1, _gateKeep, GameNetPackDefine.TCM_GATE_KEEPACTIVE_Length);
-        Send(bytes, bytes.Length);
         mKeepSendingTime = ConnectedTimeMilliseconds;
         mKeepIsSending = true;
+        Send(bytes, bytes.Length);
 
     }
 

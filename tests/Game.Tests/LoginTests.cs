@@ -58,13 +58,13 @@ public class LoginTests
         try
         {
             Func<int> heartbeats = () => server.Lines.Count(l => l.StartsWith("read  CM_GATE_KEEPACTIVE time"));
-            Play(port, () => heartbeats() >= 2 && server.Lines.Any(l => l.StartsWith("read  CM_GATE_KEEPACTIVE_RESULT")));
+            Play(port, () => heartbeats() >= 5 && server.Lines.Any(l => l.StartsWith("read  CM_GATE_KEEPACTIVE_RESULT")));
 
             // The client read the keys and the server's keep-alive through RC4 and answered through RC4.
             Assert.Contains("read  CM_GATE_INIT_CRYPTO_RESULT keys match", server.Lines);
             Assert.Contains(server.Lines, l => l.StartsWith("read  CM_GATE_KEEPACTIVE_RESULT") && l.EndsWith("as sent"));
-            // A second heartbeat goes out only once the answer to the first has reached the session.
-            Assert.True(heartbeats() >= 2);
+            // Each heartbeat goes out once the answer to the one before has reached the session, and they go on.
+            Assert.True(heartbeats() >= 5);
             Assert.Empty(Scene.Errors());
         }
         finally
