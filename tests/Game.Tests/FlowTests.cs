@@ -26,7 +26,12 @@ public class FlowTests
     [Fact]
     public void ProceduresLoadTheBattleShowSixCharactersAndPointTheCameraAtTheHero()
     {
-        List<int> ids = Launch();
+        Scene.Start();
+        Scene.Run(1);
+        // The battle scene's load shows the entities at once: the hero entity has the camera before the scene runs.
+        Assert.Same(GameEntry.Entity.GetEntity(1008).transform, GameObject.Find("FreeLookCamera").GetComponent<FreeLookCam>().Target);
+        Scene.Run(3);
+        List<int> ids = ProcedureLoadBattle.CharacterInBattleList;
 
         List<string> changes = Scene.Logs.FindAll(l => l.StartsWith("Log: Procedure → "));
         Assert.Equal(new[] { "Log: Procedure → ProcedureLoading", "Log: Procedure → ProcedureLoadBattle" }, changes);
@@ -39,7 +44,6 @@ public class FlowTests
             Assert.Equal(100, Character(id).HP);
             Assert.Equal("Enemy", Character(id).gameObject.tag);
         }
-        Assert.Same(GameEntry.Entity.GetEntity(1008).transform, GameObject.Find("FreeLookCamera").GetComponent<FreeLookCam>().Target);
         Assert.Empty(Scene.Errors());
     }
 

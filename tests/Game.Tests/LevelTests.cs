@@ -50,6 +50,7 @@ public class LevelTests
         Assert.Equal(50, battle.Units.Select(u => u.InitPosition).Distinct().Count());
         Assert.Equal(50, Bars());
         Assert.Same(me, me.Trans.GetComponent<ThirdPersonCharacter>().Unit);
+        Assert.Same(me.Trans, GameObject.Find("FreeLookCamera").GetComponent<FreeLookCam>().Target);
         Assert.True(Singleton<UIManager>.Instance.GetUI<MainUILogic>().IsVisible());
         Assert.True(Singleton<UIManager>.Instance.GetUI<UIKillingTips>().IsVisible());
         Assert.Empty(Scene.Errors());

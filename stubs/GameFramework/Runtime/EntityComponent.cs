@@ -32,7 +32,8 @@ namespace UnityGameFramework.Runtime
 
         /// <summary>
         /// Loads and instantiates the prefab, adds Entity and the T logic (or takes the prefab's own T), runs
-        /// OnInit and OnShow with userData, then fires ShowEntitySuccess.
+        /// OnInit and OnShow with userData, then delivers ShowEntitySuccess at once: the prefab is read at once, so the
+        /// show completes within the call.
         /// </summary>
         public void ShowEntity<T>(int entityId, string entityAssetName, string entityGroupName, object userData) where T : EntityLogic
         {
@@ -70,7 +71,7 @@ namespace UnityGameFramework.Runtime
             logic.OnInit(userData);
             logic.OnShow(userData);
 
-            GetFrameworkComponent<EventComponent>().Fire(this, new ShowEntitySuccessEventArgs(entity));
+            GetFrameworkComponent<EventComponent>().FireNow(this, new ShowEntitySuccessEventArgs(entity));
         }
 
         public void HideEntity(int entityId)

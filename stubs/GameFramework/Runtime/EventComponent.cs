@@ -13,7 +13,7 @@ namespace UnityGameFramework.Runtime
     }
 
     /// <summary>
-    /// Handlers per EventId. The framework components Fire events into a queue that Update delivers.
+    /// Handlers per EventId. Fire puts an event into a queue that Update delivers; FireNow delivers it at once.
     /// </summary>
     public sealed class EventComponent : GameFrameworkComponent
     {
@@ -39,17 +39,22 @@ namespace UnityGameFramework.Runtime
             m_Events.Enqueue(new KeyValuePair<object, GameEventArgs>(sender, e));
         }
 
+        internal void FireNow(object sender, GameEventArgs e)
+        {
+            EventHandler<GameEventArgs> handlers;
+            if (m_Handlers.TryGetValue((EventId)e.Id, out handlers) && handlers != null)
+            {
+                handlers(sender, e);
+            }
+        }
+
         private void Update()
         {
             // Only the events queued before this frame's delivery started; one fired by a handler waits a frame.
             for (int count = m_Events.Count; count > 0; count--)
             {
                 KeyValuePair<object, GameEventArgs> item = m_Events.Dequeue();
-                EventHandler<GameEventArgs> handlers;
-                if (m_Handlers.TryGetValue((EventId)item.Value.Id, out handlers) && handlers != null)
-                {
-                    handlers(item.Key, item.Value);
-                }
+                FireNow(item.Key, item.Value);
             }
         }
     }

@@ -8,7 +8,7 @@ namespace UnityGameFramework.Runtime
 {
     /// <summary>
     /// LoadScene hands the scene to the engine's SceneManager; when the engine reports the scene built,
-    /// LoadSceneSuccess is fired for it.
+    /// LoadSceneSuccess is delivered at once, within the load, before the scene's objects run their first frame.
     /// </summary>
     public sealed class SceneComponent : GameFrameworkComponent
     {
@@ -56,7 +56,7 @@ namespace UnityGameFramework.Runtime
             }
 
             m_LoadingSceneAssetNames.Remove(sceneAssetName);
-            GetFrameworkComponent<EventComponent>().Fire(this, new LoadSceneSuccessEventArgs());
+            GetFrameworkComponent<EventComponent>().FireNow(this, new LoadSceneSuccessEventArgs());
         }
     }
 }
