@@ -59,7 +59,7 @@ public class UIBase : IDisposable
 
     public void Show(object param)
     {
-        Load(() => { OnShow(param); });
+        Load(() => { ActiveRoot(true); OnShow(param); });
     }
 
     public bool Unload()
@@ -72,6 +72,7 @@ public class UIBase : IDisposable
             Root.transform.SetParent(null, true);
             GameObject.Destroy(Root);
             _loaded = false;
+            return true;
         }
 
         return false;
@@ -102,7 +103,10 @@ public class UIBase : IDisposable
     public void ActiveRoot(bool active)
     {
         // Root is null until the first load finishes.
-        Root.SetActive(active);
+        if (null != Root)
+        {
+            Root.SetActive(active);
+        }
     }
 
     public bool IsNotDestroyed()
@@ -160,12 +164,19 @@ public class UIBase : IDisposable
     {
         if (_loaded)
         {
-            OnLoadCallback();
+            if (IsNotDestroyed())
+            {
+                OnLoadCallback();
+            }
+            else
+            {
+                _onLoadCallback += OnLoadCallback;
+            }
             return;
         }
         
-        // Set before the asset arrives, so a second Show during loading runs its callback at once
-        // instead of loading again.
+        // Set before the asset arrives, so a second Show during loading does not load again; its
+        // callback waits for the panel.
         _loaded = true;
 
         _onLoadCallback = OnLoadCallback;

@@ -179,6 +179,10 @@ public class UtilityTests
         Assert.True(tips.IsVisible());
         ui.HideUI<TipsUILogic>();
         Assert.False(tips.IsVisible());
+        // A hidden panel shows again; hiding a panel never shown does nothing.
+        ui.PushUI<UIKillingTips>();
+        Assert.True(ui.GetUI<UIKillingTips>().IsVisible());
+        ui.HideUI(ui.CreateUI<UIBattleResult>());
         Assert.Empty(Scene.Errors());
     }
 
