@@ -23,10 +23,11 @@ public class UIEffectComp
             Play(node);
             return;
         }
-        // The load may finish later; a null prefab is ignored without error.
+        // The load may finish later; a null prefab, or a copy an earlier play's load has added by
+        // then, is ignored without error.
         ResourceLaoder.Load<GameObject>("Effect/UI/" + name, prefab =>
         {
-            if(prefab == null)
+            if(prefab == null || null != parent.Find(name))
             {
                 return;
             }
