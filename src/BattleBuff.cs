@@ -1,6 +1,6 @@
 /// <summary>
-/// Timed effect applied by a source unit to a target; leftTime counts up from the start time until
-/// it passes totalTime.
+/// Timed effect applied by a source unit to a target; leftTime counts up from 0 until it passes
+/// totalTime.
 /// </summary>
 public class BattleBuff
 {
@@ -67,7 +67,7 @@ public class BattleBuff
         this.id = id;
         this.skillLv = skillLv;
         this.totalTime = RpgMeta.GetBuffTotalTime(id);
-        this.leftTime = this.totalTime;
+        this.leftTime = 0;
         this.srcUnit = srcUnit;
         bufftype = RpgMeta.GetBuffType(id);
     }

@@ -172,6 +172,13 @@ public class CombatTests
         Assert.Equal(kills + 1, attacker.AttrCmp.KillCount);
         Assert.False(UnitCalc.DoHurt(attacker, target, skill, out hurt, out suck));
         Assert.Equal(kills + 1, attacker.AttrCmp.KillCount);
+
+        // A buff (30 s) holds through its first updates and drops once its time has passed.
+        attacker.BuffCmp.addBuff(1, 1, target);
+        attacker.BuffCmp.Update(29f);
+        Assert.NotNull(attacker.BuffCmp.getBuffById(1));
+        attacker.BuffCmp.Update(2f);
+        Assert.Null(attacker.BuffCmp.getBuffById(1));
     }
 
     [Fact]
