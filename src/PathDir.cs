@@ -25,6 +25,8 @@ class PathDir : MonoBehaviour
     float speedClimb1 = 3f;
     float speedClimb2 = 2f;
     float speedRun = 5f;
+    // One generator for every unit, so units that start in the same frame still roll apart.
+    static System.Random ran = new System.Random();
 
     public int currentGroup = 0;
 
@@ -56,10 +58,6 @@ class PathDir : MonoBehaviour
             ani.Play("run");
 
             //在随机出发点和终点
-            long tick = System.DateTime.Now.Ticks;
-            // Seeded from the current clock ticks, with the high and low 32 bits folded together.
-            System.Random ran = new System.Random((int)(tick & 0xffffffffL) | (int)(tick >> 32));
-
             int randomNumber = ran.Next() % 100;
 
             // Middle waypoint index is 1..4. It comes from the same roll that sets the speeds and
@@ -121,9 +119,6 @@ class PathDir : MonoBehaviour
             step--;
 
             //在随机出发点和终点
-            long tick = System.DateTime.Now.Ticks;
-            System.Random ran = new System.Random((int)(tick & 0xffffffffL) | (int)(tick >> 32));
-
             int randomNumber = ran.Next() % 100;
 
             speedRun = speedRun + (randomNumber / 100f - 0.5f);
