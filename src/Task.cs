@@ -96,10 +96,13 @@ public class SpawnHeros : Action
         posRootMain = GameObject.Find("MainPlayerStartPointGroup").transform;
 	}
 
+	// A found point on the NavMesh becomes Pos.
 	protected bool SamplePosition(Vector3 position)
     {
         NavMeshHit hit;
-        return NavMesh.SamplePosition(position, out hit, System.Single.MaxValue, NavMesh.AllAreas);
+        bool found = NavMesh.SamplePosition(position, out hit, System.Single.MaxValue, NavMesh.AllAreas);
+        if (found) Pos = hit.position;
+        return found;
     }
 
     /// <summary>
@@ -144,10 +147,11 @@ public class SpawnHeros : Action
                     Pos.Set(posX, 0.0f, posZ);
 
                     // The sample radius is float.MaxValue, so this only fails when no NavMesh is
-                    // loaded, and then Pos never changes and the loop does not end.
+                    // loaded, and then it tries again next frame.
                     while (!SamplePosition(Pos))
                     {
                         Pos.Set(posX, 0f, posZ);
+                        yield return 0;
                     }
                 }	
             }

@@ -5,9 +5,9 @@ using System;
 
 namespace UnityEngine.AI
 {
-    // Nothing reads the hit's values.
     public struct NavMeshHit
     {
+        public Vector3 position;
     }
 
     public static class NavMesh
@@ -16,7 +16,7 @@ namespace UnityEngine.AI
 
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit();
+            hit = new NavMeshHit { position = sourcePosition };
             return true;
         }
     }
