@@ -160,11 +160,15 @@ public class UnitVisual : MonoBehaviour
 
     /// <summary>
     /// Runs right after the model is instantiated too, when the Animator may report no clip yet
-    /// (no footprint then).
+    /// (no footprint then); before the model has loaded there is no Animator and it does nothing.
     /// </summary>
     private void LateUpdate()
     {
         feetPassedSeconds += Time.deltaTime;
+        if (null == _animator)
+        {
+            return;
+        }
 
         AnimatorClipInfo[] c = _animator.GetCurrentAnimatorClipInfo(0);
         string curClipName = c.Length > 0 ? c[0].clip.name : "";
@@ -254,7 +258,7 @@ public class UnitVisual : MonoBehaviour
             if (!have)
             {
                 // Loads are asynchronous, so two quick calls before a load finishes can add the
-                // same weapon twice, and the new one stays visible alongside the others.
+                // same weapon twice; each loaded weapon hides the others.
                 ResourceLaoder.Load<GameObject>("weaponModel/" + name, prefab =>
                 {
                     if (prefab == null)
@@ -267,6 +271,10 @@ public class UnitVisual : MonoBehaviour
                     o.transform.localScale = Vector3.one;
                     o.transform.localRotation = Quaternion.identity;
                     o.transform.localPosition = Vector3.zero;
+                    for (int i = 0; i < _weapons.Count; i++)
+                    {
+                        _weapons[i].gameObject.SetActive(false);
+                    }
                     _weapons.Add(o.transform);
                 });
             }
