@@ -173,7 +173,12 @@ public class NetEntity
         {
             for (int i = 0; i < mDisconnectSession.Count; i++)
             {
-                mSocketMapping.Remove((int)mDisconnectSession[i].NetSocketType);
+                // ConnectTo may already have mapped a new session to this type: only this session's entry goes.
+                NetSession _mapped;
+                if (mSocketMapping.TryGetValue((int)mDisconnectSession[i].NetSocketType, out _mapped) && _mapped == mDisconnectSession[i])
+                {
+                    mSocketMapping.Remove((int)mDisconnectSession[i].NetSocketType);
+                }
                 mSockets.Remove(mDisconnectSession[i]);
             }
 

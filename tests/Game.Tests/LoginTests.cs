@@ -73,6 +73,32 @@ public class LoginTests
         }
     }
 
+    [Fact]
+    public void ReconnectAfterARefusedConnectionLogsIn()
+    {
+        int port = Scene.FreePort();
+        LoginServer server = LoginServer.Start(port);
+        try
+        {
+            // Nothing listens on the scene's login port: the login session there is refused and, with no frame run
+            // since, still in the map when the login connects again, now to the server.
+            Scene.Start();
+            Until(() => GameMaster.Master != null && GameMaster.Master.Net != null, 1);
+            GameMaster.Master.Net.ConnectLogin();
+            Until(() => !GameMaster.Master.Net._netImpl.IsSocketConnected(SocketType.Socket_Login), 0);
+            NetManager.LoginPort = port;
+            GameMaster.Master.Net.ConnectLogin();
+            Until(() => Logged("Log: Login Success"), 1);
+
+            Assert.True(Logged("Log: Login Success"));
+            Assert.Empty(Scene.Errors());
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
     class Thrower : MonoBehaviour
     {
         void Update()
@@ -97,16 +123,24 @@ public class LoginTests
     }
 
     /// <summary>
-    /// The scene with the login pointed at the server, run frame by frame (with a little real time between frames,
-    /// as the socket works on threads) until done, for at most 10 seconds.
+    /// The scene with the login pointed at the server, run frame by frame until done.
     /// </summary>
     static void Play(int port, Func<bool> done)
     {
         Scene.Start(loginPort: port);
+        Until(done, 1);
+    }
+
+    /// <summary>
+    /// Runs the given frames at a time (with a little real time between, as the socket works on threads) until
+    /// done, for at most 10 seconds.
+    /// </summary>
+    static void Until(Func<bool> done, int frames)
+    {
         Stopwatch clock = Stopwatch.StartNew();
         while (!done() && clock.Elapsed.TotalSeconds < 10)
         {
-            Scene.Run(1);
+            Scene.Run(frames);
             Thread.Sleep(10);
         }
     }
