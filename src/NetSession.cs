@@ -224,6 +224,11 @@ public class NetSession
             catch(Exception e)
             {
                 LogManager.LogWarning(" Exception in NetSession OnReceive {0}", e.ToString());
+                // The failed packet is dropped; the session goes on receiving unless its socket is shut.
+                if (mSocket.Connected)
+                {
+                    mSocket.BeginReceive(mDataBuffer, 0, mDataBuffer.Length, SocketFlags.None, OnReceive, mSocket);
+                }
             }
         }
     }
@@ -311,8 +316,13 @@ public class NetSession
     {
         // RC4 发送过滤
 
-        ApplyRc4Send(sendBuffer, bufferLength);
-        mSocket.Send(sendBuffer, bufferLength, SocketFlags.None);
+        // The main thread and the receive thread (gateway replies) both send: the send cipher and the socket are
+        // taken by one at a time.
+        lock (this)
+        {
+            ApplyRc4Send(sendBuffer, bufferLength);
+            mSocket.Send(sendBuffer, bufferLength, SocketFlags.None);
+        }
         return true;
     }
 
@@ -326,15 +336,18 @@ public class NetSession
         if (recKey == 0 && sendKey == 0)
             return;
 
-        rc4.Resest();
+        lock (this)
+        {
+            rc4.Resest();
 
-        byte[] _recBytes = BitConverter.GetBytes(recKey);
-        byte[] _sendBytes = BitConverter.GetBytes(sendKey);
+            byte[] _recBytes = BitConverter.GetBytes(recKey);
+            byte[] _sendBytes = BitConverter.GetBytes(sendKey);
 
-        rc4.Init(_recBytes, 4, RC4WorkType.Rcv);
-        rc4.Init(_sendBytes, 4, RC4WorkType.Snd);
+            rc4.Init(_recBytes, 4, RC4WorkType.Rcv);
+            rc4.Init(_sendBytes, 4, RC4WorkType.Snd);
 
-        InitKeepActive();
+            InitKeepActive();
+        }
     }
 
     /// <summary>
