@@ -127,7 +127,7 @@ public class MessageObject
         
         if(msg == null)
         { 
-            mTotalMsgObjCount++;
+            Interlocked.Increment(ref mTotalMsgObjCount);
             msg = new MessageObject(0, 0);
         }
 

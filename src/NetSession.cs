@@ -391,6 +391,11 @@ public class NetSession
 
             }
         }
+        else
+        {
+            // Not connected (yet): nothing to shut down, but the socket is released.
+            mSocket.Close();
+        }
 
         this.CurrentState = SessionState.Disconnected;
         rc4.Resest();
