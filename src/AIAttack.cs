@@ -18,9 +18,8 @@ public class AIAttack : Action
         if(Targets.Value.Count > 0)
         {
             var dir = Targets.Value[0].Position - _aiComp.Unit.Position;
-            // Vector3.Angle is unsigned (0 to 180), so a target to the left and one to the right
-            // at the same angle give the same rotation.
-            _aiComp.Unit.Rotation = Quaternion.AngleAxis(Vector3.Angle(Vector3.forward, dir), Vector3.up);
+            // The signed yaw from +z: negative for a target to the left, positive to the right.
+            _aiComp.Unit.Rotation = Quaternion.AngleAxis(Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg, Vector3.up);
 
             BattleSkill skill = _aiComp.Unit.SkillCmp.GetSkill(SkillType.Value);
             if (skill == null)

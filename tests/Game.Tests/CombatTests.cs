@@ -219,6 +219,23 @@ public class CombatTests
     }
 
     [Fact]
+    public void AnAttackerWaitingOnItsSkillFacesATargetOnItsLeft()
+    {
+        BattleUnit[] units = Arena(new Vector3(0, 0, 40), new Vector3(-5, 0, 40));
+        BattleUnit a = units[0];
+        a.SkillCmp.BlockTime = 10;
+        var tree = new ExternalBehaviorTree();
+        tree.LoadJson(@"{ ""variables"": [ { ""name"": ""Targets"", ""type"": ""SharedUnits"", ""value"": [] } ],
+          ""root"": { ""type"": ""Sequence"", ""children"": [
+            { ""type"": ""AIFindRangeTarget"", ""fields"": { ""Targets"": { ""var"": ""Targets"" }, ""Range"": 10 } },
+            { ""type"": ""AIAttack"", ""fields"": { ""Targets"": { ""var"": ""Targets"" }, ""SkillType"": ""Skill_1"" } } ] } }");
+        a.Bt.Tree.ExternalBehavior = tree;
+        a.Bt.Tree.EnableBehavior();
+        BehaviorManager.instance.Tick(a.Bt.Tree);
+        Assert.True(Vector3.Distance(new Vector3(-1, 0, 0), a.Trans.forward) < 0.01f);
+    }
+
+    [Fact]
     public void AiTasksCopeWithNoTreeNoTargetNoSkillAndALockedTargetBeyondTheCap()
     {
         BattleUnit[] units = Arena(new Vector3(0, 0, 40), new Vector3(0, 0, 45));
