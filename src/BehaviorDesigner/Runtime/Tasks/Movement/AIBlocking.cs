@@ -27,12 +27,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         public override void OnStart()
         {
             base.OnStart();
-            if (transform.childCount > 0)
-            {
-                // Without a child transform _aiComp stays null, and the FindTarget calls in
-                // OnUpdate then throw.
-                _aiComp = new AIComp(this);
-            }
+            _aiComp = new AIComp(this);
             
             SetDestination(Target());
         }

@@ -21,15 +21,15 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement {
        AIComp _aiComp;
 
 /// <summary>
-/// _aiComp is built only when the transform has a child; without one OnUpdate dereferences null.
+/// _aiComp is built on every start; the first child is read only when the transform has one.
 /// </summary>
 public override void OnStart()
 { 
            
 			base.OnStart();
+            _aiComp = new AIComp(this);
 
             if (this.transform.childCount > 0) {
-            _aiComp = new AIComp(this);
             var muzzleTransform = this.transform.GetChild(0);
         }
 		}
