@@ -236,6 +236,25 @@ public class CombatTests
     }
 
     [Fact]
+    public void WanderInsideASafeCircleNarrowerThanItsStepStillPicksAPointInside()
+    {
+        BattleUnit a = Arena(new Vector3(0, 0, 40))[0];
+        typeof(MiniMapManager).GetField("process", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 5);
+        a.Position = MiniMapManager.GetRandomPointInSafeCircle();
+        NavMeshAgent agent = a.Trans.GetComponent<NavMeshAgent>();
+        agent.enabled = true;
+        var tree = new ExternalBehaviorTree();
+        tree.LoadJson(@"{ ""variables"": [ { ""name"": ""Target"", ""type"": ""SharedGameObject"", ""value"": null } ],
+          ""root"": { ""type"": ""Wander"", ""fields"": { ""target"": { ""var"": ""Target"" }, ""commonTarget"": { ""var"": ""Target"" }, ""wanderRate"": 0 } } }");
+        a.Bt.Tree.ExternalBehavior = tree;
+        a.Bt.Tree.EnableBehavior();
+
+        // Radius 10 in the last stage; every point 20 straight ahead lies outside it.
+        Assert.True(System.Threading.Tasks.Task.Run(() => BehaviorManager.instance.Tick(a.Bt.Tree)).Wait(5000));
+        Assert.True(MiniMapManager.GetBRdistanceToSafeCircle(agent.destination) <= 0);
+    }
+
+    [Fact]
     public void AiTasksCopeWithNoTreeNoTargetNoSkillAndALockedTargetBeyondTheCap()
     {
         BattleUnit[] units = Arena(new Vector3(0, 0, 40), new Vector3(0, 0, 45));

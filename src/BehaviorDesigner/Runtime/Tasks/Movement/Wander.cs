@@ -54,11 +54,12 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
             if (HasArrived())
                 return TaskStatus.Success;
             // While the agent has a safe-circle distance of zero or below, destinations above zero
-            // are redrawn. When the agent's own distance is above zero, any destination is
-            // accepted.
+            // are redrawn; after 100 draws a random point inside the circle is taken. When the
+            // agent's own distance is above zero, any destination is accepted.
+            int draws = 0;
             while (MiniMapManager.GetBRdistanceToSafeCircle(destination)>0&& MiniMapManager.GetBRdistanceToSafeCircle(gameObject.transform.position)<=0)
             {
-                destination = TrySetTarget();
+                destination = ++draws < 100 ? TrySetTarget() : MiniMapManager.GetRandomPointInSafeCircle();
             }
 
             SetDestination(destination);
