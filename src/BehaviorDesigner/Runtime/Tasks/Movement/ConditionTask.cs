@@ -538,6 +538,9 @@ public class AttrComp
     /// </summary>
     public void DoHurt(double val)
     {
+        if (IsDie())
+            return;
+
         if (val < 0)
         {
             double dmgShare = GetBaseAttr(AttrTypeEnum.attr_减伤);
@@ -546,8 +549,7 @@ public class AttrComp
 
         AddBaseAttr(AttrTypeEnum.attr_Hp, val);
 
-        // Every hit that leaves hp at or below zero calls SetDead again, restarting the 3 second
-        // timer.
+        // A dead unit returns above, so only the killing hit starts the 3 second timer.
         if (IsDie())
             Unit.AnimSmCmp.SetDead(true);
     }
@@ -758,12 +760,11 @@ public class BuffComp
     protected List<BattleBuff> buffs = new List<BattleBuff>();
 
     /// <summary>
-    /// Removing during the forward loop skips the buff that follows each expired one until the next
-    /// update.
+    /// The loop runs backwards, so removing an expired buff skips none of the others.
     /// </summary>
     public void Update(float deltaTime)
     {
-        for (int i = 0; i < buffs.Count; i++)
+        for (int i = buffs.Count - 1; i >= 0; i--)
         {
             BattleBuff buf = buffs[i];
             buf.update(deltaTime);
