@@ -38,8 +38,7 @@ public class DirectionWidget
 
     private void OnDrag(Vector2 vec)
     {
-        // The drag handlers skip when there is no local player, but Update does not check for
-        // that.
+        // The handlers and Update skip when there is no local player.
         var me = GameMaster.Master.Battle.Me;
         if (me == null)
         {
@@ -90,10 +89,15 @@ public class DirectionWidget
     }
 
     /// <summary>
-    /// Runs every frame and forces the light on or off from the press state, with a zero direction.
+    /// Runs every frame and, while there is a local player, forces the light on or off from the press
+    /// state, with a zero direction.
     /// </summary>
     public void Update()
     {
+        if (GameMaster.Master.Battle.Me == null)
+        {
+            return;
+        }
         if (!_lightPressed)
         {
             var me = GameMaster.Master.Battle.Me;

@@ -327,6 +327,8 @@ public class JoyComp
 
     void OnSKillLongPress(object param1)
     {
+        if (Unit == null)
+            return;
         SkillPosEnum skillPos = (SkillPosEnum)param1;
         BattleSkill skill = Unit.SkillCmp.GetSkill(skillPos);
 
