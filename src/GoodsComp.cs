@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -253,8 +254,9 @@ public class GoodsComp
             Transform pointTrans = goodsPoint.transform.GetChild(i);
             for (int j = 0; j < itemCount; j++)
             {
-                int type = GetGoodType(i + j);
-                string goodsIdInfo = GetItemId(type, i + j);
+                // The offset is the slot's own number in the list, so no two slots share a seed.
+                int type = GetGoodType(_allDatas.Count);
+                string goodsIdInfo = GetItemId(type, _allDatas.Count);
                 string[] goodsInfo = goodsIdInfo.Split('|');
                 int goodsCount = int.Parse(goodsInfo[1]);
                 int goodsId = int.Parse(goodsInfo[0]);
@@ -394,7 +396,7 @@ public class GoodsComp
         float num = 0;
         for (int i = 0; i < temp; i++)
         {
-            num += (float.Parse(probabilitys[i])) * 100;
+            num += (float.Parse(probabilitys[i], CultureInfo.InvariantCulture)) * 100;
             int num1 = (int)num;
             list.Add(num1);
         }
@@ -442,7 +444,7 @@ public class GoodsComp
         float num = 0;
         for (int i = 0; i < temp; i++)
         {
-            num +=(float.Parse(probabilitys[i])) * 100;
+            num +=(float.Parse(probabilitys[i], CultureInfo.InvariantCulture)) * 100;
             int num1 = (int)num;
             list.Add(num1);
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -107,7 +108,16 @@ public class GoodsTests
         row.drop_3 = 1;
         var goods = new GoodsComp();
         goods.Init();
-        goods.OnEnterLevel();
+        // On a device whose locale writes decimals with a comma, the table's "0.5" still reads as a half.
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+        try
+        {
+            goods.OnEnterLevel();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        }
 
         var all = (List<GoodsComp.GoodsData>)typeof(GoodsComp).GetField("_allDatas", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(goods);
         Transform points = GameObject.Find("goodspointglobal").transform;
