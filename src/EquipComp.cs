@@ -27,10 +27,17 @@ public class EquipComp
         }
 
         EquipTypeEnum type = EquipMeta.GetEquipType(id);        
-        // Only one item is held per slot type. The old item's attributes are removed before the
-        // new id takes its place.
+        // Only one item is held per slot type. The old item's skill (unless the new item brought the
+        // same one or already took its place) and attributes are removed before the new id takes
+        // its place.
         if (_equips.ContainsKey(type))
         {
+            int oldSkillId = EquipMeta.GetEqiupSkillId(_equips[type]);
+            BattleSkill oldSkill = Unit.SkillCmp.GetSkill(oldSkillId);
+            if (oldSkillId != skillId && oldSkill != null)
+            {
+                Unit.SkillCmp.RemoveSkill(oldSkill.Pos);
+            }
             Unit.AttrCmp.OnUnequip(_equips[type]);
             _equips[type] = id;
         }      

@@ -56,23 +56,22 @@ public class EquipWidgets
         var equip1 = me.BagCmp.GetEquipData(2);
         var equip2 = me.BagCmp.GetEquipData(3);
         var equip3 = me.BagCmp.GetEquipData(4);
-        // Empty slots are never switched back on here, so a slot that empties keeps its old icon
-        // until rebuilt.
+        // An empty slot shows its empty marker again, over the old icon.
+        _empty2.ActiveRoot(equip1 == null);
         if (equip1 != null)
         {
-            _empty2.ActiveRoot(false);
             _bg2.UpdateImage(equip1.Entity.QualityBg);
             _icon2.UpdateImage(equip1.Entity.Meta.icon);
         }
+        _empty3.ActiveRoot(equip2 == null);
         if (equip2 != null)
         {
-            _empty3.ActiveRoot(false);
             _icon3.UpdateImage(equip2.Entity.Meta.icon);
             _bg3.UpdateImage(equip2.Entity.QualityBg);
         }
+        _empty4.ActiveRoot(equip3 == null);
         if (equip3 != null)
         {
-            _empty4.ActiveRoot(false);
             _icon4.UpdateImage(equip3.Entity.Meta.icon);
             _bg4.UpdateImage(equip3.Entity.QualityBg);
         }

@@ -202,8 +202,8 @@ public class GoodsManager : MonoBehaviour
         BattleUnit m_battle_uint = GameMaster.Master.Battle.Me;
         m_battle_uint.EquipCmp.AddEquip(itemId);
 
-        // The equip slot widget is set up only when equipid is 0 or less. Each call adds another
-        // click listener.
+        // The equip slot widget is set up only when equipid is 0 or less. Its click listener is
+        // replaced, so a click shows the tips of the item worn now.
         if (equipid <= 0)
         {
             //显示装备穿戴部位
@@ -219,6 +219,7 @@ public class GoodsManager : MonoBehaviour
             shows.gameObject.SetActive(true);
 
             var asa = shows.parent.GetComponent<Button>();
+            asa.onClick.RemoveAllListeners();
             asa.onClick.AddListener(
                 () =>
                 {

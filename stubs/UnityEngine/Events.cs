@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events (Unity engine): UnityAction and UnityEvent (listeners added in code).
+// Stand-in for UnityEngine.Events (Unity engine): UnityAction and UnityEvent (listeners added and removed in code).
 using System;
 using System.Collections.Generic;
 
@@ -14,6 +14,11 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             m_Listeners.Add(call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            m_Listeners.Clear();
         }
 
         public void Invoke()

@@ -138,6 +138,19 @@ public class GoodsTests
     }
 
     [Fact]
+    public void AnEquipSwappedOutTakesItsSkillAlong()
+    {
+        var me = StartBattle();
+        // A heavy armour whose skill sits in another slot than the armour's own.
+        GameMaster.Master.Meta.Get<equip>(60006).skillHeapID = 2005;
+        me.EquipCmp.AddEquip(60004);
+        Assert.Equal(70023, me.SkillCmp.GetSkill(SkillPosEnum.Skill_3).Id);
+        me.EquipCmp.AddEquip(60006);
+        Assert.Null(me.SkillCmp.GetSkill(70023));
+        Assert.Equal(70024, me.SkillCmp.GetSkill(SkillPosEnum.Skill_4).Id);
+    }
+
+    [Fact]
     public void GoodsManagerListsADroppedGoodAndPicksItUp()
     {
         var me = StartBattle();
