@@ -74,6 +74,18 @@ public class ControlTests
     }
 
     [Fact]
+    public void AHeldKeyTurnsThePlayerThatWay()
+    {
+        BattleUnit me = Scene.StartBattle();
+        Input.SetKey(KeyCode.D, true);
+        Scene.Run(30);
+        Input.SetKey(KeyCode.D, false);
+
+        Assert.InRange(me.Rotation.eulerAngles.y, 45f, 90f);
+        Assert.Empty(Scene.Errors());
+    }
+
+    [Fact]
     public void TheLightStickShowsAndTurnsTheVisionLight()
     {
         BattleUnit me = Scene.StartBattle();

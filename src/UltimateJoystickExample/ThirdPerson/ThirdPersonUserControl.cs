@@ -159,6 +159,8 @@ namespace UltimateJoystickExample.ThirdPerson
             }
 
             lastpress = pressed;
+            // Move, crouch and jump go to the character (the skill sticks cast through JoyComp).
+            m_Character.Move(m_Move, crouch, m_Jump);
             m_Jump = false;
         }
         public void PlayerJump()
