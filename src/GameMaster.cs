@@ -37,7 +37,6 @@ public class GameMaster : MonoBehaviour
         if (null != m_instance)
         {
             Destroy(this);
-            m_instance = null;
             return;
         }
 

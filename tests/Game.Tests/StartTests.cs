@@ -13,6 +13,10 @@ public class StartTests
         Assert.NotNull(GameMaster.Master);
         Assert.NotNull(GameMaster.Master.Battle);
         Assert.NotNull(GameMaster.MetaMgr.Get<skill>(70002));
+        // A second GameMaster goes, the first stays the Master.
+        GameMaster master = GameMaster.Master;
+        new GameObject("GameMaster").AddComponent<GameMaster>();
+        Assert.Same(master, GameMaster.Master);
         Assert.Empty(Scene.Errors());
     }
 
