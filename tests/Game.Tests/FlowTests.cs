@@ -26,6 +26,8 @@ public class FlowTests
     [Fact]
     public void ProceduresLoadTheBattleShowSixCharactersAndPointTheCameraAtTheHero()
     {
+        // The characters are made once, as entities: theirs are the next ids.
+        int next = EntityIdManager.GetPlayerEntityId() + 1;
         Scene.Start();
         Scene.Run(1);
         // The battle scene's load shows the entities at once: the hero entity has the camera before the scene runs.
@@ -37,14 +39,31 @@ public class FlowTests
         Assert.Equal(new[] { "Log: Procedure → ProcedureLoading", "Log: Procedure → ProcedureLoadBattle" }, changes);
         Assert.NotNull(GameMaster.Master);
         Assert.NotNull(GameEntry.Loading);
+        Assert.NotNull(GameEntry.Localization);
+        Assert.NotNull(GameEntry.DataTable);
         Assert.Equal(6, ids.Count);
         Assert.Equal(1008, ids[5]);
+        Assert.Equal(next, ids[0]);
         foreach (int id in ids)
         {
             Assert.Equal(100, Character(id).HP);
             Assert.Equal("Enemy", Character(id).gameObject.tag);
         }
         Assert.Empty(Scene.Errors());
+    }
+
+    [Fact]
+    public void LaunchWithTheEditorsResourcesGoesOnToLoadTheBattle()
+    {
+        Scene.Start();
+        GameEntry.Procedure.m_AvailableProcedureTypeNames = new[] { typeof(ProcedureLaunch).FullName, typeof(ProcedureLoadBattle).FullName };
+        GameEntry.Procedure.m_EntranceProcedureTypeName = typeof(ProcedureLaunch).FullName;
+        GameEntry.GameBase.EditorResourceMode = true;
+        Scene.Run(2);
+
+        List<string> changes = Scene.Logs.FindAll(l => l.StartsWith("Log: Procedure → "));
+        Assert.Equal(new[] { "Log: Procedure → ProcedureLaunch", "Log: Procedure → ProcedureLoadBattle" }, changes);
+        Assert.Equal(6, ProcedureLoadBattle.CharacterInBattleList.Count);
     }
 
     [Fact]

@@ -4,15 +4,12 @@ using UnityEngine;
 namespace UnityGameFramework.Runtime
 {
     /// <summary>
-    /// Framework settings (never editor resource mode). Awake keeps the framework root object across scene loads, so the procedures,
+    /// Framework settings (editor resource mode off unless set). Awake keeps the framework root object across scene loads, so the procedures,
     /// events and entities survive SceneComponent.LoadScene.
     /// </summary>
     public sealed class BaseComponent : GameFrameworkComponent
     {
-        public bool EditorResourceMode
-        {
-            get { return false; }
-        }
+        public bool EditorResourceMode { get; set; }
 
         protected override void Awake()
         {

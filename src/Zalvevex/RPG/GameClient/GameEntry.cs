@@ -137,7 +137,6 @@ namespace Zalvevex.RPG.GameClient
 
         /// <summary>
         /// s_Instance must be assigned first because GetCacheComponent searches from it.
-        /// Localization and DataTable are not cached here, so their accessors return null.
         /// </summary>
         private void Awake()
         {
@@ -153,6 +152,8 @@ namespace Zalvevex.RPG.GameClient
             m_Setting = GetCacheComponent<SettingComponent>();
             m_Download = GetCacheComponent<DownloadComponent>();
             m_Loading = GetCacheComponent<LoadingComponent>();
+            m_Localization = GetCacheComponent<LocalizationComponent>();
+            m_DataTable = GetCacheComponent<DataTableComponent>();
         }
 
         private void Start()

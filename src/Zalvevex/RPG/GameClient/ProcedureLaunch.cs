@@ -20,12 +20,16 @@ namespace Zalvevex.RPG.GameClient
             base.OnEnter(procedureOwner);
 
             // Resources are initialised only in package mode outside the editor resource mode;
-            // otherwise this procedure never subscribes or changes state.
+            // otherwise there is nothing to initialise and the battle loads at once.
             if (!GameEntry.GameBase.EditorResourceMode &&
                 GameEntry.Resource.ResourceMode == ResourceMode.Package)
             {
                 GameEntry.Event.Subscribe(EventId.ResourceInitComplete, onLoadAssets);
                 GameEntry.Resource.InitResources();
+            }
+            else
+            {
+                ChangeState<ProcedureLoadBattle>(procedureOwner);
             }
            
             m_Owner = procedureOwner;

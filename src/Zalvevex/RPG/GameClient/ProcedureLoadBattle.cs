@@ -57,7 +57,6 @@ namespace Zalvevex.RPG.GameClient
             // the key breaks that lookup.
             owner.SetData<VarString>("CurrentScene", sceneVar);
             GameEntry.Scene.LoadScene(SceneAssetName);
-            addPerson();
             LoadEntityCount = 0;
             
         }
@@ -153,8 +152,7 @@ namespace Zalvevex.RPG.GameClient
             string CharacterAssetName = "Assets/Main/Prefabs/Characters/";
             string Enemy = CharacterAssetName + "target.prefab";
             int enemycount = 5;
-            // addPerson's objects went with the scene load: their ids leave the list.
-            CharacterInBattleList.Clear();
+           
 
             for (int i = 0; i < enemycount; i++)
             {
