@@ -117,6 +117,13 @@ public class FlowTests
         Assert.True(model.IsPlaying("die"));
         Assert.DoesNotContain(id, ids);
 
+        // Damage meant to kill kills the next enemy whatever HP it has left.
+        CharacterInBattle second = Character(ids[0]);
+        second.isDamageToDead = true;
+        second.Damage(-10, false);
+        Assert.Equal(0, second.HP);
+        Assert.DoesNotContain(second.EntityId, ids);
+
         Scene.Run(1);
         Assert.Empty(Scene.Errors());
     }
@@ -139,6 +146,12 @@ public class FlowTests
         Scene.Run(1);
 
         Assert.Equal(others[3].Visual.transform.position, me.Trans.GetComponent<ThirdPersonCharacter>().target);
+
+        // A character without a health bar still dies.
+        Character dying = others[3].Trans.GetComponent<Character>();
+        dying.HP = 0;
+        Scene.Run(1);
+        Assert.True(dying.isDieing);
         Assert.Empty(Scene.Errors());
     }
 }

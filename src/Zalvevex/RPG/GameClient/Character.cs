@@ -194,7 +194,10 @@ namespace Zalvevex.RPG.GameClient
             // again.
             if (HP <= 0 && !isDieing)
             {
-                hpbar.SetActive(false);
+                if (hpbar != null)
+                {
+                    hpbar.SetActive(false);
+                }
                 //血量为0执行死亡动作
                 gameObject.GetComponent<BehaviorTree>().DisableBehavior();
                 gameObject.transform.GetChild(0).GetComponent<Animator>().CrossFade("Dead", 0.2f);

@@ -519,9 +519,12 @@ namespace Zalvevex.RPG.GameClient
             }
             else
             {
-                // isDamageToDead forces the death path whatever HP is left, then clears itself.
+                // isDamageToDead forces the death path whatever HP is left (a positive HP drops to
+                // 0), then clears itself.
                 if (HP <= 0 || isDamageToDead == true)
                 {
+                    HP = Math.Min(HP, 0);
+                    RefreshHPBar();
                     isDieing = true;
 
                     PlayAnim("die");
