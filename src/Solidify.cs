@@ -15,4 +15,9 @@ public class Solidify : MonoBehaviour
         // With an empty tag, every object this camera draws uses flatShader.
         cam.SetReplacementShader(flatShader, string.Empty);  
     }
+
+    void OnDisable()
+    {
+        cam.ResetReplacementShader();
+    }
 }

@@ -134,6 +134,11 @@ namespace UnityEngine
             ReplacementTag = replacementTag;
         }
 
+        public void ResetReplacementShader()
+        {
+            SetReplacementShader(null, null);
+        }
+
         // Stand-in: the replacement shader and tag last set (null when none).
         public Shader ReplacementShader { get; private set; }
 

@@ -356,7 +356,7 @@ namespace Zalvevex.RPG.GameClient
                 var use = Resources.Load("player", typeof(GameObject));
 
                 var target1 = Instantiate(use) as GameObject;
-                target1.transform.position = new Vector3(x, 0.2f, 551 + 20);
+                target1.transform.position = new Vector3(x, 0.2f, z);
 
                 var character = target1.GetComponent<Character>();
                 character.EntityId = index;

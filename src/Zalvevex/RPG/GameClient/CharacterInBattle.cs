@@ -303,6 +303,7 @@ namespace Zalvevex.RPG.GameClient
             }
             else
             {
+                enemyTarget = null;
                 if (gameObject.GetComponent<ThirdPersonCharacter>())
                 {
                     // Vector3.zero is used as "no target" for ThirdPersonCharacter.
@@ -603,10 +604,11 @@ namespace Zalvevex.RPG.GameClient
         /// </summary>
         public int getSkillId(int index)
         {
-            int skillId = int.Parse(SkillId1);
+            int skillId = 0;
             switch (index)
             {
                 case 1:
+                default:
                     skillId = int.Parse(SkillId1);
                     break;
                 case 2:
