@@ -109,7 +109,7 @@ public class NetSession
         mIsTriggerDisconnectCallback = false;
         if (rc4 != null)
         {
-            rc4.Resest();
+            rc4.Reset();
         }
         
         mReceiveBuffer.Clear();
@@ -338,7 +338,7 @@ public class NetSession
 
         lock (this)
         {
-            rc4.Resest();
+            rc4.Reset();
 
             byte[] _recBytes = BitConverter.GetBytes(recKey);
             byte[] _sendBytes = BitConverter.GetBytes(sendKey);
@@ -398,7 +398,7 @@ public class NetSession
         }
 
         this.CurrentState = SessionState.Disconnected;
-        rc4.Resest();
+        rc4.Reset();
     }
 
     public void OnDisconnect()

@@ -119,7 +119,7 @@ public class RC4
 
     #endregion
 
-    public void Resest()
+    public void Reset()
     {
         Rec_RC4KeyInit = false;
         Send_RC4KeyInit = false;
