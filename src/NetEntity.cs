@@ -60,7 +60,7 @@ public class NetEntity
     /// <param name="IP"></param>
     /// <param name="Port"></param>
     /// <returns></returns>
-    public void ConnectTo(SocketType InSocketType, string IP, int Port, ObjectFunctionCallback FailedCallback, ObjectFunctionCallback SuccesseCallback)
+    public void ConnectTo(SocketType InSocketType, string IP, int Port, ObjectFunctionCallback FailedCallback, ObjectFunctionCallback SuccessCallback)
     {
         if (mSocketMapping.ContainsKey((int)InSocketType))
         {
@@ -77,7 +77,7 @@ public class NetEntity
 
         Debug.LogWarningFormat("[Net Connet] Connect --- {0} : {1} - {2}", InSocketType.ToString(), IP,Port);
 
-        NetSession _netSession = new NetSession(IP, Port, InSocketType, SuccesseCallback, FailedCallback);
+        NetSession _netSession = new NetSession(IP, Port, InSocketType, SuccessCallback, FailedCallback);
         mSocketMapping.Add((int)InSocketType, _netSession);
 
         mSockets.Add(_netSession);

@@ -33,9 +33,9 @@ public class NetManager
     public static string LoginIp = "203.0.113.86";
     public static int LoginPort = 8084;
 
-    public void Connect(SocketType InSocketType, string IP, int Port, ObjectFunctionCallback FailedCallback, ObjectFunctionCallback SuccesseCallback)
+    public void Connect(SocketType InSocketType, string IP, int Port, ObjectFunctionCallback FailedCallback, ObjectFunctionCallback SuccessCallback)
     {
-        _netImpl.ConnectTo(InSocketType, IP, Port, FailedCallback, SuccesseCallback);
+        _netImpl.ConnectTo(InSocketType, IP, Port, FailedCallback, SuccessCallback);
     }
 
     public void DisConnect(SocketType InSocketType)

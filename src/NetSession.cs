@@ -21,7 +21,7 @@ public class NetSession
     /// <summary>
     /// 连接成功回调
     /// </summary>
-    protected ObjectFunctionCallback SuccessCallbak;
+    protected ObjectFunctionCallback SuccessCallback;
 
     #endregion
 
@@ -62,7 +62,7 @@ public class NetSession
         Reset();
 
         mDisconnectCallback = disconnectCallback;
-        SuccessCallbak = successCallback;
+        SuccessCallback = successCallback;
         ConnectKey = SocketHelper.GetKey(ip, port);
         NetSocketType = InType;
         InitSocket(ip, port);
@@ -105,7 +105,7 @@ public class NetSession
     private void Reset()
     {
         mDisconnectCallback = null;
-        SuccessCallbak = null;
+        SuccessCallback = null;
         mIsTriggerDisconnectCallback = false;
         if (rc4 != null)
         {
@@ -473,10 +473,10 @@ public class NetSession
 
         // The connect callback comes on a socket thread, possibly before NetEntity has put this session in its map:
         // the success callback runs here instead, on the main thread, once.
-        if (SuccessCallbak != null)
+        if (SuccessCallback != null)
         {
-            SuccessCallbak(this);
-            SuccessCallbak = null;
+            SuccessCallback(this);
+            SuccessCallback = null;
         }
 
         lock (this)
