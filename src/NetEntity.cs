@@ -113,7 +113,7 @@ public class NetEntity
             
             if (_result.IsValid())
             {
-                mSocketMapping[(int)InSocketType].Send(_result.Buffer, _result.Lenght);
+                mSocketMapping[(int)InSocketType].Send(_result.Buffer, _result.Length);
             }
         }
         

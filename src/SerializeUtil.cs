@@ -8,17 +8,17 @@ using ProtoBuf;
 public struct SerializeResult
 {
     public byte[] Buffer;
-    public int Lenght;
+    public int Length;
 
     public SerializeResult(byte[] Buff, int Len)
     {
         Buffer = Buff;
-        Lenght = Len;
+        Length = Len;
     }
 
     public bool IsValid()
     {
-        return Buffer != null && Lenght != 0;
+        return Buffer != null && Length != 0;
     }
 
 
