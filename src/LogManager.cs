@@ -29,7 +29,7 @@ public class LogManager : MonoBehaviour
             UnityEngine.Debug.LogError(logString);
             UnityEngine.Debug.LogError(stackTrace);
             string ExceptionStr = string.Format("[Exception]\n{0}\n{1}", logString, stackTrace); 
-            ShowExceptionOnScree(ExceptionStr);
+            ShowExceptionOnScreen(ExceptionStr);
 
             // The file copy adds the local time. The console and screen copies do not.
             ExceptionStr = string.Format("\n{0}\n{1}\n{2}", DateTime.Now, logString, stackTrace);
@@ -42,7 +42,7 @@ public class LogManager : MonoBehaviour
         System.IO.File.AppendAllText(System.IO.Path.Combine(Application.persistentDataPath, "log.txt"), logString);
     }
 
-    protected void ShowExceptionOnScree(string ExceptionStr)
+    protected void ShowExceptionOnScreen(string ExceptionStr)
     {
         // Text appears on screen only when the flag is set and a text object is assigned.
         if (PrintExceptionOnScreen && null != sExceptionText)
