@@ -39,7 +39,7 @@ public class JsonParser
         }
     }
 
-    public static string ConverList2Json<T>(List<T> ts) where T:class
+    public static string ConvertList2Json<T>(List<T> ts) where T:class
     {
         try
         {
@@ -54,7 +54,7 @@ public class JsonParser
         }
     }
 
-    public static string Conver2Json<T>(T t) where T : class
+    public static string Convert2Json<T>(T t) where T : class
     {
         try
         {

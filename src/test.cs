@@ -153,8 +153,8 @@ public class Test : MonoBehaviour
                 student.Age = i + 22;
                 school.TList.Add(student);
             }
-            string schoolJson = JsonParser.Conver2Json<DataModel.SchoolJsonData>(school);
-            string listJson = JsonParser.ConverList2Json<DataModel.StudentJsonData>(school.TList);
+            string schoolJson = JsonParser.Convert2Json<DataModel.SchoolJsonData>(school);
+            string listJson = JsonParser.ConvertList2Json<DataModel.StudentJsonData>(school.TList);
         }
 
         if (GUI.Button(new Rect(120, 0, 100, 50), "JsonToObject"))
@@ -168,8 +168,8 @@ public class Test : MonoBehaviour
                 student.Age = i + 22;
                 school.TList.Add(student);
             }
-            string schoolJson = JsonParser.Conver2Json<DataModel.SchoolJsonData>(school);
-            string listJson = JsonParser.ConverList2Json<DataModel.StudentJsonData>(school.TList);
+            string schoolJson = JsonParser.Convert2Json<DataModel.SchoolJsonData>(school);
+            string listJson = JsonParser.ConvertList2Json<DataModel.StudentJsonData>(school.TList);
             // The object string and the list string are parsed back separately, testing both
             // directions of each helper pair.
             DataModel.SchoolJsonData parsedSchool = JsonParser.Convert2Type<DataModel.SchoolJsonData>(schoolJson);

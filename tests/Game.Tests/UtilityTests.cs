@@ -24,9 +24,9 @@ public class UtilityTests
 
         var school = new DataModel.SchoolJsonData();
         school.TList.Add(new DataModel.StudentJsonData { ID = 2, Name = "name2", Age = 24 });
-        var back = JsonParser.Convert2Type<DataModel.SchoolJsonData>(JsonParser.Conver2Json(school));
+        var back = JsonParser.Convert2Type<DataModel.SchoolJsonData>(JsonParser.Convert2Json(school));
         Assert.Equal(24, back.TList[0].Age);
-        var list = JsonParser.Convert2ListType<DataModel.StudentJsonData>(JsonParser.ConverList2Json(school.TList));
+        var list = JsonParser.Convert2ListType<DataModel.StudentJsonData>(JsonParser.ConvertList2Json(school.TList));
         Assert.Equal("name2", list.Single().Name);
 
         var chat = JsonParser.Convert2Type<DataModel.LMWorldChatJson>("{\"ID\":\"7\",\"Name\":\"7\",\"MessageId\":\"m_1700000000123\"}");
@@ -37,7 +37,7 @@ public class UtilityTests
         Assert.Null(JsonParser.Convert2ListType<DataModel.StudentJsonData>("[1,"));
         var loop = new List<object>();
         loop.Add(loop);
-        Assert.Equal("", JsonParser.ConverList2Json(loop));
+        Assert.Equal("", JsonParser.ConvertList2Json(loop));
     }
 
     [Fact]
