@@ -27,7 +27,7 @@ public struct SerializeResult
 
 public class SerializeUtil
 {
-    protected static ProtoObjects sRoom = null;
+    protected static ProtoObjects sProtoObjects = null;
     protected static System.IO.MemoryStream sSerializeMemory = new System.IO.MemoryStream(512);
     protected static byte[] sEmptyPackHeadBytes = null;
     protected static byte[] STBMemory = new byte[GameNetPackDefine._TPACK_HEAD_Length]; 
@@ -35,19 +35,19 @@ public class SerializeUtil
 
     public static ProtoObjects GetProtoObject()
     {
-        if (sRoom == null)
+        if (sProtoObjects == null)
         {
-            sRoom = new ProtoObjects();
+            sProtoObjects = new ProtoObjects();
         }
 
-        return sRoom;
+        return sProtoObjects;
     }
 
 
     public static T Deserialize<T>(PackRecord pack, out bool validDeserialized) where T : ProtoBuf.IExtensible
     {
         validDeserialized = false;
-        object resut = null;
+        object result = null;
         if (pack.pPackData == null)
         {
             return default(T);
@@ -63,7 +63,7 @@ public class SerializeUtil
 
                 if (_proto.IsDefined(_type))
                 {
-                    resut = _proto.Deserialize(_stream, resut, _type);
+                    result = _proto.Deserialize(_stream, result, _type);
                 }
                 else
                 {
@@ -82,7 +82,7 @@ public class SerializeUtil
         }
 
         validDeserialized = true;
-        return (T)resut;
+        return (T)result;
 
     }
 
