@@ -42,33 +42,33 @@ public static class NetGatePack
     public static PROTO_GATEWAY.TSM_GATE_KEEPACTIVE DeserializeGate(PackRecord _stOutPackRecord, out bool success)
     {
         success = true;
-        PROTO_GATEWAY.TSM_GATE_KEEPACTIVE did = default(PROTO_GATEWAY.TSM_GATE_KEEPACTIVE);
+        PROTO_GATEWAY.TSM_GATE_KEEPACTIVE keepActive = default(PROTO_GATEWAY.TSM_GATE_KEEPACTIVE);
         try
         {
             System.Object obj = ByteUtil.BytesToStuct(_stOutPackRecord.pPackData, typeof(PROTO_GATEWAY.TSM_GATE_KEEPACTIVE), GameNetPackDefine.TSM_GATE_KEEPACTIVE_Length);
-            did = (PROTO_GATEWAY.TSM_GATE_KEEPACTIVE)obj;
+            keepActive = (PROTO_GATEWAY.TSM_GATE_KEEPACTIVE)obj;
         }
         catch
         {
             success = false;
         }
-        return did;
+        return keepActive;
     }
 
     public static PROTO_GATEWAY.TSM_GATE_INIT_CRYPTO DeserializeSM_GATE_INIT_CRYPTO(PackRecord _stOutPackRecord, out bool success)
     {
         success = true;
-        PROTO_GATEWAY.TSM_GATE_INIT_CRYPTO o = default(PROTO_GATEWAY.TSM_GATE_INIT_CRYPTO);
+        PROTO_GATEWAY.TSM_GATE_INIT_CRYPTO initCrypto = default(PROTO_GATEWAY.TSM_GATE_INIT_CRYPTO);
         try
         {
             System.Object obj = ByteUtil.BytesToStuct(_stOutPackRecord.pPackData, typeof(PROTO_GATEWAY.TSM_GATE_INIT_CRYPTO), GameNetPackDefine.TSM_GATE_INIT_CRYPTO_Length);
-            o = (PROTO_GATEWAY.TSM_GATE_INIT_CRYPTO)obj;
+            initCrypto = (PROTO_GATEWAY.TSM_GATE_INIT_CRYPTO)obj;
         }
         catch
         {
             success = false;
         }
-        return o;
+        return initCrypto;
     }
 
     #endregion

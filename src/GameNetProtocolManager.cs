@@ -71,8 +71,8 @@ public class GameNetProtocolManager
                 object obj = msg.Obj;
                 if (obj != null && obj is T)
                 {
-                    T registerLoginMsg = (T)obj;
-                    result = SerializeUtil.Serialize<T>(cmdType, cmdId, registerLoginMsg);
+                    T body = (T)obj;
+                    result = SerializeUtil.Serialize<T>(cmdType, cmdId, body);
                 }
                 else
                 {

@@ -120,11 +120,11 @@ public class NetEntity
         Msg.ReleaseObject();
     }
 
-    public string GetSocketInfo(SocketType InSocketIP)
+    public string GetSocketInfo(SocketType InSocketType)
     {
-        if (mSocketMapping.ContainsKey((int)InSocketIP))
+        if (mSocketMapping.ContainsKey((int)InSocketType))
         {
-            return mSocketMapping[(int)InSocketIP].GetLocalPoint();
+            return mSocketMapping[(int)InSocketType].GetLocalPoint();
         }
 
         return "Socket NULL";
