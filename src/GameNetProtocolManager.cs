@@ -21,8 +21,8 @@ public class GameNetProtocolManager
             LogManager.Log("AddRcvProtocol {0} {1}", cmdType, cmdId);
         }
 		int uniqueId = GetUniqueId((byte)cmdType.GetHashCode(), (byte)cmdId.GetHashCode());
-		if (mRcvProtocolMapping.ContainsKey((int)uniqueId))
-			mRcvProtocolMapping.Remove((int)uniqueId);
+		if (mRcvProtocolMapping.ContainsKey(uniqueId))
+			mRcvProtocolMapping.Remove(uniqueId);
 		mRcvProtocolMapping.Add(uniqueId, null);
 	}
 
@@ -33,8 +33,8 @@ public class GameNetProtocolManager
             LogManager.Log("AddRcvProtocol {0} {1} {2}", cmdType, cmdId, typeof(T).AssemblyQualifiedName);
         }
 		int uniqueId = GetUniqueId((byte)cmdType.GetHashCode(), (byte)cmdId.GetHashCode());
-		if (mRcvProtocolMapping.ContainsKey((int)uniqueId))
-			mRcvProtocolMapping.Remove((int)uniqueId);
+		if (mRcvProtocolMapping.ContainsKey(uniqueId))
+			mRcvProtocolMapping.Remove(uniqueId);
 		mRcvProtocolMapping.Add(uniqueId, DeserializeMsg<T>);
 	}
 
@@ -47,9 +47,9 @@ public class GameNetProtocolManager
 
 	public static void AddSndProtocol<T>(object cmdType, object cmd) where T : class,IExtensible{
 		int uniqueId = GetUniqueId((byte)cmdType.GetHashCode(), (byte)cmd.GetHashCode());
-		if (mSndProtocolMapping.ContainsKey((int)uniqueId))
-			mSndProtocolMapping.Remove((int)uniqueId);
-		mSndProtocolMapping.Add((int)uniqueId, SerializeMsg<T>);
+		if (mSndProtocolMapping.ContainsKey(uniqueId))
+			mSndProtocolMapping.Remove(uniqueId);
+		mSndProtocolMapping.Add(uniqueId, SerializeMsg<T>);
 	}
 
 	protected static MessageObject DeserializeMsg<T>(_TPACK_HEAD _stOutPackHead, PackRecord _stOutPackRecord) where T : IExtensible{

@@ -131,8 +131,8 @@ public class SerializeUtil
         }
 
         _TPACK_HEAD _tpackHeadObj = new _TPACK_HEAD();
-        _tpackHeadObj.btCmdType = (byte)_btCmdType;
-        _tpackHeadObj.btCommand = (byte)_btCmd;
+        _tpackHeadObj.btCmdType = _btCmdType;
+        _tpackHeadObj.btCommand = _btCmd;
         _tpackHeadObj.usLen = (ushort)_length;
 
         byte[] tpackHeadObjBytes = TPACK_HEADToBytes(_tpackHeadObj);
@@ -154,8 +154,8 @@ public class SerializeUtil
 
         ulong _size = GameNetPackDefine._TPACK_HEAD_Length;
         _TPACK_HEAD _tpackHeadObj = new _TPACK_HEAD();
-        _tpackHeadObj.btCmdType = (byte)_btCmdType;
-        _tpackHeadObj.btCommand = (byte)_btCmd;
+        _tpackHeadObj.btCmdType = _btCmdType;
+        _tpackHeadObj.btCommand = _btCmd;
         _tpackHeadObj.usLen = (ushort)_size;
         byte[] _bytes = TPACK_HEADToBytes(_tpackHeadObj);
 

@@ -31,12 +31,12 @@ public class SocketHelper
         if (bytes != null)
         {
             StringBuilder sb = new StringBuilder();
-            for (int i = (int)bytes.Length - 1; i >= 0; i--)
+            for (int i = bytes.Length - 1; i >= 0; i--)
             {
                 sb.Append(bytes[i].ToString("X2"));
             }
             sb.Append("\t");
-            for (int i = (int)bytes.Length - 1; i >= 0; i--)
+            for (int i = bytes.Length - 1; i >= 0; i--)
             {
                 sb.Append(bytes[i].ToString());
             }
