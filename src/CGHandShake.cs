@@ -13,7 +13,6 @@ public class CGHandShake : CGMessage
 
     override public short GetCmdType()
     {
-        // Must stay equal to CommandType.CG_HANDSHAKE.
-        return 1001;
+        return CommandType.CG_HANDSHAKE;
     }
 }

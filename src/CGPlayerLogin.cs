@@ -13,6 +13,6 @@ public class CGPlayerLogin : CGMessage
 
     override public short GetCmdType()
     {
-        return 1003;
+        return CommandType.CG_PLAYER_LOGIN;
     }
 }

@@ -15,6 +15,6 @@ public class GCHandShake : CGMessage
 
     override public short GetCmdType()
     {
-        return 1002;
+        return CommandType.GC_HANDSHAKE;
     }
 }

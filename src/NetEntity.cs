@@ -189,6 +189,6 @@ public class NetEntity
     
     public void SendMessage(byte[] data)
     {
-        mSocketMapping[0].Send(data, data.Length);
+        mSocketMapping[(int)SocketType.Socket_Login].Send(data, data.Length);
     }
 }

@@ -29,7 +29,7 @@ public class NetSession
     #region 接受消息buffer相关成员变量
     private byte[] mDataBuffer;
     private byte[] mPackBuffer;
-    protected byte[] HeadBuffer = new byte[4];
+    protected byte[] HeadBuffer = new byte[GameNetPackDefine._TPACK_HEAD_Length];
     private bool mIsTriggerDisconnectCallback = false;
     private ObjectFunctionCallback mDisconnectCallback;
     protected Collections.FLinkedList<MessageObject> MessageQueue = new Collections.FLinkedList<MessageObject>();
@@ -573,7 +573,7 @@ public class NetSession
         UInt32 timeValue = ConnectedTimeMilliseconds;
         PROTO_GATEWAY.TCM_GATE_KEEPACTIVE _gateKeep = new PROTO_GATEWAY.TCM_GATE_KEEPACTIVE();
         _gateKeep.unClientTime = timeValue;
-        bytes = NetGatePack.SerializeGate(0, 1, _gateKeep, GameNetPackDefine.TCM_GATE_KEEPACTIVE_Length);
+        bytes = NetGatePack.SerializeGate(0, (byte)PROTO_GATEWAY.CM_GATE.CM_GATE_KEEPACTIVE, _gateKeep, GameNetPackDefine.TCM_GATE_KEEPACTIVE_Length);
         mKeepSendingTime = ConnectedTimeMilliseconds;
         mKeepIsSending = true;
         Send(bytes, bytes.Length);
