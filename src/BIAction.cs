@@ -59,8 +59,7 @@ public class BIManager
     }
     public static string GetPlatform()
     {
-        string plateform = UnityEngine.Application.platform.ToString();
-        return plateform;
+        return UnityEngine.Application.platform.ToString();
     }
 }
 

@@ -54,8 +54,7 @@ public class GameNetProtocolManager
 
 	protected static MessageObject DeserializeMsg<T>(_TPACK_HEAD _stOutPackHead, PackRecord _stOutPackRecord) where T : IExtensible{
         bool success = true;
-        T deserialized = default(T);
-        deserialized = SerializeUtil.Deserialize<T>(_stOutPackRecord, out success);
+        T deserialized = SerializeUtil.Deserialize<T>(_stOutPackRecord, out success);
         if (success) {
 			return MessageObject.New(_stOutPackHead.btCmdType, _stOutPackHead.btCommand, deserialized);
 		} else {

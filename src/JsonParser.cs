@@ -15,8 +15,7 @@ public class JsonParser
     {
         try
         {
-            var list = JsonMapper.ToObject<List<T>>(json);
-            return list;
+            return JsonMapper.ToObject<List<T>>(json);
         }
         catch (Exception)
         {
@@ -30,8 +29,7 @@ public class JsonParser
     {
         try
         {
-            var type = JsonMapper.ToObject<T>(json);
-            return type;
+            return JsonMapper.ToObject<T>(json);
         }
         catch (Exception)
         {
@@ -43,8 +41,7 @@ public class JsonParser
     {
         try
         {
-            string s = JsonMapper.ToJson(ts);
-            return s;
+            return JsonMapper.ToJson(ts);
         }
         catch (Exception)
         {
@@ -58,8 +55,7 @@ public class JsonParser
     {
         try
         {
-            string s = JsonMapper.ToJson(t);
-            return s;
+            return JsonMapper.ToJson(t);
         }
         catch (Exception)
         {

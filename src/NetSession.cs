@@ -569,11 +569,9 @@ public class NetSession
 
     private void SendHeartBeatTime()
     {
-        byte[] bytes = null;
-        UInt32 timeValue = ConnectedTimeMilliseconds;
         PROTO_GATEWAY.TCM_GATE_KEEPACTIVE _gateKeep = new PROTO_GATEWAY.TCM_GATE_KEEPACTIVE();
-        _gateKeep.unClientTime = timeValue;
-        bytes = NetGatePack.SerializeGate(0, (byte)PROTO_GATEWAY.CM_GATE.CM_GATE_KEEPACTIVE, _gateKeep, GameNetPackDefine.TCM_GATE_KEEPACTIVE_Length);
+        _gateKeep.unClientTime = ConnectedTimeMilliseconds;
+        byte[] bytes = NetGatePack.SerializeGate(0, (byte)PROTO_GATEWAY.CM_GATE.CM_GATE_KEEPACTIVE, _gateKeep, GameNetPackDefine.TCM_GATE_KEEPACTIVE_Length);
         mKeepSendingTime = ConnectedTimeMilliseconds;
         mKeepIsSending = true;
         Send(bytes, bytes.Length);
