@@ -287,7 +287,7 @@ public class BulletComp
 
             // 检测下一个周围的单位是否已经到达
             float distance;
-            BattleUnit nearUnit = FindComp.FindNearstUnit(_currPos, FindComp.GetOppoUnits(_camp), out distance);
+            BattleUnit nearUnit = FindComp.FindNearestUnit(_currPos, FindComp.GetOppoUnits(_camp), out distance);
             if (nearUnit != null && distance < 1) 
                 return true;
 
@@ -434,10 +434,10 @@ public class BulletComp
         if (hwType == BattleSkill.SkillArmType.Enemy)                             
         {
             float distance;
-            BattleUnit targetUnit = FindComp.FindNearstUnit(attacker.Position, skill.GetAlternativeTargets(), out distance);
+            BattleUnit targetUnit = FindComp.FindNearestUnit(attacker.Position, skill.GetAlternativeTargets(), out distance);
 
             float maxDistance = RpgMeta.GetSkillDistance(skill.Id);
-            // FindNearstUnit returns a squared distance, so it is compared with the squared range.
+            // FindNearestUnit returns a squared distance, so it is compared with the squared range.
             // No shot is fired when no target is in range.
             if (targetUnit != null && maxDistance * maxDistance > distance)
             {

@@ -44,7 +44,7 @@ public class FindComp
     /// <summary>
     /// 在一群unit里面找到离center最近的那个人
     /// </summary>
-    public static BattleUnit FindNearstUnit(Vector3 center, List<BattleUnit> units, out float actualDistance)
+    public static BattleUnit FindNearestUnit(Vector3 center, List<BattleUnit> units, out float actualDistance)
     {
         BattleUnit findOne = null;
         foreach (var u in units)

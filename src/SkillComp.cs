@@ -93,10 +93,10 @@ public class SkillComp
     public List<BattleUnit> FindTarget(float range)
     {
         float sqrDist;
-        BattleUnit target = FindComp.FindNearstUnit(Unit.Position, Unit.FindCmp.GetOppoUnits(), out sqrDist);
+        BattleUnit target = FindComp.FindNearestUnit(Unit.Position, Unit.FindCmp.GetOppoUnits(), out sqrDist);
 
         List<BattleUnit> ret = new List<BattleUnit>();
-        // When no target is found, whether sqrDist passes this check depends on FindNearstUnit, so
+        // When no target is found, whether sqrDist passes this check depends on FindNearestUnit, so
         // callers should not assume the list is non-empty.
         if (sqrDist <= range*range)
         {
@@ -119,8 +119,8 @@ public class SkillComp
             if (FindTypeEnum.FindType_Near == findType)
             {
                 float sqrDist;
-                BattleUnit target = FindComp.FindNearstUnit(Unit.Position, Unit.FindCmp.GetOppoUnits(), out sqrDist);
-                // FindNearstUnit gives a squared distance, so it is compared with the squared skill distance.
+                BattleUnit target = FindComp.FindNearestUnit(Unit.Position, Unit.FindCmp.GetOppoUnits(), out sqrDist);
+                // FindNearestUnit gives a squared distance, so it is compared with the squared skill distance.
                 if (target != null && sqrDist < Mathf.Pow(RpgMeta.GetSkillDistance(skillId), 2))
                 {
                     ret.Add(target);
