@@ -90,18 +90,18 @@ public class FindComp
     /// <summary>
     /// find前进方向上最近的 并返回角度
     /// </summary>
-    public static BattleUnit FindFowardUnit(BattleSkill useSkill, out float minAngle)
+    public static BattleUnit FindForwardUnit(BattleSkill useSkill, out float minAngle)
     {
         float distance = RpgMeta.GetSkillDistance(useSkill.Id);
-        return FindFowardUnit(useSkill.Unit.Position, distance, useSkill.Unit.Trans.forward,
+        return FindForwardUnit(useSkill.Unit.Position, distance, useSkill.Unit.Trans.forward,
              useSkill.GetAlternativeTargets(), out minAngle);
     }
 
     /// <summary>
     /// Among living units in range, returns the one whose direction from center (on the XZ plane)
-    /// is closest to foward. minAngle is 180 when none is found.
+    /// is closest to forward. minAngle is 180 when none is found.
     /// </summary>
-    public static BattleUnit FindFowardUnit(Vector3 center, float range, Vector3 foward, List<BattleUnit> all, out float minAngle)
+    public static BattleUnit FindForwardUnit(Vector3 center, float range, Vector3 forward, List<BattleUnit> all, out float minAngle)
     {
         List<BattleUnit> inRangeUnits = FindComp.FindUnitsInRange(center, all, range);
         minAngle = 180;
@@ -110,23 +110,23 @@ public class FindComp
             return null;
         }
 
-        BattleUnit targeUnit = inRangeUnits[0];
-        minAngle = Vector3.Angle(foward, Vector3.Scale(targeUnit.Position - center, new Vector3(1, 0, 1)));
+        BattleUnit targetUnit = inRangeUnits[0];
+        minAngle = Vector3.Angle(forward, Vector3.Scale(targetUnit.Position - center, new Vector3(1, 0, 1)));
 
         for (int i = 1; i < inRangeUnits.Count; i++)
         {            
             BattleUnit _unit = inRangeUnits[i];
-            float _angle = Vector3.Angle(foward, Vector3.Scale(_unit.Position - center, new Vector3(1, 0, 1)));
+            float _angle = Vector3.Angle(forward, Vector3.Scale(_unit.Position - center, new Vector3(1, 0, 1)));
 
             if (_angle < minAngle)
             {
                 minAngle = _angle;
-                targeUnit = _unit;
+                targetUnit = _unit;
             }
         }
         
 
-        return targeUnit;
+        return targetUnit;
     }
 
     /// <summary>

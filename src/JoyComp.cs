@@ -197,7 +197,7 @@ public class JoyComp
         if (vec.sqrMagnitude < 0.0001f)
         {
             float sqrDist;
-            var target = FindComp.FindFowardUnit(useSkill, out sqrDist);
+            var target = FindComp.FindForwardUnit(useSkill, out sqrDist);
             if (target != null)
             {
                 pos = target.Position;
