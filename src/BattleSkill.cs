@@ -35,7 +35,7 @@ public class BattleSkill
     {
         Range_Single = 1,
         Range_Rect,
-        Range_Cicle,
+        Range_Circle,
         Range_Fan,
     }
 
@@ -228,7 +228,7 @@ public class BattleSkill
             long hp;
             UnitCalc.DoHurt(attacker, target, this, out damage, out hp);
             UnitCalc.DoBuff(attacker, target, this);
-            UnitCalc.DoEngry(attacker, target, this);
+            UnitCalc.DoEnergy(attacker, target, this);
             target.EffectCmp.PlayBeAttacked(this);
         }
     }

@@ -101,7 +101,7 @@ public class SkillNote
 
         var type = Skill.GetArmType();
         var rangeType = Skill.GetRangeType();
-        if(rangeType == BattleSkill.SkillRangeType.Range_Cicle)
+        if(rangeType == BattleSkill.SkillRangeType.Range_Circle)
         {
             if (type == BattleSkill.SkillArmType.Pos)
             {

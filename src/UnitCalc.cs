@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public static class UnitCalc
 {
-    public static void DoEngry(BattleUnit attacker, BattleUnit target, BattleSkill useSkill)
+    public static void DoEnergy(BattleUnit attacker, BattleUnit target, BattleSkill useSkill)
     {
 
     }
@@ -174,7 +174,7 @@ public static class UnitCalc
     /// from the running battle, and the result may include the caster.
     /// </summary>
     public static List<BattleUnit> GetUnitsInSkillRange(BattleSkill useSkill,
-                                                        Vector3 explodePos, Vector3 foward)
+                                                        Vector3 explodePos, Vector3 forward)
     {
         BattleSkill.SkillRangeType rangeType = useSkill.GetRangeType();
         if (rangeType == BattleSkill.SkillRangeType.Range_Rect)
@@ -183,20 +183,20 @@ public static class UnitCalc
             float distance;
             RpgMeta.GetSkillRangeParameter(useSkill.Id, out wide, out distance);
             Vector2 explodePoint2d = new Vector2(explodePos.x, explodePos.z);
-            Vector2 foward2d = new Vector2(foward.x, foward.z).normalized;
+            Vector2 forward2d = new Vector2(forward.x, forward.z).normalized;
             // The rectangle starts at the explode point and extends distance ahead, so its centre
             // sits half the distance forward; e.g. distance 6 puts the centre 3 ahead.
-            Vector2 center2d = explodePoint2d + foward2d * distance / 2f;
-            return GetUnitsInRect(center2d, foward2d, wide, distance);
+            Vector2 center2d = explodePoint2d + forward2d * distance / 2f;
+            return GetUnitsInRect(center2d, forward2d, wide, distance);
         }
-        else if (rangeType == BattleSkill.SkillRangeType.Range_Cicle)
+        else if (rangeType == BattleSkill.SkillRangeType.Range_Circle)
         {
             float radius;
             float distance;
             // The second table value is read but not used for circles.
             RpgMeta.GetSkillRangeParameter(useSkill.Id, out radius, out distance);
             Vector2 center2d = new Vector2(explodePos.x, explodePos.z);
-            return GetUnitsInCicle(center2d, radius);
+            return GetUnitsInCircle(center2d, radius);
         }
         else if (rangeType == BattleSkill.SkillRangeType.Range_Fan)
         {
@@ -204,8 +204,8 @@ public static class UnitCalc
             float angle;
             RpgMeta.GetSkillRangeParameter(useSkill.Id, out radius, out angle);
             Vector2 explodePoint2d = new Vector2(explodePos.x, explodePos.z);
-            Vector2 foward2d = new Vector2(foward.x, foward.z).normalized;
-            return GetUnitsInFan(explodePoint2d, radius, foward2d, angle);
+            Vector2 forward2d = new Vector2(forward.x, forward.z).normalized;
+            return GetUnitsInFan(explodePoint2d, radius, forward2d, angle);
         }
         else if (rangeType == BattleSkill.SkillRangeType.Range_Single)
         {
@@ -219,10 +219,10 @@ public static class UnitCalc
     }
 
     public static List<BattleUnit> GetUnitsInRect(Vector2 center,
-                                                  Vector2 foward, float wide, float distance)
+                                                  Vector2 forward, float wide, float distance)
     {
         List<BattleUnit> units = new List<BattleUnit>();
-        List<Vector2> rect = GetRectRange(center, foward, wide, distance);
+        List<Vector2> rect = GetRectRange(center, forward, wide, distance);
 
         foreach (BattleUnit unit in GameMaster.Master.Battle.Units)
         {
@@ -235,7 +235,7 @@ public static class UnitCalc
         return units;
     }
 
-    public static List<BattleUnit> GetUnitsInCicle(Vector2 center, float radius)
+    public static List<BattleUnit> GetUnitsInCircle(Vector2 center, float radius)
     {
         List<BattleUnit> units = new List<BattleUnit>();
 
@@ -255,14 +255,14 @@ public static class UnitCalc
     /// forward, and strictly inside the radius.
     /// </summary>
     public static List<BattleUnit> GetUnitsInFan(Vector2 center, float radius,
-                                                 Vector2 foward, float angle)
+                                                 Vector2 forward, float angle)
     {
         List<BattleUnit> units = new List<BattleUnit>();
         foreach (BattleUnit unit in GameMaster.Master.Battle.Units)
         {
             Vector2 unitPos = new Vector2(unit.Position.x, unit.Position.z);
             if (Vector2.Distance(unitPos, center) < radius &&
-                    Vector2.Angle(foward, unitPos - center) < angle / 2)
+                    Vector2.Angle(forward, unitPos - center) < angle / 2)
             {
                 units.Add(unit);
             }
@@ -275,17 +275,17 @@ public static class UnitCalc
     /// Builds the rectangle corners in order around the edge, closing back on the first point, for
     /// PointInRegion.
     /// </summary>
-    private static List<Vector2> GetRectRange(Vector2 center, Vector2 foward,
+    private static List<Vector2> GetRectRange(Vector2 center, Vector2 forward,
             float wide, float distance)
     {
-        foward.Normalize();
+        forward.Normalize();
         List<Vector2> points = new List<Vector2>();
 
         // Forward turned 90 degrees clockwise; the rectangle is symmetric about forward, so the
         // side chosen does not matter.
-        Vector2 right = new Vector2(foward.y, -foward.x);
+        Vector2 right = new Vector2(forward.y, -forward.x);
         Vector2 widePoint = right * wide;
-        Vector2 distancePoint = foward * distance;
+        Vector2 distancePoint = forward * distance;
 
         Vector2 point1 = center - widePoint / 2 - distancePoint / 2;
         Vector2 point2 = point1 + widePoint;
