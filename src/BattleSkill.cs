@@ -49,7 +49,7 @@ public class BattleSkill
     }
     private float _maxCDTime;
     private float _cdSpeed;
-    protected float engery;
+    protected float energy;
     protected SkillStatus _status;
 
     private int cdLeft;
@@ -58,7 +58,7 @@ public class BattleSkill
     {
         Id = id;
         Level = level;
-        engery = 0;
+        energy = 0;
         Pos = RpgMeta.GetSkillPos(id);
         _maxCDTime = RpgMeta.GetSkillEngeryMax(Id,Level);
         _cdSpeed = RpgMeta.GetSkillEngerySpeed(Id, Level);
@@ -80,7 +80,7 @@ public class BattleSkill
         // Entering cooldown always restarts the energy at zero.
         if (status == SkillStatus.CD)
         {
-            engery = 0f;
+            energy = 0f;
         }
         _status = status;
     }
@@ -91,7 +91,7 @@ public class BattleSkill
         {
             // Progress of the cooldown, e.g. energy 3 of 10 gives 0.3; clamped so any overshoot
             // stays at 1.
-            return Mathf.Clamp01(engery / _maxCDTime);
+            return Mathf.Clamp01(energy / _maxCDTime);
         }
         return 1f;
     }
@@ -110,10 +110,10 @@ public class BattleSkill
     {
         if (_status == SkillStatus.CD)
         {
-            engery += _cdSpeed * dt;
+            energy += _cdSpeed * dt;
             // Whole seconds left, rounded up, e.g. 10 - 3.2 = 6.8 gives 7.
-            cdLeft = (int)Mathf.Ceil((_maxCDTime - engery)/ _cdSpeed);
-            if (engery >= _maxCDTime)
+            cdLeft = (int)Mathf.Ceil((_maxCDTime - energy)/ _cdSpeed);
+            if (energy >= _maxCDTime)
             {
                 SetStatus(SkillStatus.Ready);
                 // Normal-position skills get no ready flash on the button.
@@ -200,15 +200,15 @@ public class BattleSkill
         return false;
     }
 
-    public void DoSkill(BattleUnit attacker, Vector3 targePos)
+    public void DoSkill(BattleUnit attacker, Vector3 targetPos)
     {
         if ((IsReady()) && attacker.SkillCmp.BlockTime <= 0)
         {
             SetStatus(SkillStatus.Fire);
             var pos = RpgMeta.GetSkillPos(Id);
-            attacker.Trans.LookAt(targePos);
+            attacker.Trans.LookAt(targetPos);
             attacker.AnimSmCmp.SetSkill(pos, true);
-            GameMaster.Master.Battle.BulletCmp.Shoot(attacker, this, targePos);
+            GameMaster.Master.Battle.BulletCmp.Shoot(attacker, this, targetPos);
             attacker.SkillCmp.BlockTime = RpgMeta.GetSkillDuration(Id);
 
             Unit.BagCmp.AddItem(Meta.costItemID, -Meta.costItemNum);

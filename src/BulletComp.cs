@@ -109,7 +109,7 @@ public class BulletComp
         /// </summary>
         private void Init()
         {
-            Disappeard = false;
+            Disappeared = false;
             Skill = Attacker.SkillCmp.GetSkill(SkillId);
             _status = BulletStatus.Delay;
             _delay  = Skill.BulletDelay;
@@ -258,14 +258,14 @@ public class BulletComp
             // End play explode effect
         }
 
-        public bool Disappeard { get; set; }
+        public bool Disappeared { get; set; }
 
         private void Disappear()
         {
             if (null != Trans)
                 Trans.gameObject.SetActive(false);
 
-            Disappeard = true;
+            Disappeared = true;
         }
 
 
@@ -368,7 +368,7 @@ public class BulletComp
         for (int i = 0; i < _bullets.Count; i++)
         {
             _bullets[i].Update(dt);
-            if (_bullets[i].Disappeard)
+            if (_bullets[i].Disappeared)
             {
                 _willDelete.Add(_bullets[i]);
             }
@@ -425,13 +425,13 @@ public class BulletComp
     }
 
     /// <summary>
-    /// targePos 是鼠标的目标点
+    /// targetPos 是鼠标的目标点
     /// </summary>
-    public void Shoot(BattleUnit attacker, BattleSkill skill, Vector3 targePos)
+    public void Shoot(BattleUnit attacker, BattleSkill skill, Vector3 targetPos)
     {
-        BattleSkill.SkillArmType hwType = skill.GetArmType();
+        BattleSkill.SkillArmType armType = skill.GetArmType();
 
-        if (hwType == BattleSkill.SkillArmType.Enemy)                             
+        if (armType == BattleSkill.SkillArmType.Enemy)                             
         {
             float distance;
             BattleUnit targetUnit = FindComp.FindNearestUnit(attacker.Position, skill.GetAlternativeTargets(), out distance);
@@ -444,26 +444,26 @@ public class BulletComp
                 ShootTarget(attacker, skill, targetUnit);
             }
         }
-        else if (hwType == BattleSkill.SkillArmType.Pos)
+        else if (armType == BattleSkill.SkillArmType.Pos)
         {
-            Vector3 dir = targePos - attacker.Position;
+            Vector3 dir = targetPos - attacker.Position;
 
             float skillDistance = RpgMeta.GetSkillDistance(skill.Id);
             // Aim points beyond skill range are pulled back along the same direction to exactly
             // the range.
             if(dir.sqrMagnitude > skillDistance * skillDistance)
             {
-                targePos = attacker.Position + dir.normalized * skillDistance;
+                targetPos = attacker.Position + dir.normalized * skillDistance;
             }
 
-            ShootPos(attacker, skill, targePos);
+            ShootPos(attacker, skill, targetPos);
         }
-        else if (hwType == BattleSkill.SkillArmType.Dir)                         
+        else if (armType == BattleSkill.SkillArmType.Dir)                         
         {
-            Vector3 dir = targePos - attacker.Position;
+            Vector3 dir = targetPos - attacker.Position;
             ShootDir(attacker, skill, dir);
         }
-        else if (hwType == BattleSkill.SkillArmType.Self)                         
+        else if (armType == BattleSkill.SkillArmType.Self)                         
         {
             ShootTarget(attacker, skill, attacker);
         }
