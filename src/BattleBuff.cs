@@ -1,5 +1,5 @@
 /// <summary>
-/// Timed effect applied by a source unit to a target; leftTime counts up from 0 until it passes
+/// Timed effect applied by a source unit to a target; elapsedTime counts up from 0 until it passes
 /// totalTime.
 /// </summary>
 public class BattleBuff
@@ -53,7 +53,7 @@ public class BattleBuff
 
     private int id;
     private int skillLv;
-    private float leftTime;
+    private float elapsedTime;
     private float totalTime;
     private float deltaTime;
     private BattleUnit srcUnit;
@@ -67,7 +67,7 @@ public class BattleBuff
         this.id = id;
         this.skillLv = skillLv;
         this.totalTime = RpgMeta.GetBuffTotalTime(id);
-        this.leftTime = 0;
+        this.elapsedTime = 0;
         this.srcUnit = srcUnit;
         bufftype = RpgMeta.GetBuffType(id);
     }
@@ -87,7 +87,7 @@ public class BattleBuff
         return this.targetUnit;
     }
 
-    public void setTargetCard(BattleUnit targetUnit)
+    public void setTargetUnit(BattleUnit targetUnit)
     {
         this.targetUnit = targetUnit;
     }
@@ -99,20 +99,20 @@ public class BattleBuff
     {
         // Expired once the counter goes past totalTime, e.g. total 30 expires just after 30
         // seconds.
-        return totalTime > 0 && leftTime > totalTime;
+        return totalTime > 0 && elapsedTime > totalTime;
     }
 
     /// <summary>
-    /// Despite the name, this sets the running counter, not the duration.
+    /// Sets the running counter, not the duration.
     /// </summary>
-    public void setTotalTime(float time)
+    public void setElapsedTime(float time)
     {
-        this.leftTime = time;
+        this.elapsedTime = time;
     }
 
-    public float getTotalTime()
+    public float getElapsedTime()
     {
-        return leftTime;
+        return elapsedTime;
     }
 
     public void setValue(float value)
@@ -145,7 +145,7 @@ public class BattleBuff
 
     public void update(float deltaTime)
     {
-        leftTime += deltaTime;
+        elapsedTime += deltaTime;
         // Separate accumulator for the once-per-second ticks.
         this.deltaTime += deltaTime;
         if (isExpired())

@@ -830,7 +830,7 @@ public class BuffComp
     }
 
     /// <summary>
-    /// Buffs are unique by id. Re-adding one only resets its total time to the new buff's time.
+    /// Buffs are unique by id. Re-adding one only resets its elapsed time to the new buff's.
     /// </summary>
     public void addBuff(BattleBuff buff)
     {
@@ -838,7 +838,7 @@ public class BuffComp
 
         if (ctrlBuff != null)
         {          
-            ctrlBuff.setTotalTime(buff.getTotalTime());
+            ctrlBuff.setElapsedTime(buff.getElapsedTime());
         }
         else
         { 
