@@ -154,18 +154,18 @@ public class BattleUnit
         UICmp.Destroy();
     }
 
-    ThirdPersonCharacter _thirdPersion;
+    ThirdPersonCharacter _thirdPerson;
 
-    public ThirdPersonCharacter ThirdPersion
+    public ThirdPersonCharacter ThirdPerson
     {
         get
         {
             // Fetched once and cached; a null result is looked up again on the next access.
-            if(null == _thirdPersion)
+            if(null == _thirdPerson)
             {
-                _thirdPersion = Trans.GetComponent<ThirdPersonCharacter>();
+                _thirdPerson = Trans.GetComponent<ThirdPersonCharacter>();
             }
-            return _thirdPersion;
+            return _thirdPerson;
         }
     }
 

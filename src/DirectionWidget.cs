@@ -70,8 +70,8 @@ public class DirectionWidget
             return;
         }
         // The joystick's 2D x/y becomes the ground-plane x/z direction.
-        me.ThirdPersion.ShowLight(true, new Vector3(vec.x, 0, vec.y));
-        me.ThirdPersion.RotateLight(new Vector3(vec.x, 0, vec.y));
+        me.ThirdPerson.ShowLight(true, new Vector3(vec.x, 0, vec.y));
+        me.ThirdPerson.RotateLight(new Vector3(vec.x, 0, vec.y));
     }
 
     private void OnLightDragEnd(Vector2 vec, bool moved, bool longPressed)
@@ -81,7 +81,7 @@ public class DirectionWidget
         {
             return;
         }
-        me.ThirdPersion.ShowLight(false, new Vector3(vec.x, 0, vec.y));
+        me.ThirdPerson.ShowLight(false, new Vector3(vec.x, 0, vec.y));
     }
 
     public void Init()
@@ -101,12 +101,12 @@ public class DirectionWidget
         if (!_lightPressed)
         {
             var me = GameMaster.Master.Battle.Me;
-            me.ThirdPersion.ShowLight(false, Vector3.zero);
+            me.ThirdPerson.ShowLight(false, Vector3.zero);
         }
         if (_lightPressed)
         {
             var me = GameMaster.Master.Battle.Me;
-            me.ThirdPersion.ShowLight(true, Vector3.zero);
+            me.ThirdPerson.ShowLight(true, Vector3.zero);
         }
     }
 }

@@ -70,7 +70,7 @@ public class BattleEndTests
         AssertResult(battle, true, "2", "48");
 
         // The scene's restart canvas, as its buttons would call the hero's helpers.
-        var control = battle.Me.ThirdPersion.gameObject.AddComponent<ThirdPersonUserControl>();
+        var control = battle.Me.ThirdPerson.gameObject.AddComponent<ThirdPersonUserControl>();
         control.ShowRestartUI();
         Assert.Equal("2", GameObject.Find("close/Panel/bg/rank").GetComponent<Text>().text);
         Assert.Equal("48", GameObject.Find("close/Panel/bg/kill").GetComponent<Text>().text);
