@@ -76,7 +76,7 @@ public class EquipWidgets
             _bg4.UpdateImage(equip3.Entity.QualityBg);
         }
 
-        _treatment.UpdateText(me.BagCmp.GetTretment().ToString());
+        _treatment.UpdateText(me.BagCmp.GetTreatment().ToString());
     }
 
     /// <summary>

@@ -95,7 +95,7 @@ public class GoodsTests
         Assert.Equal("2", num.text);
 
         EventSystem.Click(Hud("Equips/treatment").gameObject);
-        Assert.Equal(1, me.BagCmp.GetTretment());
+        Assert.Equal(1, me.BagCmp.GetTreatment());
         Assert.Equal("1", num.text);
     }
 
@@ -164,13 +164,13 @@ public class GoodsTests
         Assert.Equal("疗伤药    X2", entry.transform.Find("back/tips").GetComponent<Text>().text);
         entry.GetComponent<Button>().onClick.Invoke();
         Scene.Run(1);
-        Assert.Equal(2, me.BagCmp.GetTretment());
+        Assert.Equal(2, me.BagCmp.GetTreatment());
         Assert.Empty(GoodsManager.reachableGoods);
         Assert.Null(point.Find(key));
         Assert.True(GameObject.Find("UICanvas1/Goods").GetComponent<CanvasGroup>().alpha < 1f);
 
         GameObject.Find("UICanvas1/treatment").GetComponent<Button>().onClick.Invoke();
-        Assert.Equal(1, me.BagCmp.GetTretment());
+        Assert.Equal(1, me.BagCmp.GetTreatment());
     }
 
     [Fact]

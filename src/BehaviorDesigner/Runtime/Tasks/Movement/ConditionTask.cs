@@ -278,7 +278,7 @@ public class AnimComp
     }
 
     /// <summary>
-    /// IsPlaying and IsAnimAvaliable use _anim directly and need Play or Init to have filled it
+    /// IsPlaying and IsAnimAvailable use _anim directly and need Play or Init to have filled it
     /// first.
     /// </summary>
     public bool IsPlaying(AnimType type)
@@ -286,7 +286,7 @@ public class AnimComp
         return _anim.IsPlaying(_allConfigs[type]._name);
     }
 
-    public bool IsAnimAvaliable(AnimType type)
+    public bool IsAnimAvailable(AnimType type)
     {
         var animName = _allConfigs[type]._name;
         var clip = _anim.GetClip(animName);
@@ -385,7 +385,7 @@ public class AnimSmComp
         }
     }
 
-    public void SetSkill(SkillPosEnum pos, bool actived)
+    public void SetSkill(SkillPosEnum pos, bool active)
     {
         if (Unit.IsMe())
         {
@@ -398,10 +398,10 @@ public class AnimSmComp
 
             if (!string.IsNullOrEmpty(skillAnim))
             {
-                Anim.SetBool(skillAnim, actived);
+                Anim.SetBool(skillAnim, active);
             }
 
-            if (actived)
+            if (active)
             {
                 ChangeAnimLayer(skill.Id);
             }
@@ -411,7 +411,7 @@ public class AnimSmComp
                 ChangeAnimLayer(Unit.SkillCmp.GetSkill(SkillPosEnum.Skill_1).Id);
             }
 
-            if (actived)
+            if (active)
             {
                 var effectName = RpgMeta.GetSkillEffectName(skill.Id);
                 var effectDelay = RpgMeta.GetSkillEffectDelay(skill.Id);
@@ -425,11 +425,11 @@ public class AnimSmComp
         }
     }
 
-    public void SetDead(bool actived)//将用于角色播放死亡动画
+    public void SetDead(bool active)//将用于角色播放死亡动画
     {
         if (Unit.IsMe())
         {
-            Anim.SetBool("dead", actived);
+            Anim.SetBool("dead", active);
         }
 
         _dieAnimTime = 3f;
@@ -499,10 +499,10 @@ public class AttrComp
 
         float spd = RpgMeta.GetUnitMoveSpeed(Unit.StdId, Unit.Level);
         SetBaseAttr(AttrTypeEnum.attr_移动速度, spd);
-        playerinit _playerinitmate = GameMaster.Master.Meta.Get<playerinit>(Unit.StdId);
-        SetBaseAttr(AttrTypeEnum.attr_视野, _playerinitmate.visonField);
-        SetBaseAttr(AttrTypeEnum.attr_减伤, _playerinitmate.wulidef);
-        SetBaseAttr(AttrTypeEnum.attr_Attack, _playerinitmate.wuliatk);
+        playerinit playerInitMeta = GameMaster.Master.Meta.Get<playerinit>(Unit.StdId);
+        SetBaseAttr(AttrTypeEnum.attr_视野, playerInitMeta.visonField);
+        SetBaseAttr(AttrTypeEnum.attr_减伤, playerInitMeta.wulidef);
+        SetBaseAttr(AttrTypeEnum.attr_Attack, playerInitMeta.wuliatk);
     }
 
     public double GetBaseAttr(AttrTypeEnum type)
@@ -737,7 +737,7 @@ public class BagComp
         UseItem(10049);
     }
 
-    public int GetTretment()
+    public int GetTreatment()
     {
         return GetCount(10049);
     }
