@@ -25,12 +25,12 @@ public class AIGetSkillData : BehaviorDesigner.Runtime.Tasks.Action
     {
         Pos = sPos.Value;
 
-        var skillpos = _aiComp.Unit.SkillCmp.GetSkill(Pos);
-        if (skillpos != null)
+        var battleSkill = _aiComp.Unit.SkillCmp.GetSkill(Pos);
+        if (battleSkill != null)
         {
             // Looks up the skill's data row by its id, then reads the property named in MetaName
             // by reflection.
-            var skill = GameMaster.Master.Meta.Get<skill>(skillpos.Id);
+            var skill = GameMaster.Master.Meta.Get<skill>(battleSkill.Id);
             Type t = skill.GetType();
             // The name is case-sensitive and must be a public property; an unknown name returns
             // Failure.

@@ -62,7 +62,7 @@ class PathDir : MonoBehaviour
 
             // Middle waypoint index is 1..4. It comes from the same roll that sets the speeds and
             // the spread.
-            int middleRomdam = randomNumber % 4 + 1;
+            int middleRandom = randomNumber % 4 + 1;
 
 
 
@@ -84,8 +84,8 @@ class PathDir : MonoBehaviour
             Vector3 startPos = GameObject.Find("0_" + calcZ).transform.position;
             Vector3 endPos = GameObject.Find("0_" + 3).transform.position;
 
-            middleIndex = middleRomdam;
-            middleTarget = GameObject.Find("4_" + middleRomdam).transform;
+            middleIndex = middleRandom;
+            middleTarget = GameObject.Find("4_" + middleRandom).transform;
             // Middle waypoints 4_1 and 4_3 lead to final 0_5, and 4_2 and 4_4 lead to 0_6.
             if (middleTarget.gameObject.name.Equals("4_1") || middleTarget.gameObject.name.Equals("4_3"))
             {

@@ -51,10 +51,10 @@ public class PathManager : MonoBehaviour
             // A second generator seeded from ticks read just after the first one often gets the same seed, so z
             // is drawn from the first.
             System.Random ran2 = new System.Random((int)(tick2 & 0xffffffffL) | (int)(tick2 >> 32));
-            int yOffset = ran1.Next() % 300;
+            int zOffset = ran1.Next() % 300;
 
             // x lands in 100..199 and z in -150..149, at ground height.
-            Vector3 initPos = new Vector3(xOffset + 100, 0, yOffset - 150);
+            Vector3 initPos = new Vector3(xOffset + 100, 0, zOffset - 150);
             loadObj.transform.position = initPos;
             yield return 0;
         }

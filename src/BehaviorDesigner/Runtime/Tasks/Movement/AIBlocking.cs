@@ -109,11 +109,11 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
             // Already the squared flat distance; Abs has no effect since the sum of squares is
             // never negative.
             float RangeSqr = System.Math.Abs(IntervalRange.x * IntervalRange.x + IntervalRange.z * IntervalRange.z);
-            float AttackDistanceSqr = SkillAttackDistance.Value;
+            float AttackDistance = SkillAttackDistance.Value;
             
             // Far means beyond 0.8 of the skill range or beyond 20 units. With range 10 and the
             // target 10 away: 100 > 64, so the step is 0.2 of the gap, 2 units.
-            if (RangeSqr > (AttackDistanceSqr * 0.8f)* (AttackDistanceSqr * 0.8f) || RangeSqr > (20f * 20f))
+            if (RangeSqr > (AttackDistance * 0.8f)* (AttackDistance * 0.8f) || RangeSqr > (20f * 20f))
             {//大于技能攻击距离的0.8倍 或 大于20的平方　
 
                 IntervalRange.x = IntervalRange.x * 0.2f;

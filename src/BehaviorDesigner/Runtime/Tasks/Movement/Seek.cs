@@ -62,7 +62,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         /// </summary>
         Vector3 Target()
         {
-            Vector3 tagPosition = this.transform.position;
+            Vector3 nextPosition = this.transform.position;
             Vector3 pos;
             pos.x = targetPosition.Value.x - this.transform.position.x;
             pos.y = this.transform.position.y;
@@ -89,10 +89,10 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
                 return target.Value.transform.position;
             }
             
-            tagPosition.x = this.transform.position.x + pos.x;
-            tagPosition.y = this.transform.position.y;
-            tagPosition.z = this.transform.position.z +pos.z;
-            return tagPosition;
+            nextPosition.x = this.transform.position.x + pos.x;
+            nextPosition.y = this.transform.position.y;
+            nextPosition.z = this.transform.position.z +pos.z;
+            return nextPosition;
         }
         // Reset the public variables
         public override void OnReset()
