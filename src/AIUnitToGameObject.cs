@@ -29,7 +29,7 @@ public class AIUnitToGameObject : Action
         OutObjects.Value.Clear();
         foreach (var enemy in Targets.Value) {
             OutObjects.Value.Add(enemy.Trans.gameObject);
-            OutObject.SetValue((GameObject)enemy.Trans.gameObject);
+            OutObject.SetValue(enemy.Trans.gameObject);
         }
 
         return TaskStatus.Success;

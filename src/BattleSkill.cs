@@ -159,8 +159,7 @@ public class BattleSkill
         // A costItemID of 0 or less means no item is required.
         if (Meta.costItemID > 0)
         {
-            var num = Unit.BagCmp.GetCount((int)Meta.costItemID);
-            return num >= Meta.costItemNum;
+            return Unit.BagCmp.GetCount(Meta.costItemID) >= Meta.costItemNum;
         }
         return true;
     }

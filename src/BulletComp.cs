@@ -188,7 +188,7 @@ public class BulletComp
             }
             // Path value 0 means no flight: the hit lands at once, either on the attacker or on
             // the aim point.
-            if (_path == 0)
+            if (_path == PathTypeEnum.None)
             {
                 SkillExplodeCenter sec = RpgMeta.GetSkillExpoldeCenter(Skill.Id);
                 if (sec == SkillExplodeCenter.Attacker)

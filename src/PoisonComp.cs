@@ -21,7 +21,7 @@ public class PoisonComp
             {
                 circleCenters = new Vector3[lens];
                 int r = 6 * 6;
-                System.Random Random1 = new System.Random((int)DateTime.Now.Millisecond);
+                System.Random Random1 = new System.Random(DateTime.Now.Millisecond);
                 // x 
                 int result1 = Random1.Next(-r, r);
                 // y

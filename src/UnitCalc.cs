@@ -71,8 +71,7 @@ public static class UnitCalc
 
     public static float SkillRange(BattleSkill useSkill)
     {
-        float range = RpgMeta.GetSkillDistance(useSkill.Id);
-        return range;
+        return RpgMeta.GetSkillDistance(useSkill.Id);
     }
 
     /// <summary>
@@ -211,8 +210,7 @@ public static class UnitCalc
         {
             // Single-target skills return an empty list, so the caller must pick the target
             // itself.
-            List<BattleUnit> Singlerangel = new List<BattleUnit>();
-            return Singlerangel;
+            return new List<BattleUnit>();
         }
         // Any other range type returns null, not an empty list; callers must check for null.
         return null;
