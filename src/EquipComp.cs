@@ -20,7 +20,7 @@ public class EquipComp
     public void AddEquip(int id)
     {
         // The equipment's skill is added only when that skill id exists in the meta tables.
-        int skillId = EquipMeta.GetEqiupSkillId(id);
+        int skillId = EquipMeta.GetEquipSkillId(id);
         if (GameMaster.MetaMgr.Contains<skill>(skillId))
         {
             Unit.SkillCmp.AddSkill(skillId, 1);
@@ -32,7 +32,7 @@ public class EquipComp
         // its place.
         if (_equips.ContainsKey(type))
         {
-            int oldSkillId = EquipMeta.GetEqiupSkillId(_equips[type]);
+            int oldSkillId = EquipMeta.GetEquipSkillId(_equips[type]);
             BattleSkill oldSkill = Unit.SkillCmp.GetSkill(oldSkillId);
             if (oldSkillId != skillId && oldSkill != null)
             {

@@ -29,7 +29,7 @@ public class EquipMeta
     /// <summary>
     /// An equipment's skill is the first skill in its skill heap, and 0 when the heap is missing.
     /// </summary>
-    public static int GetEqiupSkillId(int equipId)
+    public static int GetEquipSkillId(int equipId)
     {
         int heapId = GetHeapId(equipId);
         return RpgMeta.GetSkillInHeap(heapId);

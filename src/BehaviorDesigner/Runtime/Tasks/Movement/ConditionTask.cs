@@ -683,7 +683,7 @@ public class BagComp
             // The bound skill is granted only when the item first enters the bag.
             if (entity.Type == ItemTypeEnum.Equip)
             {
-                int skillId = EquipMeta.GetEqiupSkillId(entity.Meta.innerid);
+                int skillId = EquipMeta.GetEquipSkillId(entity.Meta.innerid);
                 if (GameMaster.Master.Meta.Contains<skill>(skillId))
                 {
                     Unit.SkillCmp.AddSkill(skillId, 1);
