@@ -166,7 +166,7 @@ public class GoodsComp
             {
                 _reachableGoods.Add(data);
                 MainUILogic mainUI = Singleton<UIManager>.Instance.GetUI<MainUILogic>();
-                mainUI.RefleshGoods();                
+                mainUI.RefreshGoods();                
             }
         }
         else
@@ -175,7 +175,7 @@ public class GoodsComp
             {
                 _reachableGoods.Remove(data);
                 MainUILogic mainUI = Singleton<UIManager>.Instance.GetUI<MainUILogic>();
-                mainUI.RefleshGoods();
+                mainUI.RefreshGoods();
             }
         }
     }
@@ -189,7 +189,7 @@ public class GoodsComp
         _allDatas.Remove(data);
         CheckGoods();
         MainUILogic mainUI = Singleton<UIManager>.Instance.GetUI<MainUILogic>();
-        mainUI.RefleshGoods();
+        mainUI.RefreshGoods();
     }
     /// <summary>
     /// The pickup lands one unit in front of the unit. It is shown by the next periodic check, not
@@ -200,7 +200,7 @@ public class GoodsComp
         data.Position = unit.Position + unit.Trans.forward;
         _allDatas.Add(data);        
         MainUILogic mainUI = Singleton<UIManager>.Instance.GetUI<MainUILogic>();
-        mainUI.RefleshGoods();
+        mainUI.RefreshGoods();
     }
     /// <summary>
     /// With a pooled object the callback runs at once; otherwise it runs when the loader finishes.

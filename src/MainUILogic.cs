@@ -52,7 +52,7 @@ public class MainUILogic : UIBase
     /// <summary>
     /// Refreshes only while visible. OnShow reloads everything anyway.
     /// </summary>
-    public void RefleshSkillIcon()
+    public void RefreshSkillIcon()
     {
         if (IsVisible())
         {
@@ -61,7 +61,7 @@ public class MainUILogic : UIBase
         }
     }
 
-    public void RefleshGoods()
+    public void RefreshGoods()
     {
         if (IsVisible())
         {

@@ -45,7 +45,7 @@ public class SkillComp
         skill.Init(Unit);
         if(Unit.IsMe())
         {
-            Unit.UICmp.RefleshEquipIcon();
+            Unit.UICmp.RefreshEquipIcon();
         }
         if(skill.Pos == SkillPosEnum.Skill_1)
         {

@@ -54,11 +54,11 @@ public class UIComp
            ui.PlaySkillEffect(pos, name);
         }
     }
-    public void RefleshEquipIcon()
+    public void RefreshEquipIcon()
     {
         if(Unit.IsMe())
         {
-            GameMaster.Master.UI.GetUI<MainUILogic>().RefleshSkillIcon();
+            GameMaster.Master.UI.GetUI<MainUILogic>().RefreshSkillIcon();
         }
     }
     public void Destroy()

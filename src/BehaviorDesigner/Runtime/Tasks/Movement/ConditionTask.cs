@@ -648,7 +648,7 @@ public class BagComp
             _equipDatas[equipMeta.part] = data;
 
             Unit.EquipCmp.AddEquip(equipId);
-            Unit.UICmp.RefleshEquipIcon();
+            Unit.UICmp.RefreshEquipIcon();
         }
         else if (data.Entity.Type == ItemTypeEnum.Medicine)
         {
@@ -695,7 +695,7 @@ public class BagComp
             entity.Count += count;
         }
 
-        Unit.UICmp.RefleshEquipIcon();
+        Unit.UICmp.RefreshEquipIcon();
     }
 
     public int GetCount(int itemId)
