@@ -61,7 +61,7 @@ public class EquipComp
         unit.BagCmp.UseItem(10049);
     }
 
-    public int GetTretment()
+    public int GetTreatment()
     {
         return Unit.BagCmp.GetCount(10049);
     }
