@@ -140,7 +140,7 @@ public class JoyComp
     /// </summary>
     JoyEntity[] joys = new JoyEntity[(int)SkillPosEnum.Skill_5];
     string[] effect_press = new string[] { "ui_gongjianniu", "ui_gongjianniu1", "ui_gongjianniu1", "ui_gongjianniu1" };
-    string[] effect_relase = new string[] { "ui_gongjianniu_r", "ui_gongjianniu_r1", "ui_gongjianniu_r1", "ui_gongjianniu_r1" };
+    string[] effect_release = new string[] { "ui_gongjianniu_r", "ui_gongjianniu_r1", "ui_gongjianniu_r1", "ui_gongjianniu_r1" };
     public BattleUnit Unit
     {
         get { return GameMaster.Master.Battle.Me; }
@@ -156,20 +156,20 @@ public class JoyComp
 
         joys[0] = new JoyEntity(TransHelper.FindComponent<UltimateJoystick>(_cvs.gameObject, "Skill0"),
             OnSkillEventStart, OnSkillEventMove, OnSkillEventEnd,
-            OnSKillLongPress, OnSKillLongPressEnd,
+            OnSkillLongPress, OnSkillLongPressEnd,
             SkillPosEnum.Skill_1);
 
         joys[1] = new JoyEntity(TransHelper.FindComponent<UltimateJoystick>(_cvs.gameObject, "Skill1"),
             OnSkillEventStart, OnSkillEventMove, OnSkillEventEnd,
-            OnSKillLongPress, OnSKillLongPressEnd,            
+            OnSkillLongPress, OnSkillLongPressEnd,            
             SkillPosEnum.Skill_2);
         joys[2] = new JoyEntity(TransHelper.FindComponent<UltimateJoystick>(_cvs.gameObject, "Skill2"),
             OnSkillEventStart, OnSkillEventMove, OnSkillEventEnd,
-            OnSKillLongPress, OnSKillLongPressEnd,
+            OnSkillLongPress, OnSkillLongPressEnd,
             SkillPosEnum.Skill_3);
         joys[3] = new JoyEntity(TransHelper.FindComponent<UltimateJoystick>(_cvs.gameObject, "Skill3"),
             OnSkillEventStart, OnSkillEventMove, OnSkillEventEnd,
-            OnSKillLongPress, OnSKillLongPressEnd,
+            OnSkillLongPress, OnSkillLongPressEnd,
             SkillPosEnum.Skill_4);
     }
 
@@ -322,10 +322,10 @@ public class JoyComp
         }
         
         skill.Note.Show(false);
-        GameMaster.Master.Battle.Me.UICmp.PlaySkillEffect(skillPos, effect_relase[(int)skillPos]);
+        GameMaster.Master.Battle.Me.UICmp.PlaySkillEffect(skillPos, effect_release[(int)skillPos]);
     }
 
-    void OnSKillLongPress(object param1)
+    void OnSkillLongPress(object param1)
     {
         if (Unit == null)
             return;
@@ -344,7 +344,7 @@ public class JoyComp
         
     }
 
-    void OnSKillLongPressEnd(object param1)
+    void OnSkillLongPressEnd(object param1)
     {
     }
 
