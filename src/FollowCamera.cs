@@ -26,10 +26,10 @@ public class FollowCamera : MonoBehaviour {
 		}
 		// Moves by the target's change since last frame, so the camera keeps its own offset. z is
 		// dropped, so depth never changes.
-		Vector3 detaPos = follow.transform.position - LastPos;
-		detaPos.z = 0;
-		transform.position += detaPos;
-		TotalMoveDis += detaPos;
+		Vector3 deltaPos = follow.transform.position - LastPos;
+		deltaPos.z = 0;
+		transform.position += deltaPos;
+		TotalMoveDis += deltaPos;
 		LastPos = follow.transform.position;
 
 	}

@@ -36,11 +36,11 @@ public class ItemUI
     public ItemEntity Data { private set; get; }
     public object UserData { set; get; }
 
-    public void Init(ItemEntity enity, Action<ItemEntity, ItemUI> clickCallback)
+    public void Init(ItemEntity entity, Action<ItemEntity, ItemUI> clickCallback)
     {
-        Data = enity;
+        Data = entity;
         // Data is set before the null check, so an emptied slot reports null on a later click.
-        if (enity == null)
+        if (entity == null)
         {
             _onClick = null;
             _root.ActiveRoot(false);
@@ -48,12 +48,12 @@ public class ItemUI
         }
         _onClick = clickCallback;
         _root.ActiveRoot(true);
-        _bg.UpdateImage(enity.QualityBg);
-        _icon.UpdateImage(enity.Meta.icon);
-        _name.UpdateText(enity.Meta.itemName);
+        _bg.UpdateImage(entity.QualityBg);
+        _icon.UpdateImage(entity.Meta.icon);
+        _name.UpdateText(entity.Meta.itemName);
         // A count of one or less shows no number, so single items look like plain icons.
-        _count.UpdateText(enity.Count <= 1 ? string.Empty : enity.Count.ToString());
-        _desc.UpdateText(enity.Meta.information);
+        _count.UpdateText(entity.Count <= 1 ? string.Empty : entity.Count.ToString());
+        _desc.UpdateText(entity.Meta.information);
     }
 
     public void OnClick(GameObject obj)

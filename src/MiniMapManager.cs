@@ -30,7 +30,7 @@ public class MiniMapManager : MonoBehaviour {
     /// Start resets process and isStartCircle.
     /// </summary>
     public static float deadCircleR;
-    private Vector2 deadCirlceCenter;
+    private Vector2 deadCircleCenter;
 
     private float circleTime;
     private static bool isStartCircle;
@@ -38,7 +38,7 @@ public class MiniMapManager : MonoBehaviour {
     private RectTransform Circletr;
 
     private float CircleR;
-    private Vector2 CirlceCenter;
+    private Vector2 CircleCenter;
 
     private float[] waitTimes;
     private float[] processTimes;
@@ -83,7 +83,7 @@ public class MiniMapManager : MonoBehaviour {
         counttest = 0;
 
         deadCircleR = currentH;
-        deadCirlceCenter = Vector2.zero;
+        deadCircleCenter = Vector2.zero;
 
         UIplayer = transform.GetChild(0).gameObject;
         UIenemy = transform.GetChild(1).gameObject;

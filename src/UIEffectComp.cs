@@ -58,10 +58,10 @@ public class UIEffectComp
     {
          // Plays every particle system under the node; Play(false) starts each one without
          // cascading to its children, since all of them are in the list already.
-         var parrtices =  trans.GetComponentsInChildren<ParticleSystem>();
-         for(int i =0; i < parrtices.Length; i++)
+         var particles =  trans.GetComponentsInChildren<ParticleSystem>();
+         for(int i =0; i < particles.Length; i++)
          {
-             parrtices[i].Play(false);
+             particles[i].Play(false);
          }
     }
 }

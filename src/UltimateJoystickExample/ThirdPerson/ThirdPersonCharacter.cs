@@ -359,22 +359,22 @@ namespace UltimateJoystickExample.ThirdPerson {
                     current2 = 360 + current;
                 }
                
-                float transfrom_current = transan.rotation.eulerAngles.y;
+                float transform_current = transan.rotation.eulerAngles.y;
             
                 // Shifting both angles keeps the gap correct across the 0/360 seam. Example: light
                 // 350 and target 10 become 170 and 190, a gap of 20, so the light turns +5.
-                if (transfrom_current>180&&current2>180)
+                if (transform_current>180&&current2>180)
                 {
-                    transfrom_current -= 180;
+                    transform_current -= 180;
                     current2 -= 180;
-                }else if(transfrom_current > 180 && current2 <= 180)
+                }else if(transform_current > 180 && current2 <= 180)
                 {
 
-                    transfrom_current -= 180;
+                    transform_current -= 180;
                     current2 += 180;
                 }
 
-                float angleGap = current2 - transfrom_current;
+                float angleGap = current2 - transform_current;
               
 
                 // Gaps of 1 degree or less leave the light unmoved.
