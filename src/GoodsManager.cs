@@ -47,23 +47,23 @@ public class GoodsManager : MonoBehaviour
         {
             reachableGoods.Add(key, value);
 
-            var oos = Resources.Load("good", typeof(GameObject));
+            var prefab = Resources.Load("good", typeof(GameObject));
 
-            var good = Instantiate(oos) as GameObject;
+            var good = Instantiate(prefab) as GameObject;
             good.name = key;
             good.transform.SetParent(UIgoods.transform);
             good.transform.localScale = new Vector3(1, 1, 1);
 
             var gooditem = value.GetComponent<Item>();
 
-            string count = gooditem.name + "    X" + gooditem.count;
+            string label = gooditem.name + "    X" + gooditem.count;
 
             // A count of 1 or less shows the name alone, without the multiplier.
             if (gooditem.count <= 1)
             {
-                count = gooditem.name;
+                label = gooditem.name;
             }
-            good.transform.Find("back/tips").gameObject.GetComponent<Text>().text = count;
+            good.transform.Find("back/tips").gameObject.GetComponent<Text>().text = label;
             Color itemcolor = new Color(1, 1, 1);
             switch (gooditem.quality)
             {
@@ -139,9 +139,9 @@ public class GoodsManager : MonoBehaviour
 
     public static void GetGood(GameObject obj, int count)
     {
-        BattleUnit m_battle_uint = GameMaster.Master.Battle.Me;
+        BattleUnit player = GameMaster.Master.Battle.Me;
 
-        m_battle_uint.EquipCmp.AddTreatment(count);
+        player.EquipCmp.AddTreatment(count);
 
 
 
@@ -155,17 +155,17 @@ public class GoodsManager : MonoBehaviour
     public static void DropGood(Item item, Transform parent, int posindex)
     {
         string path = item.modelname;
-        var oos = Resources.Load(path, typeof(GameObject));
+        var prefab = Resources.Load(path, typeof(GameObject));
 
         // If the item's model cannot be loaded it falls back to goodModel, and that fallback path
         // is what gets stored.
-        if (oos == null)
+        if (prefab == null)
         {
             path = "goodModel";
-            oos = Resources.Load("goodModel", typeof(GameObject));
+            prefab = Resources.Load("goodModel", typeof(GameObject));
         }
 
-        var newgoods = Instantiate(oos) as GameObject;
+        var newgoods = Instantiate(prefab) as GameObject;
         // The name is parent name plus posindex. It doubles as the key in reachableGoods, so the
         // same parent and index collide and AddGood skips the later one.
         newgoods.name = parent.gameObject.name + "_good_" + posindex;
@@ -199,8 +199,8 @@ public class GoodsManager : MonoBehaviour
     //穿戴装备，同部位已有装备时替换并掉落旧装备
     public static void GetEquip(GameObject obj, int itemId, int equipid, int count, int part, GameObject groundobj, string qualityImg)
     {
-        BattleUnit m_battle_uint = GameMaster.Master.Battle.Me;
-        m_battle_uint.EquipCmp.AddEquip(itemId);
+        BattleUnit player = GameMaster.Master.Battle.Me;
+        player.EquipCmp.AddEquip(itemId);
 
         // The equip slot widget is set up only when equipid is 0 or less. Its click listener is
         // replaced, so a click shows the tips of the item worn now.
@@ -218,9 +218,9 @@ public class GoodsManager : MonoBehaviour
             shows.parent.Find("empty").gameObject.SetActive(false);
             shows.gameObject.SetActive(true);
 
-            var asa = shows.parent.GetComponent<Button>();
-            asa.onClick.RemoveAllListeners();
-            asa.onClick.AddListener(
+            var button = shows.parent.GetComponent<Button>();
+            button.onClick.RemoveAllListeners();
+            button.onClick.AddListener(
                 () =>
                 {
                     var datas1 = GameMaster.Master.Meta.Get<equip>(itemId);
@@ -258,8 +258,8 @@ public class GoodsManager : MonoBehaviour
 
     public static void UseTreatment(int count)
     {
-        BattleUnit m_battle_uint = GameMaster.Master.Battle.Me;
-        m_battle_uint.EquipCmp.UseTreatment(count, m_battle_uint);
+        BattleUnit player = GameMaster.Master.Battle.Me;
+        player.EquipCmp.UseTreatment(count, player);
 
     }
 
