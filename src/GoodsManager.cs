@@ -178,7 +178,7 @@ public class GoodsManager : MonoBehaviour
 
         newgoods.AddComponent<LightCoverable>();
 
-        newgoods.layer = 8;
+        newgoods.layer = (int)Layer.item;
         newgoods.GetComponent<Item>().type = item.type;
         newgoods.GetComponent<Item>().id = item.id;
         newgoods.GetComponent<Item>().count = item.count;

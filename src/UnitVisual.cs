@@ -234,7 +234,7 @@ public class UnitVisual : MonoBehaviour
     public void OnEquip(int equipId)
     {
         equip meta = GameMaster.Master.Meta.Get<equip>(equipId);
-        if (meta != null && meta.part == 1)
+        if (meta != null && meta.part == (int)EquipTypeEnum.Weapon)
         {
             string name = meta.wpmodel;
             if (string.IsNullOrEmpty(name))
