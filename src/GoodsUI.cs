@@ -37,7 +37,7 @@ public class GoodsUI
         Root.ActiveRoot(true);
         while (uis.Count < goods.Count)
         {
-            var go = (GameObject)UnityEngine.Object.Instantiate(_template);
+            var go = UnityEngine.Object.Instantiate(_template);
             // Copies are placed beside the template with a reset transform, so the layout group
             // controls where they sit.
             go.transform.parent = _template.transform.parent;

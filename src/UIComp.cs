@@ -21,7 +21,7 @@ public class UIComp
         // Needs a scene object named "UICanvas1" with a Canvas; Init throws if it is absent.
         _cvs = GameObject.Find("UICanvas1").GetComponent<Canvas>();
         var obj = Resources.Load("Slider", typeof(GameObject)) as GameObject;
-        var newObj = GameObject.Instantiate(obj) as GameObject;
+        var newObj = GameObject.Instantiate(obj);
         newObj.transform.SetParent(_cvs.gameObject.transform);
         _hpBar = newObj.GetComponent<Slider>();
     }
@@ -50,7 +50,7 @@ public class UIComp
     {
         if (Unit.IsMe())
         {
-           var ui = GameMaster.Master.UI.GetUI<MainUILogic>() as MainUILogic;
+           var ui = GameMaster.Master.UI.GetUI<MainUILogic>();
            ui.PlaySkillEffect(pos, name);
         }
     }
