@@ -366,18 +366,15 @@ public class GoodsComp
 
     item GetItemInfo(int id)
     {
-        item item = GameMaster.Master.Meta.Get<item>(id);
-        return item;
+        return GameMaster.Master.Meta.Get<item>(id);
     }
     equip GetEquipInfo(int id)
     {
-        equip item = GameMaster.Master.Meta.Get<equip>(id);
-        return item;
+        return GameMaster.Master.Meta.Get<equip>(id);
     }
     quality GetQualityImg(int quality)
     {
-        quality item = GameMaster.Master.Meta.Get<quality>(quality);
-        return item;
+        return GameMaster.Master.Meta.Get<quality>(quality);
     }
 
     /// <summary>
@@ -388,17 +385,14 @@ public class GoodsComp
     string GetItemId(int type, int offset)
     {
         type item = GameMaster.Master.Meta.Get<type>(type);
-        string probability = item.probability;
-        string[] probabilitys = probability.Split(';');
-        int temp = probabilitys.Length;
+        string[] probabilitys = item.probability.Split(';');
         List<int> list = new List<int>();
         list.Clear();
         float num = 0;
-        for (int i = 0; i < temp; i++)
+        for (int i = 0; i < probabilitys.Length; i++)
         {
             num += (float.Parse(probabilitys[i], CultureInfo.InvariantCulture)) * 100;
-            int num1 = (int)num;
-            list.Add(num1);
+            list.Add((int)num);
         }
 
         // Casting Ticks to int keeps only the low bits and can be negative, and so can the modulo.
@@ -417,17 +411,11 @@ public class GoodsComp
                 break;
             }
         }
-        string items = item.item;
-        string[] itemsd = items.Split(';');
-        string goodname = itemsd[index];
+        string goodname = item.item.Split(';')[index];
 
-        string numbers = item.number;
-        string[] numbersd = numbers.Split(';');
-        string number = numbersd[index];
+        string number = item.number.Split(';')[index];
 
-        string goodinfo = goodname + "|" + number;
-
-        return goodinfo;
+        return goodname + "|" + number;
     }
 
     /// <summary>
@@ -437,16 +425,13 @@ public class GoodsComp
     int GetGoodType(int offset)
     {
         drop item = GameMaster.Master.Meta.Get<drop>(1);
-        string probability = item.probability;
-        string[] probabilitys = probability.Split(';');
-        int temp = probabilitys.Length;
+        string[] probabilitys = item.probability.Split(';');
         List<int> list = new List<int>();
         float num = 0;
-        for (int i = 0; i < temp; i++)
+        for (int i = 0; i < probabilitys.Length; i++)
         {
             num +=(float.Parse(probabilitys[i], CultureInfo.InvariantCulture)) * 100;
-            int num1 = (int)num;
-            list.Add(num1);
+            list.Add((int)num);
         }
         System.Random Random1 = new System.Random((int)DateTime.Now.Ticks + offset);
         int result1 = Random1.Next(0, 100);

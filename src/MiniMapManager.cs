@@ -269,8 +269,7 @@ public class MiniMapManager : MonoBehaviour {
 
     public TimeSpan GetTimeStampFormat()
     {
-        TimeSpan ts = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
-        return ts;
+        return DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
     }
 
     /// <summary>

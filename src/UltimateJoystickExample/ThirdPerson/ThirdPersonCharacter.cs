@@ -224,9 +224,8 @@ namespace UltimateJoystickExample.ThirdPerson {
         {
             isReleasingSkill = true;
            
-            Transform tans = transform;
             // The animated model must be child 0 of the hero.
-            Transform skill_transan = tans.GetChild(0);
+            Transform skill_transan = transform.GetChild(0);
             Animator role_anim = skill_transan.gameObject.GetComponent<Animator>();
 
             switch (index)
