@@ -225,8 +225,8 @@ namespace UltimateJoystickExample.ThirdPerson {
             isReleasingSkill = true;
            
             // The animated model must be child 0 of the hero.
-            Transform skill_transan = transform.GetChild(0);
-            Animator role_anim = skill_transan.gameObject.GetComponent<Animator>();
+            Transform model = transform.GetChild(0);
+            Animator role_anim = model.gameObject.GetComponent<Animator>();
 
             switch (index)
             {
@@ -268,9 +268,9 @@ namespace UltimateJoystickExample.ThirdPerson {
                 return;
             }
 
-           Transform transan2 = transform.Find("skill" + index);
+           Transform indicator = transform.Find("skill" + index);
             Vector3 camForward = move;
-            if (null != transan2)
+            if (null != indicator)
             {
 
 
@@ -298,13 +298,13 @@ namespace UltimateJoystickExample.ThirdPerson {
                 m_skillrotate = Mathf.Atan2(move.x, move.z);
 
                  // The X of 90 lays the indicator flat. Y is the world yaw of the stick.
-                 transan2.rotation = Quaternion.Euler(90, current, 0);
+                 indicator.rotation = Quaternion.Euler(90, current, 0);
 
               
 
                 if (move.x == 0 && move.z == 0)
                 {
-                    transan2.localRotation= Quaternion.Euler(90, 0, 0);
+                    indicator.localRotation= Quaternion.Euler(90, 0, 0);
                     // Only when a target is set does the flat indicator turn toward it.
                     if (target.magnitude!=0)
                     {
@@ -315,7 +315,7 @@ namespace UltimateJoystickExample.ThirdPerson {
                             target_current = -target_current;
                         }
 
-                        transan2.rotation = Quaternion.Euler(90, target_current, 0);
+                        indicator.rotation = Quaternion.Euler(90, target_current, 0);
                     }
                 }
             }
@@ -326,10 +326,10 @@ namespace UltimateJoystickExample.ThirdPerson {
         {
             // Turns the light 5 degrees per call toward the stick direction. The light is left as
             // is when the stick is under 0.5.
-            Transform transan = transform.Find("VisionLight");
+            Transform visionLight = transform.Find("VisionLight");
             Vector3 camForward = move;
             
-            if (null != transan&&move.magnitude>0.5f)
+            if (null != visionLight&&move.magnitude>0.5f)
             {
                 
                 float current = Vector3.Angle(move, new Vector3(0f, 0f, 1f));
@@ -358,7 +358,7 @@ namespace UltimateJoystickExample.ThirdPerson {
                     current2 = 360 + current;
                 }
                
-                float transform_current = transan.rotation.eulerAngles.y;
+                float transform_current = visionLight.rotation.eulerAngles.y;
             
                 // Shifting both angles keeps the gap correct across the 0/360 seam. Example: light
                 // 350 and target 10 become 170 and 190, a gap of 20, so the light turns +5.
@@ -381,11 +381,11 @@ namespace UltimateJoystickExample.ThirdPerson {
                 {
                     if (angleGap > 0 && angleGap < 180)
                     {
-                        transan.Rotate(0f, 5f, 0);
+                        visionLight.Rotate(0f, 5f, 0);
                     }
                     else
                     {
-                        transan.Rotate(0f, -5f, 0);
+                        visionLight.Rotate(0f, -5f, 0);
 
                     }
                 }
@@ -457,8 +457,8 @@ namespace UltimateJoystickExample.ThirdPerson {
         /// </summary>
         public void ShowLight(bool isOpen,Vector3 move)
         {
-            Transform transan = transform.Find("VisionLight");
-            Transform basetask = transform.Find("VisionBase");
+            Transform visionLight = transform.Find("VisionLight");
+            Transform visionBase = transform.Find("VisionBase");
 
 
             // The resting camera position is recorded on the first call after a reset, whether the
@@ -474,11 +474,11 @@ namespace UltimateJoystickExample.ThirdPerson {
              
             }
 
-            if (transan != null)
+            if (visionLight != null)
             {
                 if (isOpen == true)
                 {
-                    transan.gameObject.SetActive(true);
+                    visionLight.gameObject.SetActive(true);
                    
                     // Example: resting z -10, uplimit 15, upspeed 1 steps z through -11 to -15,
                     // then it holds.
@@ -508,10 +508,10 @@ namespace UltimateJoystickExample.ThirdPerson {
                     }
 
 
-                    transan.gameObject.SetActive(false);
+                    visionLight.gameObject.SetActive(false);
                     // Closing requires a "VisionBase" child carrying a FieldOfView. This runs on
                     // every closed call.
-                    basetask.gameObject.GetComponent<FieldOfView>().UpdateView();
+                    visionBase.gameObject.GetComponent<FieldOfView>().UpdateView();
 
 
 
@@ -525,17 +525,17 @@ namespace UltimateJoystickExample.ThirdPerson {
 
         public void ShowSkillDir(bool isOpen, int index,int current, Vector3 move)
         {
-            Transform skill0_attack_range = transform.Find("skill"+index);
+            Transform indicator = transform.Find("skill"+index);
 
 
-            if (skill0_attack_range != null)
+            if (indicator != null)
             {
                 if (isOpen)
                 {
                     currentIndex = current;
                     isReleased = false;
                     
-                    skill0_attack_range.gameObject.SetActive(true);
+                    indicator.gameObject.SetActive(true);
                 }
                 else
                 {
@@ -548,7 +548,7 @@ namespace UltimateJoystickExample.ThirdPerson {
 
 
 
-                    skill0_attack_range.gameObject.SetActive(false);
+                    indicator.gameObject.SetActive(false);
                 }
             }
         }
@@ -662,17 +662,17 @@ namespace UltimateJoystickExample.ThirdPerson {
                 if(feet!=null && feetPassedSeconds >=feetIntervalSeconds)
                 {
                     feetPassedSeconds = 0;
-                    GameObject feetprefab = Instantiate(feet);
+                    GameObject footprint = Instantiate(feet);
                     // Resets the name, since Instantiate appends "(Clone)".
-                    feetprefab.name = "feet";
-                    feetprefab.SetActive(true);
+                    footprint.name = "feet";
+                    footprint.SetActive(true);
                     // Height is fixed at 0.1 so the print sits just above the ground plane.
-                    feetprefab.transform.position=new Vector3(transform.position.x, 0.1f, transform.position.z);
+                    footprint.transform.position=new Vector3(transform.position.x, 0.1f, transform.position.z);
                     // X of 90 lays the print flat. Z follows the negated hero yaw so the print
                     // matches the heading.
-                    feetprefab.transform.rotation = Quaternion.Euler(90, 0,-transform.rotation.eulerAngles.y);
+                    footprint.transform.rotation = Quaternion.Euler(90, 0,-transform.rotation.eulerAngles.y);
 
-                    feetprefab.gameObject.AddComponent<FeetController>();
+                    footprint.gameObject.AddComponent<FeetController>();
 
                 }
                 if (transan != null)
