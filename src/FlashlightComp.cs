@@ -85,10 +85,10 @@ public class FlashlightComp
         {
             // Stick angle from +Z, given a sign from x, then mapped below into 0–360 to compare
             // with the light's yaw.
-            float pp = Vector3.Angle(move, new Vector3(0, 0, 1));
+            float stickAngle = Vector3.Angle(move, new Vector3(0, 0, 1));
             if (move.x < 0)
             {
-                pp = -pp;
+                stickAngle = -stickAngle;
             }
           
             if(move.magnitude>1)
@@ -100,10 +100,10 @@ public class FlashlightComp
             move = Unit.Trans.InverseTransformDirection(move);
             move = Vector3.ProjectOnPlane(move, m_GroundNormal);
 
-            float angle1 = pp;
-            if (pp < 0)
+            float angle1 = stickAngle;
+            if (stickAngle < 0)
             {
-                angle1 = 360 + pp;
+                angle1 = 360 + stickAngle;
             }          
 
             float angle2 = light.rotation.eulerAngles.y;
@@ -120,12 +120,12 @@ public class FlashlightComp
                 angle1 += 180;
             }
              
-            float tmp =angle1- angle2;
+            float angleGap =angle1- angle2;
             // The light turns 1 degree per call toward the stick, with a 1-degree dead zone to
             // avoid jitter.
-            if(Mathf.Abs(tmp)>1)
+            if(Mathf.Abs(angleGap)>1)
             {
-                if (tmp > 0 && tmp < 180)
+                if (angleGap > 0 && angleGap < 180)
                     light.Rotate(0, 1f, 0);
                 else
                     light.Rotate(0, -1f, 0);
