@@ -132,8 +132,8 @@ public class MiniMapManager : MonoBehaviour {
         // 200-unit map, so the world overlay follows deadCircle.
         globalProjectorMat.SetFloat("_Scale", (1f / deadCircletr.localScale.x));
 
-        globalProjectorMat.SetFloat("_offsetx", (deadCircletr.localPosition.x / 200));
-        globalProjectorMat.SetFloat("_offsety", (deadCircletr.localPosition.y / 200));
+        globalProjectorMat.SetFloat("_offsetx", (deadCircletr.localPosition.x / MaxW));
+        globalProjectorMat.SetFloat("_offsety", (deadCircletr.localPosition.y / MaxH));
 
         Material mat = Resources.Load("drawcircle", typeof(Material)) as Material;
         Circletr.GetComponent<Image>().material.SetFloat("_BoundWidth", (process + 1) * 1f);
@@ -244,7 +244,7 @@ public class MiniMapManager : MonoBehaviour {
         float distance;
         Vector2 curpos = new Vector2(pos.x, pos.z);
         // Converts minimap units (-100..100) to world units (0..1000), e.g. x = 0 becomes 500.
-        Vector2 saferpos = new Vector2((CircleCenters[process].x + 100f) / 200f * 1000f, (CircleCenters[process].y + 100f) / 200f * 1000f);
+        Vector2 saferpos = new Vector2((CircleCenters[process].x + 100f) / MaxW * 1000f, (CircleCenters[process].y + 100f) / MaxH * 1000f);
         // Radius 100 in map units is 500 in world units, so radius 64 gives 320.
         distance = (saferpos - curpos).magnitude - CircleRs[process] / 100f * 500f;
         return distance;
@@ -256,7 +256,7 @@ public class MiniMapManager : MonoBehaviour {
     /// <returns></returns>
     public static Vector3 GetRandomPointInSafeCircle()
     {
-        Vector2 saferpos = new Vector2((CircleCenters[process].x + 100f) / 200f * 1000f, (CircleCenters[process].y + 100f) / 200f * 1000f);
+        Vector2 saferpos = new Vector2((CircleCenters[process].x + 100f) / MaxW * 1000f, (CircleCenters[process].y + 100f) / MaxH * 1000f);
         float radius = CircleRs[process] / 100f * 500f;
         Vector2 guardPos = saferpos + (UnityEngine.Random.insideUnitCircle * radius);
         return new Vector3(guardPos.x, 0f, guardPos.y);
@@ -285,7 +285,7 @@ public class MiniMapManager : MonoBehaviour {
             currentW = Screen.height;
             currentH = Screen.height;
 
-            float scale = currentH / 200f;
+            float scale = currentH / MaxH;
             rt.localScale = new Vector3(scale, scale, 1);
         }
         else
@@ -321,8 +321,8 @@ public class MiniMapManager : MonoBehaviour {
                 deadCircletr.localPosition = Vector3.MoveTowards(deadCircletr.localPosition, Circletr.localPosition, d2);
                 globalProjectorMat.SetFloat("_Scale", (1f / deadCircletr.localScale.x));
 
-                globalProjectorMat.SetFloat("_offsetx", (deadCircletr.localPosition.x / 200));
-                globalProjectorMat.SetFloat("_offsety", (deadCircletr.localPosition.y / 200));
+                globalProjectorMat.SetFloat("_offsetx", (deadCircletr.localPosition.x / MaxW));
+                globalProjectorMat.SetFloat("_offsety", (deadCircletr.localPosition.y / MaxH));
 
                 deadCircletr.Rotate(0, 0, 1f);
                 Circletr.Rotate(0, 0, -2f);
