@@ -214,19 +214,19 @@ public class GoodsManager : MonoBehaviour
             UIHelper.UpdateImage(back, qualityImg);
 
             //显示穿戴
-            var shows = GameObject.Find("UICanvas1/item0" + (part - 1) + "_back").transform.Find("icon");
-            shows.parent.Find("empty").gameObject.SetActive(false);
-            shows.gameObject.SetActive(true);
+            var icon = GameObject.Find("UICanvas1/item0" + (part - 1) + "_back").transform.Find("icon");
+            icon.parent.Find("empty").gameObject.SetActive(false);
+            icon.gameObject.SetActive(true);
 
-            var button = shows.parent.GetComponent<Button>();
+            var button = icon.parent.GetComponent<Button>();
             button.onClick.RemoveAllListeners();
             button.onClick.AddListener(
                 () =>
                 {
-                    var datas1 = GameMaster.Master.Meta.Get<equip>(itemId);
+                    var meta = GameMaster.Master.Meta.Get<equip>(itemId);
                     TipsUILogicData tempData = new TipsUILogicData();
-                    tempData.Desc = datas1.information;
-                    tempData.IconName = datas1.icon;
+                    tempData.Desc = meta.information;
+                    tempData.IconName = meta.icon;
 
                     GameMaster.Master.UI.PushUI<TipsUILogic>(tempData);
                 });
