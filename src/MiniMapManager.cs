@@ -180,42 +180,42 @@ public class MiniMapManager : MonoBehaviour {
                 System.Random rnd = new System.Random(DateTime.Now.Millisecond);
                 int ranx = rnd.Next(-r, r);
                 // Caps the y range so the offset stays inside a circle of radius r, not a square.
-                int rany = (int)Mathf.Sqrt(r * r - ranx * ranx);
-                int randy = rnd.Next(-rany, rany);
+                int yRange = (int)Mathf.Sqrt(r * r - ranx * ranx);
+                int randy = rnd.Next(-yRange, yRange);
                 circleCenters[0] = new Vector3(ranx, randy, 0);
 
                 r = 16;
                 ranx = rnd.Next(-r, r);
-                rany = (int)Mathf.Sqrt(r * r - ranx * ranx);
-                randy = rnd.Next(-rany, rany);
+                yRange = (int)Mathf.Sqrt(r * r - ranx * ranx);
+                randy = rnd.Next(-yRange, yRange);
                 circleCenters[1] = new Vector3(ranx, randy, 0);
                 circleCenters[1] += circleCenters[0];
 
                 r = 8;
                 ranx = rnd.Next(-r, r);
-                rany = (int)Mathf.Sqrt(r * r - ranx * ranx);
-                randy = rnd.Next(-rany, rany);
+                yRange = (int)Mathf.Sqrt(r * r - ranx * ranx);
+                randy = rnd.Next(-yRange, yRange);
                 circleCenters[2] = new Vector3(ranx, randy, 0);
                 circleCenters[2] += circleCenters[1];
 
                 r = 4;
                 ranx = rnd.Next(-r, r);
-                rany = (int)Mathf.Sqrt(r * r - ranx * ranx);
-                randy = rnd.Next(-rany, rany);
+                yRange = (int)Mathf.Sqrt(r * r - ranx * ranx);
+                randy = rnd.Next(-yRange, yRange);
                 circleCenters[3] = new Vector3(ranx, randy, 0);
                 circleCenters[3] += circleCenters[2];
 
                 r = 2;
                 ranx = rnd.Next(-r, r);
-                rany = (int)Mathf.Sqrt(r * r - ranx * ranx);
-                randy = rnd.Next(-rany, rany);
+                yRange = (int)Mathf.Sqrt(r * r - ranx * ranx);
+                randy = rnd.Next(-yRange, yRange);
                 circleCenters[4] = new Vector3(ranx, randy, 0);
                 circleCenters[4] += circleCenters[3];
 
                 r = 1;
                 ranx = rnd.Next(-r, r);
-                rany = (int)Mathf.Sqrt(r * r - ranx * ranx);
-                randy = rnd.Next(-rany, rany);
+                yRange = (int)Mathf.Sqrt(r * r - ranx * ranx);
+                randy = rnd.Next(-yRange, yRange);
                 circleCenters[5] = new Vector3(ranx, randy, 0);
                 circleCenters[5] += circleCenters[4];
             }
