@@ -56,7 +56,7 @@ namespace Zalvevex.RPG.GameClient
         }
 
         //用于调度角色行为
-        System.Collections.IEnumerator excuteTree()
+        System.Collections.IEnumerator executeTree()
         {
             // The keys are snapshotted, and each key is checked again after a yield, because the
             // dictionary can change between frames.
@@ -78,7 +78,7 @@ namespace Zalvevex.RPG.GameClient
         /// Ticks each registered behaviour tree at a rate set by its distance to the player. Update
         /// starts a new copy of this coroutine every frame, so several copies can overlap.
         /// </summary>
-        System.Collections.IEnumerator excuteTreesAll(int fcnt)
+        System.Collections.IEnumerator executeTreesAll(int fcnt)
         {
             // The keys are copied up front because trees can be added or removed while the
             // coroutine is suspended.
@@ -193,7 +193,7 @@ namespace Zalvevex.RPG.GameClient
         }
 
         //50m以内的角色执行行为树
-        void excuteTreeNear(int fcnt)
+        void executeTreeNear(int fcnt)
         {
             List<int> keyList = new List<int>(BehaviorTrees.Keys);
             int nkcnt = keyList.Count;
@@ -219,7 +219,7 @@ namespace Zalvevex.RPG.GameClient
         }
 
         //50m以上的角色执行行为树
-        void excuteTreeFar(int fcnt)
+        void executeTreeFar(int fcnt)
         {
             List<int> keyList = new List<int>(BehaviorTrees.Keys);
             int nkcnt = keyList.Count;
@@ -242,7 +242,7 @@ namespace Zalvevex.RPG.GameClient
         void Update()
         {
             //根据距离调度需要执行的行为树
-            StartCoroutine(excuteTreesAll(frameCnt));
+            StartCoroutine(executeTreesAll(frameCnt));
             // frameCnt cycles from 0 to 1000, which is 1001 values. 1001 is not a multiple of 2,
             // 9, 11, 31 or 61, so the tick pattern shifts slightly at each wrap.
             if(frameCnt<1000)
