@@ -112,7 +112,7 @@ public class FlowTests
 
         enemy.Damage(-40, true);
         Assert.Equal(0, enemy.HP);
-        Assert.True(enemy.isDieing);
+        Assert.True(enemy.isDying);
         Assert.True(enemy.IsPlaying("die"));
         Assert.True(model.IsPlaying("die"));
         Assert.DoesNotContain(id, ids);
@@ -151,7 +151,7 @@ public class FlowTests
         Character dying = others[3].Trans.GetComponent<Character>();
         dying.HP = 0;
         Scene.Run(1);
-        Assert.True(dying.isDieing);
+        Assert.True(dying.isDying);
         Assert.Empty(Scene.Errors());
     }
 }

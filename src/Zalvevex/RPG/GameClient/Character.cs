@@ -88,7 +88,7 @@ namespace Zalvevex.RPG.GameClient
         public bool isFakeDamge;
 
         //死亡过程控制
-        public bool isDieing;
+        public bool isDying;
 
         //死亡后伤害强制修正
         public bool isDamageToDead;
@@ -145,7 +145,7 @@ namespace Zalvevex.RPG.GameClient
             isFrozen = false;
             isFakeDamge = false;
 
-            isDieing = false;
+            isDying = false;
             isDamageToDead = false;
 
             owner = String.Empty;
@@ -190,9 +190,9 @@ namespace Zalvevex.RPG.GameClient
                 }
             }
 
-            // isDieing makes the death sequence run only once, even though this method is called
+            // isDying makes the death sequence run only once, even though this method is called
             // again.
-            if (HP <= 0 && !isDieing)
+            if (HP <= 0 && !isDying)
             {
                 if (hpbar != null)
                 {
@@ -201,7 +201,7 @@ namespace Zalvevex.RPG.GameClient
                 //血量为0执行死亡动作
                 gameObject.GetComponent<BehaviorTree>().DisableBehavior();
                 gameObject.transform.GetChild(0).GetComponent<Animator>().CrossFade("Dead", 0.2f);
-                isDieing = true;
+                isDying = true;
 
                 // Removing the character from the battle list happens after the death animation
                 // starts, and the object itself stays in the scene.

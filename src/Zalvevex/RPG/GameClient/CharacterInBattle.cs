@@ -151,7 +151,7 @@ namespace Zalvevex.RPG.GameClient
             isFrozen = false;
 
             isFakeDamge = false;
-            isDieing = false;
+            isDying = false;
             isDamageToDead = false;
             owner = string.Empty;
             aiplayer = string.Empty;
@@ -421,13 +421,13 @@ namespace Zalvevex.RPG.GameClient
         public void RefreshHPBar()
         {
 
-            // isDieing makes the death handling run only once per show, even though this is called
+            // isDying makes the death handling run only once per show, even though this is called
             // every update.
-            if (HP <= 0&&isDieing==false)
+            if (HP <= 0&&isDying==false)
             {
                 gameObject.GetComponent<BehaviorTree>().DisableBehavior();
                 gameObject.transform.GetChild(0).GetComponent<Animation>().CrossFade("die");
-                isDieing = true;
+                isDying = true;
 
                 ProcedureLoadBattle.RemoveCharacter(this.EntityId);
             }
@@ -526,7 +526,7 @@ namespace Zalvevex.RPG.GameClient
                 {
                     HP = Math.Min(HP, 0);
                     RefreshHPBar();
-                    isDieing = true;
+                    isDying = true;
 
                     PlayAnim("die");
                     isDamageToDead = false;
@@ -552,7 +552,7 @@ namespace Zalvevex.RPG.GameClient
         public bool isVertigo;
         public bool isFrozen;
         public bool isFakeDamge;
-        public bool isDieing;
+        public bool isDying;
         public bool isDamageToDead;
         public string owner;
         public string aiplayer;
