@@ -85,7 +85,7 @@ namespace Zalvevex.RPG.GameClient
         public bool isFrozen;
 
         //假伤害
-        public bool isFakeDamge;
+        public bool isFakeDamage;
 
         //死亡过程控制
         public bool isDying;
@@ -143,7 +143,7 @@ namespace Zalvevex.RPG.GameClient
             Atk = 85;
             isVertigo = false;
             isFrozen = false;
-            isFakeDamge = false;
+            isFakeDamage = false;
 
             isDying = false;
             isDamageToDead = false;

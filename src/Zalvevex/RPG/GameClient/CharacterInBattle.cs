@@ -150,7 +150,7 @@ namespace Zalvevex.RPG.GameClient
             isVertigo = false;
             isFrozen = false;
 
-            isFakeDamge = false;
+            isFakeDamage = false;
             isDying = false;
             isDamageToDead = false;
             owner = string.Empty;
@@ -159,11 +159,11 @@ namespace Zalvevex.RPG.GameClient
             TargetEnable = true;
             if (battleData.Type == GameEnum.CharacterType.LEADER_TYPE)
             {
-                var hero = battleData.dataTabel as BattleHero;
+                var hero = battleData.dataTable as BattleHero;
             }
             else
             {
-                var hero = battleData.dataTabel as BattleHero;
+                var hero = battleData.dataTable as BattleHero;
             }
 
 
@@ -233,11 +233,11 @@ namespace Zalvevex.RPG.GameClient
 
         public void onShowEntitySuccess(object sender, GameFramework.GameFrameworkEventArgs e)
         {
-            ShowEntitySuccessEventArgs showeEnityEvent = e as ShowEntitySuccessEventArgs;
+            ShowEntitySuccessEventArgs showEntityEvent = e as ShowEntitySuccessEventArgs;
             // The circle entity is hidden as soon as it finishes showing.
-            if (showeEnityEvent.Entity.Id == EntityId + 100)
+            if (showEntityEvent.Entity.Id == EntityId + 100)
             {
-                showeEnityEvent.Entity.gameObject.SetActive(false);
+                showEntityEvent.Entity.gameObject.SetActive(false);
             }
         }
         protected internal override void OnUpdate(float elapseSeconds, float realElapseSeconds)
@@ -445,12 +445,12 @@ namespace Zalvevex.RPG.GameClient
             m_MaxHp = maxhp;
         }
 
-        public void RefresSpeed(int speed)
+        public void RefreshSpeed(int speed)
         {
             Speed = speed;
         }
 
-        public void RefreshSKillCDs(List<SkillData> skills)
+        public void RefreshSkillCDs(List<SkillData> skills)
         {
 
         }
@@ -458,7 +458,7 @@ namespace Zalvevex.RPG.GameClient
         /// <summary> 恢复到正常状态 </summary>
         public void RecoverAni()
         {
-            isFakeDamge = false;
+            isFakeDamage = false;
             var myAnimation = gameObject.GetComponent<Animation>();
             var animator = gameObject.GetComponent<Animator>();
 
@@ -477,25 +477,25 @@ namespace Zalvevex.RPG.GameClient
         {
         }
 
-        public void FakeDamge()
+        public void FakeDamage()
         {
         }
 
         /// <summary>
         /// Value is signed: negative for damage, positive for healing, since it is added to HP.
         /// </summary>
-        public void Damage(int value,bool isCriti)
+        public void Damage(int value,bool isCritical)
         {
             Log.Info("Damage :" + value);
             if (value < 0)
             {
-                if (isCriti)
+                if (isCritical)
                 {
                 }
             }
             else
             {
-                if (isCriti)
+                if (isCritical)
                 {
                 }
             }
@@ -535,7 +535,7 @@ namespace Zalvevex.RPG.GameClient
                 {
                     if (value < 0)
                     {
-                        if (isFakeDamge == false)
+                        if (isFakeDamage == false)
                             PlayAnim("hurt");
                     }
                 }
@@ -551,7 +551,7 @@ namespace Zalvevex.RPG.GameClient
         public int lastSourceId;
         public bool isVertigo;
         public bool isFrozen;
-        public bool isFakeDamge;
+        public bool isFakeDamage;
         public bool isDying;
         public bool isDamageToDead;
         public string owner;

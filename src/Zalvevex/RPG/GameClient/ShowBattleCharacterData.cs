@@ -15,7 +15,7 @@ namespace Zalvevex.RPG.GameClient
             Skills = new List<SkillData>();
         }
 
-        public object dataTabel { get; set; }
+        public object dataTable { get; set; }
 
         /// <summary>
         /// 类型(角色和怪兽)
