@@ -113,7 +113,7 @@ namespace Zalvevex.RPG.GameClient
             Alliance = 2, //联盟
             Team = 3, //队伍
             System = 4, //系统
-            Persional = 5, //个人
+            Personal = 5, //个人
         }
 
         public enum TeamPrivilege

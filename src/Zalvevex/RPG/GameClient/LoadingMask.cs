@@ -19,11 +19,11 @@ namespace Zalvevex.RPG.GameClient
         private float m_Timer = -1;
         private float m_ConstTime = 6;
 
-        private bool versionSeted;
+        private bool versionSet;
 
         private void Start()
         {
-            versionSeted = false;
+            versionSet = false;
             m_MaxProgress = 0;
             m_Speed = 0.5f;
         }
