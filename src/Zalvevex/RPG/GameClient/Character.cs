@@ -219,9 +219,9 @@ namespace Zalvevex.RPG.GameClient
                 {
                     Transform target = b.Visual.transform;
                     Vector3 dis = target.position - gameObject.transform.position;
-                    float magnitude = Vector3.SqrMagnitude(dis);
+                    float sqrDis = Vector3.SqrMagnitude(dis);
                     // This compares the squared distance, so 50 here means a radius of about 7.07.
-                    if (magnitude <= 50)
+                    if (sqrDis <= 50)
                     {
                         if (!insightEnemies.Contains(b))
                         {
