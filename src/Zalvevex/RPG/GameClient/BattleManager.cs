@@ -68,7 +68,7 @@ namespace Zalvevex.RPG.GameClient
                 if (BehaviorTrees.ContainsKey(keyList[i]))
                 {
                     BehaviorTree bt = BehaviorTrees[keyList[i]];
-                    BehaviorManager.instance.Tick((Behavior)bt);
+                    BehaviorManager.instance.Tick(bt);
                     yield return 0;
                 }
             }
@@ -115,7 +115,7 @@ namespace Zalvevex.RPG.GameClient
                                         // frames. So the tree may be gone from the dictionary by
                                         // the time Tick runs.
                                         yield return 0;
-                                        BehaviorManager.instance.Tick((Behavior)bt);
+                                        BehaviorManager.instance.Tick(bt);
                                         yield return 0;
 
                                         excnt++;
@@ -133,7 +133,7 @@ namespace Zalvevex.RPG.GameClient
                                     {
                                         BehaviorTree bt = BehaviorTrees[keyList[i]];
                                         yield return 0;
-                                        BehaviorManager.instance.Tick((Behavior)bt);
+                                        BehaviorManager.instance.Tick(bt);
                                         yield return 0;
 
                                         excnt++;
@@ -148,7 +148,7 @@ namespace Zalvevex.RPG.GameClient
                                     {
                                         BehaviorTree bt = BehaviorTrees[keyList[i]];
                                         yield return 0;
-                                        BehaviorManager.instance.Tick((Behavior)bt);
+                                        BehaviorManager.instance.Tick(bt);
                                         yield return 0;
 
                                         excnt++;
@@ -163,7 +163,7 @@ namespace Zalvevex.RPG.GameClient
                                     {
                                         BehaviorTree bt = BehaviorTrees[keyList[i]];
                                         yield return 0;
-                                        BehaviorManager.instance.Tick((Behavior)bt);
+                                        BehaviorManager.instance.Tick(bt);
                                         yield return 0;
 
                                         excnt++;
@@ -178,7 +178,7 @@ namespace Zalvevex.RPG.GameClient
                                     {
                                         BehaviorTree bt = BehaviorTrees[keyList[i]];
                                         yield return 0;
-                                        BehaviorManager.instance.Tick((Behavior)bt);
+                                        BehaviorManager.instance.Tick(bt);
                                         yield return 0;
 
                                         excnt++;
@@ -212,7 +212,7 @@ namespace Zalvevex.RPG.GameClient
 
                     if ((tar.transform.position - GameMaster.Master.Battle.Me.Visual.transform.position).magnitude < 50)
                     {
-                        BehaviorManager.instance.Tick((Behavior)bt);
+                        BehaviorManager.instance.Tick(bt);
                     }
                 }
             }
@@ -233,7 +233,7 @@ namespace Zalvevex.RPG.GameClient
                     GameObject tar = GameMaster.Master.Battle.GetUnit(keyList[tid]).Visual.gameObject;
                     if ((tar.transform.position - GameMaster.Master.Battle.Me.Visual.transform.position).magnitude >= 50)
                     {
-                        BehaviorManager.instance.Tick((Behavior)bt);
+                        BehaviorManager.instance.Tick(bt);
                     }
                 }
             }

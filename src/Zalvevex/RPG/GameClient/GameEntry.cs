@@ -194,7 +194,7 @@ namespace Zalvevex.RPG.GameClient
                 GameFramework.Log.Fatal("Game framework must have '{0}' type component.", typeof(T).Name);
             }
 
-            return (T)((object)null);
+            return null;
         }
     }
 }

@@ -116,7 +116,7 @@ namespace Zalvevex.RPG.GameClient
                 var o1 = Resources.Load("player", typeof(GameObject));
                 // The cast assumes the "player" resource is a GameObject with a CharacterInBattle
                 // component; otherwise GetComponent returns null and the next line throws.
-                var go = (GameObject)UnityEngine.Object.Instantiate(o1) as GameObject;
+                var go = (GameObject)UnityEngine.Object.Instantiate(o1);
                 CharacterInBattle  CharacterInBattle1 = go.GetComponent<CharacterInBattle>();
                 CharacterInBattle1.EntityId = id;
                 CharacterInBattle1.Position = showBattleCharacterData.Position;
@@ -134,7 +134,7 @@ namespace Zalvevex.RPG.GameClient
             showBattleCharacterData2.Camp = 1;
             showBattleCharacterData2.IsAuto = false;
             var o2 = Resources.Load("player", typeof(GameObject));
-            var go2 = (GameObject)UnityEngine.Object.Instantiate(o2) as GameObject;
+            var go2 = (GameObject)UnityEngine.Object.Instantiate(o2);
             CharacterInBattle  CharacterInBattle2 = go2.GetComponent<CharacterInBattle>();
             CharacterInBattle2.EntityId = 1008;
             CharacterInBattle2.Position = showBattleCharacterData2.Position;
