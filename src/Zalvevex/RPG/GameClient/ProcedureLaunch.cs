@@ -43,7 +43,6 @@ namespace Zalvevex.RPG.GameClient
         {
             // m_Owner was set in OnEnter, which runs before this event can arrive.
             ChangeState<ProcedureLoadBattle>(m_Owner);
-            int o = 0;
         }
     }
 }
