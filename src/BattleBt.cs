@@ -22,7 +22,7 @@ public class BattleBt
     {
         if (!Unit.IsMe())
         {
-            ResourceLaoder.Load<ExternalBehaviorTree>(!GameMaster.Test ? _btFile : "AIs/test", LoadTreeCallback);
+            ResourceLoader.Load<ExternalBehaviorTree>(!GameMaster.Test ? _btFile : "AIs/test", LoadTreeCallback);
         }
     }
 

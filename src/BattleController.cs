@@ -109,7 +109,7 @@ public class BattleController : MonoBehaviour
         this.BulletCmp = new BulletComp();
 
         //LoadTree
-        ResourceLaoder.Load<ExternalBehaviorTree>(_treeName, LoadTreeCallback);
+        ResourceLoader.Load<ExternalBehaviorTree>(_treeName, LoadTreeCallback);
 
         //足迹
         this.Footprint = new FootprintComp();

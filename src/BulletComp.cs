@@ -327,7 +327,7 @@ public class BulletComp
             string prefab = RpgMeta.GetBulletModelName(SkillId);
             if (!string.IsNullOrEmpty(prefab))
            {
-                ResourceLaoder.Load<GameObject>("Effect/" + prefab, LoadObjCallBack);
+                ResourceLoader.Load<GameObject>("Effect/" + prefab, LoadObjCallBack);
             }
         }
 

@@ -30,7 +30,7 @@ public class EffectComp
             
             _status = EffectStatus.Loading;
 
-            ResourceLaoder.Load<GameObject>("Effect/" + name, LoadFinish);
+            ResourceLoader.Load<GameObject>("Effect/" + name, LoadFinish);
         }
 
         public string Name { get; private set; }

@@ -65,7 +65,7 @@ public class FootprintComp
     {
         _datas = new LinkedList<FootprintData>();
 
-        ResourceLaoder.Load<GameObject>("feet", (GameObject obj) => _prefab = obj);
+        ResourceLoader.Load<GameObject>("feet", (GameObject obj) => _prefab = obj);
     }
 
     public void AddFootprint(Vector3 position, Quaternion rotation)

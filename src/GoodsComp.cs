@@ -217,7 +217,7 @@ public class GoodsComp
         {
              _objPools.Add(metaId, new Stack<GameObject>());
         }
-        ResourceLaoder.Load<GameObject>(GetModelName(metaId), (prefab) =>
+        ResourceLoader.Load<GameObject>(GetModelName(metaId), (prefab) =>
         {
             GameObject go = GameObject.Instantiate<GameObject>(prefab);
             go.transform.parent = Trans;

@@ -23,7 +23,7 @@ public class MetaLoader
     public static void LoadFromFile(Action<List<MetaDef>> callBack)
     {
         List<MetaDef> defs = new List<MetaDef>();
-        ResourceLaoder.LoadAll<TextAsset>("Datas/", (TextAsset[] assets) =>
+        ResourceLoader.LoadAll<TextAsset>("Datas/", (TextAsset[] assets) =>
         {
             foreach (var asset in assets)
             {

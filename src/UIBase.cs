@@ -180,7 +180,7 @@ public class UIBase : IDisposable
         _loaded = true;
 
         _onLoadCallback = OnLoadCallback;
-        ResourceLaoder.Load<GameObject>(string.Format("UI/{0}", GetName()), LoadFinish);
+        ResourceLoader.Load<GameObject>(string.Format("UI/{0}", GetName()), LoadFinish);
     }
 
     private void LoadFinish(GameObject prefab)

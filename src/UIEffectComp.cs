@@ -25,7 +25,7 @@ public class UIEffectComp
         }
         // The load may finish later; a null prefab, or a copy an earlier play's load has added by
         // then, is ignored without error.
-        ResourceLaoder.Load<GameObject>("Effect/UI/" + name, prefab =>
+        ResourceLoader.Load<GameObject>("Effect/UI/" + name, prefab =>
         {
             if(prefab == null || null != parent.Find(name))
             {

@@ -55,7 +55,7 @@ public class UnitVisual : MonoBehaviour
     {
         string name = RpgMeta.GetModelName(Unit.Id);
         // Loading may finish later; until then every Trans property is null.
-        ResourceLaoder.Load<GameObject>(name, LoadHeroCallBack);
+        ResourceLoader.Load<GameObject>(name, LoadHeroCallBack);
     }
 
     private void LoadHeroCallBack(GameObject prefab)
@@ -259,7 +259,7 @@ public class UnitVisual : MonoBehaviour
             {
                 // Loads are asynchronous, so two quick calls before a load finishes can add the
                 // same weapon twice; each loaded weapon hides the others.
-                ResourceLaoder.Load<GameObject>("weaponModel/" + name, prefab =>
+                ResourceLoader.Load<GameObject>("weaponModel/" + name, prefab =>
                 {
                     if (prefab == null)
                     {

@@ -71,7 +71,7 @@ public static class UnityExtension
     /// </summary>
     public static void UpdateImage(this Image image, string spriteName)
     {
-        ResourceLaoder.Load<Sprite>(spriteName, sprite => { image.sprite = sprite; });
+        ResourceLoader.Load<Sprite>(spriteName, sprite => { image.sprite = sprite; });
     }
 
     public static void UpdateText(this Text text, string content)

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Loads assets by their path under Resources. The callback runs at once, before Load returns, so
 /// callers can use what it set up right after the call; a missing asset is handed over as null.
 /// </summary>
-public static class ResourceLaoder
+public static class ResourceLoader
 {
     public static void Load<T>(string path, Action<T> callback) where T : UnityEngine.Object
     {
