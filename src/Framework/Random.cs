@@ -1,11 +1,11 @@
 namespace Framework
 {
-    public class Rondom
+    public class Random
     {
         /// <summary>
         /// The seed parameter defaults to 1 and is not stored.
         /// </summary>
-        public Rondom(long useed=1)
+        public Random(long seed=1)
         {
 
         }
