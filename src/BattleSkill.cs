@@ -60,8 +60,8 @@ public class BattleSkill
         Level = level;
         energy = 0;
         Pos = RpgMeta.GetSkillPos(id);
-        _maxCDTime = RpgMeta.GetSkillEngeryMax(Id,Level);
-        _cdSpeed = RpgMeta.GetSkillEngerySpeed(Id, Level);
+        _maxCDTime = RpgMeta.GetSkillEnergyMax(Id,Level);
+        _cdSpeed = RpgMeta.GetSkillEnergySpeed(Id, Level);
         // Starts in cooldown, but Init later sets it to Ready, so a skill is usable right after
         // Init.
         SetStatus(SkillStatus.CD);
@@ -100,7 +100,7 @@ public class BattleSkill
     public void Init(BattleUnit unit)
     {
         Unit = unit;
-        BulletDelay = RpgMeta.GetBulletDealy(Id);
+        BulletDelay = RpgMeta.GetBulletDelay(Id);
         SetStatus(SkillStatus.Ready);
         Note = new SkillNote(this);
         Note.Init();

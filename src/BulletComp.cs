@@ -190,7 +190,7 @@ public class BulletComp
             // the aim point.
             if (_path == PathTypeEnum.None)
             {
-                SkillExplodeCenter sec = RpgMeta.GetSkillExpoldeCenter(Skill.Id);
+                SkillExplodeCenter sec = RpgMeta.GetSkillExplodeCenter(Skill.Id);
                 if (sec == SkillExplodeCenter.Attacker)
                 {
                     _currPos = Attacker.Position;
@@ -245,7 +245,7 @@ public class BulletComp
             string effectName = RpgMeta.GetSkillExplodeEffectName(Skill.Id);
             if (!string.IsNullOrEmpty(effectName))
             {
-                SkillExplodeCenter expCenter = RpgMeta.GetSkillExpoldeCenter(Skill.Id);
+                SkillExplodeCenter expCenter = RpgMeta.GetSkillExplodeCenter(Skill.Id);
                 if (expCenter == SkillExplodeCenter.Attacker)
                 {
                     Attacker.EffectCmp.PlayEffect(VisualPartEnum.Foot, effectName, 0, 3f);
@@ -346,7 +346,7 @@ public class BulletComp
 
         PathTypeEnum GetPathType()
         {
-            return (PathTypeEnum)RpgMeta.GetBlletPathType(SkillId);
+            return (PathTypeEnum)RpgMeta.GetBulletPathType(SkillId);
         }
     }
 

@@ -35,7 +35,7 @@ public class RpgMeta
         return meta.flyingSpeed;
     }
 
-    public static int GetBlletPathType(int skillId)
+    public static int GetBulletPathType(int skillId)
     {
         var meta = GameMaster.Master.Meta.Get<skill>(skillId);
         return meta.flyingType;
@@ -57,7 +57,7 @@ public class RpgMeta
     /// Delay is the first entry of the ';'-separated playTimeSequence, e.g. "0.4;0.8" gives 0.4; an
     /// empty entry throws.
     /// </summary>
-    public static float GetBulletDealy(int skillId)
+    public static float GetBulletDelay(int skillId)
     {
         var meta = GameMaster.Master.Meta.Get<skill>(skillId);
         string[] arr = meta.playTimeSequence.Split(new char[] { ';' });
@@ -118,7 +118,7 @@ public class RpgMeta
         return ret;
     }
 
-    public static SkillExplodeCenter GetSkillExpoldeCenter(int skillId)
+    public static SkillExplodeCenter GetSkillExplodeCenter(int skillId)
     {
         var meta = GameMaster.Master.Meta.Get<skill>(skillId);
         return (SkillExplodeCenter)meta.centreType;
@@ -142,7 +142,7 @@ public class RpgMeta
     /// A constant rate of 1 makes the cooldown fill one unit per second, so the max value below
     /// reads as seconds.
     /// </summary>
-    public static float GetSkillEngerySpeed(int skillId,int level)
+    public static float GetSkillEnergySpeed(int skillId,int level)
     {
         return 1f;
     }
@@ -151,7 +151,7 @@ public class RpgMeta
     /// The maximum energy is the table's cooldown, so a skill with cooldown 0 is ready on its first
     /// update.
     /// </summary>
-    public static float GetSkillEngeryMax(int skillId, int level)
+    public static float GetSkillEnergyMax(int skillId, int level)
     {
         var meta = GameMaster.Master.Meta.Get<skill>(skillId);
         return meta.cooldown;
