@@ -200,7 +200,7 @@ public class EffectComp
         if (string.IsNullOrEmpty(effectName))
             return;
         VisualPartEnum pos = RpgMeta.GetSkillHitPos(skill.Id);
-        float duration = RpgMeta.getSkillHitEffectDuration(skill.Id);
+        float duration = RpgMeta.GetSkillHitEffectDuration(skill.Id);
 
         PlayEffect(pos, effectName, 0, duration);
     }

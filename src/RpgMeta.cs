@@ -205,7 +205,7 @@ public class RpgMeta
         return (VisualPartEnum)meta.beHitEffectArchor;
     }
 
-    public static float getSkillHitEffectDuration(int stillId)
+    public static float GetSkillHitEffectDuration(int skillId)
     {
         return 5;
     }
