@@ -135,7 +135,7 @@ public class RpgMeta
     public static int GetSkillDamage(int skillId)
     {
         var meta = GameMaster.Master.Meta.Get<skill>(skillId);
-        return (int)meta.damage;
+        return meta.damage;
     }
 
     /// <summary>
