@@ -85,7 +85,7 @@ public class SceneScriptTests
         Blank();
         var start = Obj("start");
         var end = Obj("end", null, 10f, 0f, 0f);
-        var beam = Obj("beam").AddComponent<CreatLightning>();
+        var beam = Obj("beam").AddComponent<CreateLightning>();
         beam.start = start;
         beam.End = end;
         beam.StartWidth = 2f;

@@ -3,7 +3,7 @@ using UnityEngine;
 
 //生成闪电
 [ExecuteInEditMode]
-public class CreatLightning: MonoBehaviour
+public class CreateLightning: MonoBehaviour
 {
     public GameObject start;
     public GameObject End;
@@ -48,10 +48,10 @@ public class CreatLightning: MonoBehaviour
         zDistance = End.transform.position.z - start.transform.position.z;
 
      
-        CreatLight();
+        CreateLight();
     }
     //生成闪电
-    void CreatLight()
+    void CreateLight()
     {
         postion.Clear();
         float minWith;
