@@ -15,11 +15,11 @@ public class CreateLightning: MonoBehaviour
     public float StartWidth = 2;
     public float EndWidth = 2;
 
-    private List<Vector3> postion = new List<Vector3>();
+    private List<Vector3> positions = new List<Vector3>();
     public Texture[] textures;
-    private List<float> postionX = new List<float>();
-    private List<float> postionY = new List<float>();
-    private List<float> postionZ = new List<float>();
+    private List<float> positionX = new List<float>();
+    private List<float> positionY = new List<float>();
+    private List<float> positionZ = new List<float>();
 
     //闪电2D流动速度
     float scrollSpeed = 1.5f;
@@ -53,18 +53,18 @@ public class CreateLightning: MonoBehaviour
     //生成闪电
     void CreateLight()
     {
-        postion.Clear();
-        float minWith;
+        positions.Clear();
+        float minWidth;
         if (this.StartWidth > this.EndWidth)
         {
-            minWith = this.EndWidth;
+            minWidth = this.EndWidth;
         }
         else {
-            minWith = this.StartWidth;
+            minWidth = this.StartWidth;
         }
         // Point count comes from the narrower width, e.g. distance 10 with widths 2 and 3 gives 5
         // points.
-        int LimitDistance = Mathf.FloorToInt(distance / minWith);
+        int LimitDistance = Mathf.FloorToInt(distance / minWidth);
 
         // At least one point plus End, so the line has two vertices even when the ends are closer
         // than the width.
@@ -79,16 +79,16 @@ public class CreateLightning: MonoBehaviour
         {
             // Point i lies i/LimitDistance of the way from start to End; with 5 points the steps
             // are 0, 0.2 and so on up to 0.8.
-            postion.Add(new Vector3(startx + xDistance / LimitDistance * i, starty + yDistance / LimitDistance * i, startz + zDistance / LimitDistance * i));//结果是开始点加上（x,y,z的偏差值/1个单位的距离得到每个moveTowards可以平均变化的距离数量）*每个单位的距离    
+            positions.Add(new Vector3(startx + xDistance / LimitDistance * i, starty + yDistance / LimitDistance * i, startz + zDistance / LimitDistance * i));//结果是开始点加上（x,y,z的偏差值/1个单位的距离得到每个moveTowards可以平均变化的距离数量）*每个单位的距离    
         }
         // End is appended last, so the vertex count is always LimitDistance + 1.
-        postion.Add(End.transform.position);
+        positions.Add(End.transform.position);
         // Vertices and widths go to the LineRenderer on start.
-        start.transform.GetComponent<LineRenderer>().SetVertexCount(postion.Count);
+        start.transform.GetComponent<LineRenderer>().SetVertexCount(positions.Count);
         start.transform.GetComponent<LineRenderer>().SetWidth(StartWidth, EndWidth);
-        for (int i = 0; i < postion.Count; i++)
+        for (int i = 0; i < positions.Count; i++)
         {
-            start.transform.GetComponent<LineRenderer>().SetPosition(i, postion[i]);
+            start.transform.GetComponent<LineRenderer>().SetPosition(i, positions[i]);
         }
         // Returning here also keeps the modulo below from dividing by zero.
         if (textures.Length == 0)
