@@ -23,11 +23,11 @@ public class AnimEvents : MonoBehaviour {
 	}
 
 	private void PlaySkill(AudioClip audio) {
-		GameObject yk = Instantiate(SkillAudio,Enemylocation,Quaternion.identity);
-		yk.GetComponent<AudioSource> ().PlayOneShot (audio);
+		GameObject audioObject = Instantiate(SkillAudio,Enemylocation,Quaternion.identity);
+		audioObject.GetComponent<AudioSource> ().PlayOneShot (audio);
 		// A temporary audio object is created per sound and destroyed after DestroyTime seconds,
 		// so clips longer than that are cut off.
-		Object.Destroy (yk, DestroyTime);
+		Object.Destroy (audioObject, DestroyTime);
 	}
 	private void PlayAudio(AudioClip audio) {
 		// A random volume in the range 0.5 to 0.681 varies repeated sounds.
