@@ -31,8 +31,7 @@ public class AnimEvents : MonoBehaviour {
 	}
 	private void PlayAudio(AudioClip audio) {
 		// A random volume in the range 0.5 to 0.681 varies repeated sounds.
-		float vo = Random.Range(0.5f , 0.681f);
-		audioS.volume = vo;
+		audioS.volume = Random.Range(0.5f , 0.681f);
 		audioS.PlayOneShot (audio);
 	} 
 }
