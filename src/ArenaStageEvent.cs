@@ -8,11 +8,11 @@ using GameFramework.Event;
 /// </summary>
 public class ArenaStageEvent
 {
-    public static void RegisteNetMessage()
+    public static void RegisterNetMessage()
     {
     }
 
-    public static void UnRegisteNetMessage()
+    public static void UnRegisterNetMessage()
     {
     }
 }

@@ -11,18 +11,18 @@ public class LoginStageEvent
     static ObjectFunctionCallback fr;
     static ObjectFunctionCallback fs;
 
-    public static void RegisteNetMessage()
+    public static void RegisterNetMessage()
     {
         // The casts through int line the expanded command numbers up with the PROTO_LOGIN enums.
         // Unregister must use the same keys and handlers.
         // NetManager.Init runs again with each battle scene: the handlers of the last one go first, so each message
         // is handled once.
-        UnRegisteNetMessage();
+        UnRegisterNetMessage();
         EventManager.RegisterEventFunc(PROTO_CMD_TYPE.CMD_TYPE.CHAT_TYPE_CLIENT_2_MAIN, (PROTO_LOGIN.SVR_CMD)(int)eExpand.CMD_SM_HANDSHAKE, OnReceiveHandShake);
         EventManager.RegisterEventFunc(PROTO_CMD_TYPE.CMD_TYPE.CHAT_TYPE_CLIENT_2_MAIN, (PROTO_LOGIN.SVR_CMD)(int)eExpand.CMD_SM_LOGIN_RESULT, OnReceiveLoginResult);
     }
 
-    public static void UnRegisteNetMessage()
+    public static void UnRegisterNetMessage()
     {
         EventManager.UnRegisterEventFunc(PROTO_CMD_TYPE.CMD_TYPE.CHAT_TYPE_CLIENT_2_MAIN, (PROTO_LOGIN.SVR_CMD)(int)eExpand.CMD_SM_HANDSHAKE, OnReceiveHandShake);
         EventManager.UnRegisterEventFunc(PROTO_CMD_TYPE.CMD_TYPE.CHAT_TYPE_CLIENT_2_MAIN, (PROTO_LOGIN.SVR_CMD)(int)eExpand.CMD_SM_LOGIN_RESULT, OnReceiveLoginResult);

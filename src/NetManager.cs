@@ -22,9 +22,9 @@ public class NetManager
         GameNetProtocolDefine.InitializeGameNetProtocolSM();
 
         //---全局消息
-        LoginStageEvent.RegisteNetMessage();
-        DepotStageEvent.RegisteNetMessage();
-        ArenaStageEvent.RegisteNetMessage();
+        LoginStageEvent.RegisterNetMessage();
+        DepotStageEvent.RegisterNetMessage();
+        ArenaStageEvent.RegisterNetMessage();
 
         //-----连接登陆
         ConnectLogin();
